@@ -1,0 +1,26 @@
+using OfficeOpenXml;
+using REST.MediaPlanner.Infrastructure;
+using REST.MediaPlanner.ViewModels.Jornais;
+using System;
+using System.Web.Http;
+using System.Web.Http.Cors;
+
+namespace REST.Cysatix.Controllers.Jornais.Export;
+
+[EnableCors(origins: "*", headers: "*", methods: "*")]
+public class JornaisExportListPercentuaisController : ApiController
+{
+    #region Constructor
+    #endregion Constructor
+
+    #region Methods
+    public string Post(ExportObjListPercentuaisVM obj)
+    {
+        var package = new ExcelPackage();
+
+        HelperExcel.ExportExcel<ExportJornaisListPercentuaisVM>(obj.list, package, obj.title, obj.period);
+
+        return Convert.ToBase64String(package.GetAsByteArray());
+    }
+    #endregion Methods
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Web.Http;
+using OfficeOpenXml;
+using REST.MediaPlanner.ViewModels.Gratuitos;
+using REST.MediaPlanner.Infrastructure;
+using System.Web.Http.Cors;
+
+namespace REST.Cysatix.Controllers.Revenue
+{
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    public class GratuitosExportListVeiculosController : ApiController
+    {
+        /// <summary>
+        /// Same flow as the other list exports: the helper fills the package, which is then
+        /// returned as base64 text of the workbook bytes.
+        /// </summary>
+        public string Post(ExportObjListVeiculosVM obj)
+        {
+            ExcelPackage p = new ExcelPackage();
+
+            HelperExcel.ExportExcel(obj.list, p, obj.title, obj.period);
+
+            byte[] data = p.GetAsByteArray();
+
+            string result = Convert.ToBase64String(data);
+
+            return result;
+        }
+
+    }
+}

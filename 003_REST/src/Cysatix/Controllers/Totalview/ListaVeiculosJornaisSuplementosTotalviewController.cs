@@ -1,0 +1,28 @@
+using REST.Cysatix.Entities._Shared;
+using REST.Cysatix.Services.Totalview;
+using System.Collections.Generic;
+using System.Web.Http;
+using System.Web.Http.Cors;
+
+namespace REST.Cysatix.Controllers.Totalview;
+
+[EnableCors(origins: "*", headers: "*", methods: "*")]
+public class ListaVeiculosJornaisSuplementosTotalviewController : ApiController
+{
+    #region Constructor
+    private ListaVeiculosJornaisSuplementosServices _listaVeiculosServices;
+
+    public ListaVeiculosJornaisSuplementosTotalviewController()
+    {
+        _listaVeiculosServices = new ListaVeiculosJornaisSuplementosServices();
+    }
+    #endregion Constructor
+
+    #region Methods
+    [REST.Cysatix.Filters.DeflateCompression]
+    public IEnumerable<ListaVeiculosTotalview> Post([FromBody] Filtros filtros)
+    {
+        return _listaVeiculosServices.Post(filtros);
+    }
+    #endregion Methods
+}

@@ -1,0 +1,25 @@
+using System.Web.Http;
+using System.Web.Http.Cors;
+
+namespace REST.Cysatix.Controllers.Totalview;
+
+[EnableCors(origins: "*", headers: "*", methods: "*")]
+public class PeriodoDivulgadoTotalviewController : ApiController
+{
+    #region Constructor
+    private REST.Cysatix.Services.Totalview.PeriodoDivulgadoServices _periodoDivulgadoServices;
+
+    public PeriodoDivulgadoTotalviewController()
+    {
+        _periodoDivulgadoServices = new REST.Cysatix.Services.Totalview.PeriodoDivulgadoServices();
+    }
+    #endregion Constructor
+
+    #region Methods
+    [REST.Cysatix.Filters.DeflateCompression]
+    public REST.Cysatix.Entities._Shared.PeriodoDivulgado Get([FromUri] string plataforma)
+    {
+        return _periodoDivulgadoServices.Get(plataforma);
+    }
+    #endregion Methods
+}

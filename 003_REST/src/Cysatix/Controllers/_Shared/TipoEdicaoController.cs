@@ -1,0 +1,27 @@
+using REST.Cysatix.Entities._Shared;
+using REST.Cysatix.Services._Shared;
+using System.Collections.Generic;
+using System.Web.Http;
+using System.Web.Http.Cors;
+
+namespace REST.Cysatix.Controllers._Shared;
+
+[EnableCors(origins: "*", headers: "*", methods: "*")]
+public class TipoEdicaoController : ApiController
+{
+    #region Constructor
+    private TipoEdicaoServices _tipoEdicaoServices;
+
+    public TipoEdicaoController()
+    {
+        _tipoEdicaoServices = new TipoEdicaoServices();
+    }
+    #endregion Constructor
+
+    #region Methods
+    public IEnumerable<TipoEdicao> Get()
+    {
+        return _tipoEdicaoServices.Get();
+    }
+    #endregion Methods
+}
