@@ -1,0 +1,1 @@
+<%@ Application Codebehind="src/Cysatix/WebApiApplication.cs" Inherits="REST.Cysatix.WebApiApplication" Language="C#" %>
