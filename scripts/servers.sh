@@ -5,8 +5,17 @@ cd "$(dirname "$0")/.."
 case "$1" in
   start)
     mkdir -p /tmp/backend-files/atas /tmp/backend-files/documentos /tmp/backend-files/certificados /tmp/backend-files/appimgs
+    # The MySQL store: MariaDB on 3306, one database per file of db/mysql (file name = database name).
+    bash scripts/mariadb.sh start 3306 /tmp/backend-mysql
+    for f in db/mysql/*.sql; do
+      [ -e "$f" ] || continue
+      db=$(basename "$f" .sql)
+      mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 -e "CREATE DATABASE IF NOT EXISTS \`$db\`"
+      mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 "$db" < "$f"
+    done
     ;;
   stop)
+    bash scripts/mariadb.sh stop /tmp/backend-mysql
     ;;
   *) echo "usage: $0 start|stop"; exit 2 ;;
 esac
