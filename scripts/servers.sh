@@ -13,8 +13,11 @@ case "$1" in
       mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 -e "CREATE DATABASE IF NOT EXISTS \`$db\`"
       mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 "$db" < "$f"
     done
+    # Stand-ins: mail (587, messages in /tmp/backend-mail), ViaCEP (8091), token service (8092).
+    bash stubs/stubs.sh start
     ;;
   stop)
+    bash stubs/stubs.sh stop
     bash scripts/mariadb.sh stop /tmp/backend-mysql
     ;;
   *) echo "usage: $0 start|stop"; exit 2 ;;

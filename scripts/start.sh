@@ -19,6 +19,7 @@ http {
   client_max_body_size 50m;
   server {
     listen 127.0.0.1:$port;
+    location /files/ { alias /tmp/backend-files/; }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param PATH_INFO "";

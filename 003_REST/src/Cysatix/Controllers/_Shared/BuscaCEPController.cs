@@ -28,7 +28,7 @@ namespace REST.Cysatix.Controllers._Shared
 
             try
             {
-                string url = $"https://viacep.com.br/ws/{cepLimpo}/json/";
+                string url = $"{System.Configuration.ConfigurationManager.AppSettings["ViaCepUrl"]}ws/{cepLimpo}/json/";
                 var response = await client.GetAsync(url);
 
                 if (response.IsSuccessStatusCode)

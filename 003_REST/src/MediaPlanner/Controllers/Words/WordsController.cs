@@ -41,7 +41,7 @@ namespace REST.MediaPlanner.Controllers.Words
         {
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("http://auth.portal.example/");
+                client.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["QuavomexAuthUrl"]);
 
                 Dictionary<string, string> obj = new Dictionary<string, string>()
                 {
