@@ -13,8 +13,11 @@ case "$1" in
       mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 -e "CREATE DATABASE IF NOT EXISTS \`$db\`"
       mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 "$db" < "$f"
     done
+    # The SQL Server stand-in: TDS on 1433 over its own MariaDB on 3307, loading db/sqlserver.
+    bash stubs/tds/tds.sh start
     ;;
   stop)
+    bash stubs/tds/tds.sh stop
     bash scripts/mariadb.sh stop /tmp/backend-mysql
     ;;
   *) echo "usage: $0 start|stop"; exit 2 ;;
