@@ -66,8 +66,6 @@ class Session:
         self.params = {k.lower(): v for k, v in params.items()}
         try:
             self.batch(text, reply)
-        except tsql.TSQLError as e:
-            reply.error(e.number, str(e))
         except pymysql.MySQLError as e:
             number = e.args[0] if e.args and isinstance(e.args[0], int) else 0
             reply.error(ERRORS.get(number, 50000), e.args[-1] if e.args else str(e))

@@ -331,8 +331,10 @@ class Handler(socketserver.BaseRequestHandler):
                             self.session.run(*rpc(data), reply)
                         elif typ == 0x0E:
                             self.transaction(Buf(body(data)), reply)
-                    except tsql.TSQLError as e:
-                        reply.error(e.number, str(e))
+                    except Exception as e:   # T-SQL errors, and requests this stand-in can't read (logged)
+                        if not isinstance(e, tsql.TSQLError):
+                            traceback.print_exc()
+                        reply.error(getattr(e, 'number', 50000), str(e))
                     self.send(reply.finish())
         except EOFError:
             pass
@@ -398,6 +400,7 @@ def load(schemas):
 
 class Server(socketserver.ThreadingTCPServer):
     allow_reuse_address = daemon_threads = True
+    request_queue_size = 64
 
 
 if __name__ == '__main__':
