@@ -97,7 +97,7 @@ def split(toks):
             if head == 'IF' and body is None and cur:
                 body, head = len(cur), kw
             elif cur and not (kw == 'SELECT' and (up(cur[-1]) in ('UNION', 'ALL', 'EXCEPT', 'INTERSECT') or
-                              head == 'INSERT' and ('word', 'VALUES') not in [(x[0], up(x)) for x in cur])
+                                                  head == 'INSERT' and 'VALUES' not in map(up, cur))
                               or kw == 'SET' and head == 'UPDATE'):
                 yield cur, body
                 cur, head, body = [], kw, None
