@@ -6,6 +6,14 @@
 set -e
 cd "$(dirname "$0")/../.."
 run=/tmp/backend-tds
+stop_server() {
+  pid=$(cat $run/tds.pid 2>/dev/null || true)
+  if [ -n "$pid" ] && grep -qs tds.py /proc/$pid/cmdline; then
+    kill "$pid"
+    for i in $(seq 1 20); do kill -0 "$pid" 2>/dev/null || break; sleep 0.25; done
+  fi
+  rm -f $run/tds.pid
+}
 case "$1" in
   start)
     if ! /usr/bin/python3 -c 'import pymysql' 2>/dev/null; then
@@ -14,7 +22,7 @@ case "$1" in
     fi
     bash scripts/mariadb.sh start 3307 /tmp/backend-mssql --sql-mode=MSSQL,NO_BACKSLASH_ESCAPES,PAD_CHAR_TO_FULL_LENGTH
     mkdir -p $run
-    if [ -f $run/tds.pid ] && kill -0 "$(cat $run/tds.pid)" 2>/dev/null; then kill "$(cat $run/tds.pid)"; sleep 0.5; fi
+    stop_server
     /usr/bin/python3 stubs/tds/tds.py db/sqlserver > $run/tds.log 2>&1 &
     echo $! > $run/tds.pid
     for i in $(seq 1 120); do
@@ -25,7 +33,7 @@ case "$1" in
     echo "the SQL Server stand-in did not start:" >&2; cat $run/tds.log >&2; exit 1
     ;;
   stop)
-    if [ -f $run/tds.pid ]; then kill "$(cat $run/tds.pid)" 2>/dev/null || true; rm -f $run/tds.pid; fi
+    stop_server
     bash scripts/mariadb.sh stop /tmp/backend-mssql
     ;;
   *) echo "usage: $0 start|stop"; exit 2 ;;
