@@ -13,11 +13,14 @@ case "$1" in
       mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 -e "CREATE DATABASE IF NOT EXISTS \`$db\`"
       mariadb --no-defaults -ubackend -pbackend -h127.0.0.1 -P3306 "$db" < "$f"
     done
+    # The SQL Server stand-in: TDS on 1433 over its own MariaDB on 3307, loading db/sqlserver.
+    bash stubs/tds/tds.sh start
     # Stand-ins: mail (587, messages in /tmp/backend-mail), ViaCEP (8091), token service (8092).
     bash stubs/stubs.sh start
     ;;
   stop)
     bash stubs/stubs.sh stop
+    bash stubs/tds/tds.sh stop
     bash scripts/mariadb.sh stop /tmp/backend-mysql
     ;;
   *) echo "usage: $0 start|stop"; exit 2 ;;
