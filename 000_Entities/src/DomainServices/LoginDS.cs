@@ -1,0 +1,8 @@
+namespace Entities.DomainServices
+{
+    public class LoginDS
+    {
+        public string email { get; set; }
+        public string password { get; set; }
+    }
+}
