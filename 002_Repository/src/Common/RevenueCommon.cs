@@ -334,7 +334,7 @@ namespace Repository.Common
             }
         }
 
-        public static IEnumerable<CompanyBonus> GetListCompanyBonus(DateTime periodRevenue, int idPlataform, int? idCompany)
+        public static IEnumerable<CompanyBonus> GetListCompanyBonus(DateTime periodRevenue, int idPlataform, int? idCompany = null)
         {
             // A bonus counts if its validity covers the last day of the month before the billing
             // period. When several bonus rows cover that day, the ROW_NUMBER keeps the one that

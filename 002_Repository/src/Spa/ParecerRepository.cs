@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 
 namespace Repository.Spa
 {
+    using Filiado = Entities.Spa.Filiado;
     /// <summary>
     /// Data access for audit opinions ("Parecer"). Most methods open their own connection per call:
     /// "SPA" is the SQL Server database, and ConnectionMySQL is the second database for members,

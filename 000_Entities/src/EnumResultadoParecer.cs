@@ -1,0 +1,8 @@
+namespace Entities
+{
+    public enum EnumResultadoParecer
+    {
+        Conforme = 1,
+        NãoConforme = 2
+    }
+}
