@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 
 namespace Repository.CodigosOp
 {
+    using FollowUp = Entities.Ooh.FollowUp;
     public class CodigosOpPainelRepository
     {
         public async Task<IEnumerable<int>> GetIdAnunciantes(User user)

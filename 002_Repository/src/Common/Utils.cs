@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Repository.Common
 {
-    public class Utils
+    public static class Utils
     {
         static readonly CultureInfo _culture = CultureInfo.CreateSpecificCulture("pt-BR");
 
@@ -13,7 +13,7 @@ namespace Repository.Common
             get { return DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
-        public static Period GetPeriodOfWeek(DateTime date)
+        public static Period GetPeriodOfWeek(this DateTime date)
         {
             while (date.DayOfWeek != _culture.DateTimeFormat.FirstDayOfWeek)
             {

@@ -1164,7 +1164,7 @@ namespace Repository.Words
                           ,Brand AS Website
                     FROM
                         [webaudit].[dbo].[website]";
-                var ret = await connection.QueryAsync<Websites>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<Websites>(sql, commandTimeout: 999999999);
                 return ret.ToList();
             }
         }
@@ -1249,7 +1249,7 @@ namespace Repository.Words
 	                    ,TD.Device
                       ORDER BY
                         M.IdDeviceType;";
-                var ret = await connection.QueryAsync<GrandTotal>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<GrandTotal>(sql, commandTimeout: 999999999);
                 return ret;
             }
 
@@ -1275,7 +1275,7 @@ namespace Repository.Words
 	                    ,TD.Device
                       ORDER BY
                         M.IdDeviceType;";
-                var ret = await connection.QueryAsync<WordList>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<WordList>(sql, commandTimeout: 999999999);
                 return ret;
             }
 
@@ -1299,7 +1299,7 @@ namespace Repository.Words
                          M.WordCloud
                       ORDER BY
                          2 DESC;";
-                var ret = await connection.QueryAsync<WordCloudList>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<WordCloudList>(sql, commandTimeout: 999999999);
                 return ret;
             }
 
@@ -1323,7 +1323,7 @@ namespace Repository.Words
                     {GetSimpleWhereStr(wordsFilter)}
                     GROUP BY
                         [IdWebsite]";
-                var ret = await connection.QueryAsync<Websites>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<Websites>(sql, commandTimeout: 999999999);
 
 
 
@@ -1365,7 +1365,7 @@ namespace Repository.Words
                           ,D.Device
                       ORDER BY
                         M.IdDeviceType;";
-                var ret = await connection.QueryAsync<MapDbModel>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<MapDbModel>(sql, commandTimeout: 999999999);
                 return ret;
             }
         }
@@ -1423,7 +1423,7 @@ namespace Repository.Words
 	                       M.IdDeviceType
 	                      ,M.IdDayPartType
 	                      ,M.HourDay;";
-                var ret = await connection.QueryAsync<DayPartsMetrics>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<DayPartsMetrics>(sql, commandTimeout: 999999999);
                 return ret;
             }
         }
@@ -1444,7 +1444,7 @@ namespace Repository.Words
 	                       M.DateTag
                       ORDER BY
 	                       M.DateTag;";
-                var ret = await connection.QueryAsync<DailyModel>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<DailyModel>(sql, commandTimeout: 999999999);
                 return ret;
             }
         }
@@ -1466,7 +1466,7 @@ namespace Repository.Words
 	                       ,M.Url
                       ORDER BY
 	                       PageViews DESC;";
-                var ret = await connection.QueryAsync<UrlList>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<UrlList>(sql, commandTimeout: 999999999);
                 return ret;
             }
         }
@@ -1478,7 +1478,7 @@ namespace Repository.Words
             using (IDbConnection connection = BaseRepository.ConnectionSQL(DataBase.CYSATIX.ToString()))
             {
                 string sql = @"SELECT Word FROM cysatix.dbo.StopWord";
-                var ret = await connection.QueryAsync<string>(sql, null, null, 999999999);
+                var ret = await connection.QueryAsync<string>(sql, commandTimeout: 999999999);
                 return ret.ToList();
             }
         }

@@ -1,0 +1,9 @@
+namespace Entities
+{
+    public enum DataBase
+    {
+        WORDS,
+        WEB,
+        CYSATIX
+    }
+}

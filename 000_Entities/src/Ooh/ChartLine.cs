@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Entities.Ooh
+{
+    public class ChartLine
+    {
+        public string[] SerieName { get; set; }
+        public List<Chart> SerieData { get; set; } = new List<Chart>();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Entities.Ooh
+{
+    public class FaturamentoConsolidadoOoh
+    {
+        public int QtdCampanhas { get; set; }
+        public decimal ValorTotal { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Entities.Ooh
+{
+    public class FilterLogIn
+    {
+        public string Username { get; set; }
+        public string Password { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Entities.Words
+{
+    public class WordCloudList
+    {
+        public string WordCloud { get; set; }
+        public long PageViews { get; set; }
+    }
+}
