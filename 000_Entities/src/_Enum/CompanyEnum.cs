@@ -1,0 +1,7 @@
+namespace Entities._Enum
+{
+    public enum CompanyEnum
+    {
+        DaldeTor = 47
+    }
+}

@@ -1,0 +1,7 @@
+namespace Entities._Enum
+{
+    public enum Perfil
+    {
+        Administrador = 1
+    }
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Entities._Shared
+{
+    public class DaypartsList
+    {
+        public DaypartsDevices PageViews { get; set; } = new DaypartsDevices();
+        public DaypartsDevices UniqueBrowsers { get; set; } = new DaypartsDevices();
+        public DaypartsDevices Sessions { get; set; } = new DaypartsDevices();
+
+        public void SetDayPartDesktop(List<DayPartsMetrics> metrics)
+        {
+            var rows = metrics.Where(x => x.IdDeviceType == (int)DevicesType.Desktop).ToList();
+            PageViews.Desktops = rows.Sum(x => x.PageViews);
+            UniqueBrowsers.Desktops = rows.Sum(x => x.UniqueBrowsers);
+            Sessions.Desktops = rows.Sum(x => x.Sessions);
+        }
+
+        public void SetDayPartSmartphone(List<DayPartsMetrics> metrics)
+        {
+            var rows = metrics.Where(x => x.IdDeviceType == (int)DevicesType.Smartphone).ToList();
+            PageViews.Smartphones = rows.Sum(x => x.PageViews);
+            UniqueBrowsers.Smartphones = rows.Sum(x => x.UniqueBrowsers);
+            Sessions.Smartphones = rows.Sum(x => x.Sessions);
+        }
+
+        public void SetDayPartTablet(List<DayPartsMetrics> metrics)
+        {
+            var rows = metrics.Where(x => x.IdDeviceType == (int)DevicesType.Tablet).ToList();
+            PageViews.Tablets = rows.Sum(x => x.PageViews);
+            UniqueBrowsers.Tablets = rows.Sum(x => x.UniqueBrowsers);
+            Sessions.Tablets = rows.Sum(x => x.Sessions);
+        }
+
+        public void SetDayPartOthers(List<DayPartsMetrics> metrics)
+        {
+            var rows = metrics.Where(x => x.IdDeviceType == (int)DevicesType.Others).ToList();
+            PageViews.Others = rows.Sum(x => x.PageViews);
+            UniqueBrowsers.Others = rows.Sum(x => x.UniqueBrowsers);
+            Sessions.Others = rows.Sum(x => x.Sessions);
+        }
+
+        public void SetDayPartSuspicious(List<DayPartsMetrics> metrics)
+        {
+            var rows = metrics.Where(x => x.IdDeviceType == (int)DevicesType.Suspicious).ToList();
+            PageViews.Suspicious = rows.Sum(x => x.PageViews);
+            UniqueBrowsers.Suspicious = rows.Sum(x => x.UniqueBrowsers);
+            Sessions.Suspicious = rows.Sum(x => x.Sessions);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Entities._Shared
+{
+    public enum DeviceTypeEnum
+    {
+        Web = 0
+    }
+}

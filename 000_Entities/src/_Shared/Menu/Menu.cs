@@ -1,0 +1,6 @@
+namespace Entities._Shared.Menu
+{
+    public class Menu
+    {
+    }
+}

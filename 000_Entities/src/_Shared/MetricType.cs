@@ -1,0 +1,9 @@
+namespace Entities._Shared
+{
+    public enum MetricType
+    {
+        PageViews,
+        UniqueBrowsers,
+        Sessions
+    }
+}

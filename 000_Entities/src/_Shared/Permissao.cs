@@ -1,0 +1,7 @@
+namespace Entities._Shared
+{
+    public class Permissao
+    {
+        public string estados { get; set; }
+    }
+}

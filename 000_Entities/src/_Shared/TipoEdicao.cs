@@ -1,0 +1,8 @@
+namespace Entities._Shared
+{
+    public class TipoEdicao
+    {
+        public string idsTipoEdicao { get; set; }
+        public string descricaoTipoEdicao { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Entities._Shared
+{
+    public class TipoFormato
+    {
+        public int idTipoFormato { get; set; }
+        public string descricaoTipoFormato { get; set; }
+    }
+}

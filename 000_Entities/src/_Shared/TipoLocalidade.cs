@@ -1,0 +1,8 @@
+namespace Entities._Shared
+{
+    public class TipoLocalidade
+    {
+        public bool flagCapital { get; set; }
+        public string descricaoTipoLocalidade { get; set; }
+    }
+}
