@@ -1,6 +1,7 @@
 using Dapper;
 using Entities.Gratuitos;
 using Entities._Shared;
+using Estado = Entities.Gratuitos.Estado;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

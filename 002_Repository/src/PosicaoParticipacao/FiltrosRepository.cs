@@ -1,7 +1,6 @@
 using Dapper;
 using Entities.PosicaoParticipacao;
 using Repository._Shared;
-using Repository.Helper;
 using System;
 using System.Collections.Generic;
 using System.Data;

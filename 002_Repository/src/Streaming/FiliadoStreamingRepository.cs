@@ -88,7 +88,7 @@ namespace Repository.Streaming
         /// Upserts the company row, then one channel per vehicle, all in one transaction: a failure
         /// on any channel rolls back the company change too.
         /// </summary>
-        private async Task UpsertDadosStreamingSQLServerAsync(int idFiliado, Associe associe, bool ativo)
+        private async Task UpsertDadosStreamingSQLServerAsync(int idFiliado, Entities.Associe.Associe associe, bool ativo)
         {
             using (IDbConnection connection = BaseRepository.ConnectionSQL("STREAMING"))
             {

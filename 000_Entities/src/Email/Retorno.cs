@@ -1,0 +1,8 @@
+namespace Entities.Email
+{
+    public class Retorno
+    {
+        public bool resultado { get; set; }
+        public string mensagem { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Entities.PosicaoParticipacao
+{
+    public class Estado
+    {
+        public int geoEstado { get; set; }
+    }
+}
