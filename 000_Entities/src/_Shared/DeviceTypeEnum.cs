@@ -2,6 +2,6 @@ namespace Entities._Shared
 {
     public enum DeviceTypeEnum
     {
-        Web = 0
+        Web = 1
     }
 }

@@ -2,11 +2,11 @@ namespace Entities._Shared
 {
     public enum DevicesType
     {
-        All = 0,
-        Desktop = 1,
-        Smartphone = 2,
-        Tablet = 3,
-        Others = 4,
-        Suspicious = 5
+        All = 1,
+        Desktop = 2,
+        Smartphone = 3,
+        Tablet = 4,
+        Others = 5,
+        Suspicious = 6
     }
 }
