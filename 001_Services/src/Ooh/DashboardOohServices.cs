@@ -12,6 +12,8 @@ using Services.Helpers;
 
 namespace Services.Ooh
 {
+    using Utility = Helpers.Utility;
+
     public class DashboardOohServices
     {
         private readonly DashboardOohRepository _dashboardOohRepository;

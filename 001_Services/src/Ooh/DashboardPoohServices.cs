@@ -10,6 +10,8 @@ using Repository.FollowUp;
 
 namespace Services.Ooh
 {
+    using Utility = Helpers.Utility;
+
     /// <summary>
     /// Builds the dashboard figures from the Ooh repository. Every method passes the filter
     /// straight through, except that Anunciantes may rewrite it first.
