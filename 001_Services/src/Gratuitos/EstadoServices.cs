@@ -1,5 +1,6 @@
 using Entities.Gratuitos;
 using Entities._Shared;
+using Estado = Entities.Gratuitos.Estado;
 using Repository.Gratuitos;
 using System.Collections.Generic;
 

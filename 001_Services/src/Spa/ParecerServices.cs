@@ -483,7 +483,7 @@ namespace Services.Spa
             return await _parecerRepository.GetCirculacaoOnlySPA(CirculacaoSPA);
         }
 
-        public async Task<IEnumerable<Filiado>> GetFiliadoList()
+        public async Task<IEnumerable<Entities.Spa.Filiado>> GetFiliadoList()
         {
             return await _parecerRepository.GetFiliadoList();
         }

@@ -1,0 +1,9 @@
+namespace Entities.DomainServices
+{
+    public class LoginDS
+    {
+        public string email { get; set; }
+        public string password { get; set; }
+        public string newPassword { get; set; }
+    }
+}
