@@ -4,5 +4,6 @@ namespace Entities.DomainServices
     {
         public string email { get; set; }
         public string password { get; set; }
+        public string newPassword { get; set; }
     }
 }
