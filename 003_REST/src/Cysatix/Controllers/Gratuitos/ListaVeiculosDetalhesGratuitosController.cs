@@ -1,6 +1,6 @@
-using REST.Cysatix.Entities.Gratuitos;
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services.Gratuitos;
+using Entities.Gratuitos;
+using Entities._Shared;
+using Services.Gratuitos;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

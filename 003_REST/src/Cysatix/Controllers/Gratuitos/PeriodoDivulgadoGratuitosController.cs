@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services.Gratuitos;
+using Entities._Shared;
+using Services.Gratuitos;
 using System.Web.Http;
 using System.Web.Http.Cors;
 

@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities.Relatorios;
-using REST.Cysatix.Services.Relatorios;
+using Entities.Relatorios;
+using Services.Relatorios;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

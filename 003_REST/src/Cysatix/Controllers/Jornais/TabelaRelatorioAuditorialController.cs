@@ -1,7 +1,7 @@
-using REST.Cysatix.Entities.Relatorios;
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services.Jornais;
-using REST.Cysatix.Services.Relatorios;
+using Entities.Relatorios;
+using Entities._Shared;
+using Services.Jornais;
+using Services.Relatorios;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities.Jornais;
-using REST.Cysatix.Services.Jornais;
+using Entities.Jornais;
+using Services.Jornais;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

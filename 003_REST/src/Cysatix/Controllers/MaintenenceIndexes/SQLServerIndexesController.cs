@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities.MaintenanceIndexes;
-using REST.Cysatix.Services.MaintenanceIndexes;
+using Entities.MaintenanceIndexes;
+using Services.MaintenanceIndexes;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Web.Http;

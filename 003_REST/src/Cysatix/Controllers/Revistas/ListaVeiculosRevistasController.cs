@@ -1,6 +1,6 @@
-using REST.Cysatix.Entities.Revistas;
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services.Revistas;
+using Entities.Revistas;
+using Entities._Shared;
+using Services.Revistas;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

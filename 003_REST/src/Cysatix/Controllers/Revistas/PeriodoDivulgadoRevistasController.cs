@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services.Revistas;
+using Entities._Shared;
+using Services.Revistas;
 using System.Web.Http;
 using System.Web.Http.Cors;
 

@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services.Totalview;
+using Entities._Shared;
+using Services.Totalview;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

@@ -7,17 +7,17 @@ namespace REST.Cysatix.Controllers.Totalview;
 public class PeriodoDivulgadoTotalviewController : ApiController
 {
     #region Constructor
-    private REST.Cysatix.Services.Totalview.PeriodoDivulgadoServices _periodoDivulgadoServices;
+    private Services.Totalview.PeriodoDivulgadoServices _periodoDivulgadoServices;
 
     public PeriodoDivulgadoTotalviewController()
     {
-        _periodoDivulgadoServices = new REST.Cysatix.Services.Totalview.PeriodoDivulgadoServices();
+        _periodoDivulgadoServices = new Services.Totalview.PeriodoDivulgadoServices();
     }
     #endregion Constructor
 
     #region Methods
     [REST.Cysatix.Filters.DeflateCompression]
-    public REST.Cysatix.Entities._Shared.PeriodoDivulgado Get([FromUri] string plataforma)
+    public Entities._Shared.PeriodoDivulgado Get([FromUri] string plataforma)
     {
         return _periodoDivulgadoServices.Get(plataforma);
     }

@@ -1,8 +1,8 @@
-using REST.Cysatix.Services._Shared;
+using Services._Shared;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;
-using REST.Cysatix.Entities._Shared;
+using Entities._Shared;
 
 namespace REST.Cysatix.Controllers._Shared;
 

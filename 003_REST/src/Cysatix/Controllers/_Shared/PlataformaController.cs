@@ -1,8 +1,8 @@
-using REST.Cysatix.Services._Shared;
+using Services._Shared;
 using System.Web.Http.Cors;
 using System.Web.Http;
 using System.Collections.Generic;
-using REST.Cysatix.Entities._Shared;
+using Entities._Shared;
 
 namespace REST.Cysatix.Controllers._Shared;
 

@@ -1,5 +1,5 @@
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services._Shared;
+using Entities._Shared;
+using Services._Shared;
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Web.Http;
 using System.Web.Http.Cors;
-using REST.Cysatix.Entities._Shared;
-using REST.Cysatix.Services._Shared;
+using Entities._Shared;
+using Services._Shared;
 
 namespace REST.Cysatix.Controllers._Shared;
 
