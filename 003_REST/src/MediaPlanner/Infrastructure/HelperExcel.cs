@@ -58,7 +58,7 @@ namespace REST.MediaPlanner.Infrastructure
         /// With a period, row 1 holds the period, row 2 the name, row 3 the headers and data starts
         /// on row 4. Without a period, everything moves up one row.
         /// </summary>
-        public static ExcelWorksheet ExportExcel<T>(List<T> list, ExcelPackage pck, string name, string period)
+        public static ExcelWorksheet ExportExcel<T>(List<T> list, ExcelPackage pck, string name, string period = null)
         {
             // Add throws if the workbook already has a sheet with this name.
             ExcelWorksheet sheet1 = pck.Workbook.Worksheets.Add(name);
@@ -69,13 +69,14 @@ namespace REST.MediaPlanner.Infrastructure
             // The merged bands span one cell per property, matching the table width.
             int colCount = type.GetProperties().Count();
 
+            ExcelRange header;
             ExcelRange Rng = sheet1.Cells[rowCount, 1];
 
             if (!string.IsNullOrEmpty(period))
             {
                 Rng.LoadFromText(period);
 
-                var header = sheet1.Cells[rowCount, 1, rowCount, colCount];
+                header = sheet1.Cells[rowCount, 1, rowCount, colCount];
                 header.Merge = true;
                 header.Style.Font.Bold = true;
                 header.Style.Fill.PatternType = ExcelFillStyle.Solid;
@@ -114,7 +115,7 @@ namespace REST.MediaPlanner.Infrastructure
 
             // Styled before loading; LoadFromDataTable writes the column names into this row and
             // the data below it.
-            var header = sheet1.Cells[rowCount, 1, rowCount, colCount];
+            header = sheet1.Cells[rowCount, 1, rowCount, colCount];
             header.AutoFilter = true;
             header.Style.Font.Bold = true;
             header.Style.Fill.PatternType = ExcelFillStyle.Solid;
