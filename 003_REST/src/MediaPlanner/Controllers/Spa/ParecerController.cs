@@ -111,7 +111,7 @@ namespace REST.MediaPlanner.Controllers.Spa
         }
 
         [HttpGet, Route("filiado/")]
-        public async System.Threading.Tasks.Task<IEnumerable<Filiado>> GetFiliadoList()
+        public async System.Threading.Tasks.Task<IEnumerable<Entities.Spa.Filiado>> GetFiliadoList()
         {
             return await _parecerServices.GetFiliadoList();
         }
