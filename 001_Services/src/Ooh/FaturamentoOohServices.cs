@@ -95,10 +95,10 @@ namespace Services.Ooh
         {
             var campanhas = faturar.Campanhas.ToList();
 
-            faturar.Nota.QtdCampanhas = campanhas.Count;
-            faturar.Nota.ValorCampanha = campanhas.Sum(s => s.ValorCampanha);
+            faturar.Faturamento.QtdCampanhas = campanhas.Count;
+            faturar.Faturamento.ValorCampanha = campanhas.Sum(s => s.ValorCampanha);
 
-            int idFaturamento = await _faturamentoOohRepository.InsertFaturamento(faturar.Nota);
+            int idFaturamento = await _faturamentoOohRepository.InsertFaturamento(faturar.Faturamento);
             if (idFaturamento == 0)
                 return 0;
 

@@ -12,22 +12,22 @@ namespace Repository.Ooh
     public class CampaignReportOohRepository
     {
         /// <summary>
-        /// One row per scheduled campaign, newest first: the scheduled points, those already
-        /// verified and those whose campaign was validated. Entries with no campaign are left out.
+        /// One row per scheduled campaign, newest first: Previsto counts its scheduled point checks
+        /// and Realizado those already verified. Entries with no campaign are left out.
         /// </summary>
         public IEnumerable<CampaignReport> Get()
         {
             using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))
             {
                 string cmd = @"SELECT 
-                         PR.[IdCampanha] AS IdCampaign
-                        ,C.[Titulo] AS Campaign
-                        ,V.[Descricao] AS Vehicle
-                        ,C.[DataInicio] AS StartDate
-                        ,C.[DataFim] AS EndDate
-                        ,COUNT(PR.[IdProgramacao]) AS QttPoints
-                        ,COUNT(PR.[DataVerificacao]) AS QttVerified
-                        ,SUM(CASE WHEN PR.[ValidaCampanha] = 1 THEN 1 ELSE 0 END) AS QttValidated
+                         PR.[IdCampanha]
+                        ,C.[Titulo]
+                        ,C.[Anunciante]
+                        ,V.[Descricao] AS Veiculo
+                        ,C.[DataInicio]
+                        ,C.[DataFim]
+                        ,COUNT(PR.[IdProgramacao]) AS Previsto
+                        ,COUNT(PR.[DataVerificacao]) AS Realizado
                     FROM 
                         [mooh].[dbo].[Programacao] PR
                     INNER JOIN 
@@ -37,6 +37,7 @@ namespace Repository.Ooh
                     GROUP BY
                          PR.[IdCampanha]
                         ,C.[Titulo]
+                        ,C.[Anunciante]
                         ,V.[Descricao]
                         ,C.[DataInicio]
                         ,C.[DataFim]

@@ -30,7 +30,7 @@ namespace Repository.Ooh
         /// other users are limited by company and, unless bypassAnunciante is set, by their
         /// advertisers (an empty list matches no campaign), as in FollowUpPainelRepository.
         /// </summary>
-        public async Task<IEnumerable<dynamic>> Campanhas(int? mes, int? ano, User user, List<int> anunciantes, bool bypassAnunciante)
+        public async Task<IEnumerable<dynamic>> Campanhas(string mes, string ano, User user, List<int> anunciantes, bool bypassAnunciante)
         {
             string strWhere = string.Empty;
             string strWhereAnunciante = string.Empty;
@@ -119,20 +119,22 @@ namespace Repository.Ooh
 
         /// <summary>
         /// One row per circuit of the campaign: its points and screens (a screen is a point code
-        /// and player code pair) and its planned plays, from CampanhaDashboardPrevisto, and its
-        /// plays from the chosen table. A circuit with no rows counts 0.
+        /// and player code pair) and its planned plays, from CampanhaDashboardPrevisto, its plays
+        /// from the chosen table and their share of the planned ones. A circuit with no rows
+        /// counts 0.
         /// </summary>
-        public async Task<IEnumerable<CircuitoCampanha>> Circuitos(string table, int idCampanha)
+        public async Task<IEnumerable<Circuito>> Circuitos(string table, int idCampanha)
         {
             using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))
             {
                 string query = $@" SELECT
                            CI.[IdCircuito]
-                          ,CI.[Descricao] AS Circuito
+                          ,CI.[Descricao]
                           ,ISNULL(PO.[Pontos], 0) AS Pontos
                           ,ISNULL(TE.[Telas], 0) AS Telas
                           ,ISNULL(PR.[Previsto], 0) AS Previsto
                           ,ISNULL(RE.[Realizado], 0) AS Realizado
+                          ,CASE WHEN ISNULL(PR.[Previsto], 0) = 0 THEN 0 ELSE CAST(ISNULL(RE.[Realizado], 0) AS DECIMAL(18,2)) * 100 / PR.[Previsto] END AS Percentual
                       FROM [mooh].[dbo].[CampanhaCircuito] CC
                       INNER JOIN [mooh].[dbo].[Circuito] CI ON CI.[IdCircuito] = CC.[IdCircuito]
                       LEFT JOIN (
@@ -165,7 +167,7 @@ namespace Repository.Ooh
                       WHERE CC.[IdCampanha] = @idCampanha
                       ORDER BY CI.[Descricao];";
 
-                return await connection.QueryAsync<CircuitoCampanha>(query, new { idCampanha });
+                return await connection.QueryAsync<Circuito>(query, new { idCampanha });
             }
         }
 
@@ -208,7 +210,6 @@ namespace Repository.Ooh
             {
                 string query = $@" SELECT
                            C.[IdVeiculo]
-                          ,CDP.[IdCircuito]
                           ,CDP.[Data]
                           ,CDP.[DiaDaSemana]
                           ,CDP.[CodigoPontoOohFiliado]
@@ -322,7 +323,7 @@ namespace Repository.Ooh
         /// <summary>
         /// Per cause of invalidation: the number of rows and the plays they hold.
         /// </summary>
-        public async Task<IEnumerable<IndicadorInvalidado>> TotalRealizadoPorIndicadores(int idCampanha, int[] idCircuitos)
+        public async Task<IEnumerable<TotalRealizadoIndicador>> TotalRealizadoPorIndicadores(int idCampanha, int[] idCircuitos)
         {
             string stringCircuitos = idCircuitos != null && idCircuitos.Any() ? "AND [IdCircuito] IN @idCircuitos" : string.Empty;
 
@@ -337,7 +338,7 @@ namespace Repository.Ooh
                             {stringCircuitos}
                       GROUP BY [IdStatusInvalidado];";
 
-                return await connection.QueryAsync<IndicadorInvalidado>(query, new { idCampanha, idCircuitos });
+                return await connection.QueryAsync<TotalRealizadoIndicador>(query, new { idCampanha, idCircuitos });
             }
         }
 
