@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -9,8 +10,9 @@ namespace Tests.Revenue
         [Fact]
         public void AnswersTheUnitValueInForce()
         {
+            var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             Db.Sql("REVENUE", "DELETE FROM [revenue].[dbo].[ubc]");
-            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[ubc] ([idUbc], [startPeriod], [endPeriod], [value]) VALUES (1, '2000-01-01', '2001-12-31', 0.5), (2, '2002-01-01', NULL, 1.25)");
+            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[ubc] ([idUbc], [startPeriod], [endPeriod], [value]) VALUES (1, '2000-01-01', @end, 0.5), (2, @month, NULL, 1.25)", new { end = month.AddDays(-1), month });
 
             var response = Api.Send(HttpMethod.Get, "revenue/ubc");
 

@@ -86,7 +86,7 @@ namespace Services.Revenue
             }
             catch (Exception e)
             {
-                return "Ocorreu um erro ao criar o usuário";
+                return "Erro ao cadastrar o desconto";
             }
         }
 

@@ -54,7 +54,7 @@ namespace Repository.Common
                 return "bg-light-orange";
             }
 
-            else if (!bonus.Contains("0.00%"))
+            else if (bonus != "0.00%")
             {
                 return "bg-light-blue";
             }

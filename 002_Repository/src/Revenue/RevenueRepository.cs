@@ -8,9 +8,9 @@ namespace Repository.Revenue
     {
         public async Task<float> GetLastUbc()
         {
-            // The unit price is the one in effect at the current time. The true flag is the only
-            // difference from WordsRevenueRepository.GetLastUbc.
-            return RevenueCommon.GetValueUbc(DateTime.Now, true);
+            // The unit price is the one in effect at the current time, as in
+            // WordsRevenueRepository.GetLastUbc.
+            return RevenueCommon.GetValueUbc(DateTime.Now, false);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Repository.Revenue
     public class WordsRevenueRepository
     {
         /// <summary>
-        /// Same lookup as RevenueRepository.GetLastUbc, but with the flag set to false.
+        /// Same lookup as RevenueRepository.GetLastUbc.
         /// </summary>
         public async Task<float> GetLastUbc()
         {

@@ -23,12 +23,12 @@ namespace REST.Cysatix.Controllers.Revenue
 
             ExcelWorksheet w = HelperExcel.ExportExcel(list, p, obj.title, string.Empty);
 
-            // Data rows are styled assuming the helper places the first item on row 4; for example
-            // item 0 is row 4 and item 2 is row 6. Changing the helper's start row requires
-            // changing this offset.
+            // Data rows are styled assuming the helper places the first item on row 3 (no period
+            // band); for example item 0 is row 3 and item 2 is row 5. Changing the helper's start
+            // row requires changing this offset.
             for (int i = 0; i < list.Count; i++)
             {
-                int row = i + 4;
+                int row = i + 3;
 
                 w.Cells["A" + row].Style.HorizontalAlignment = OfficeOpenXml.Style.ExcelHorizontalAlignment.Center;
                 // Columns B, C and D hold currency values shown with the R$ symbol and two
