@@ -143,9 +143,7 @@ namespace Repository.PosicaoParticipacao
                     foreach (var item in query)
                     {
                         var ordemPorVeiculo = listaVeiculos.Where(x => x.veiculo == item.veiculo && x.periodicidade == item.periodicidade && x.uf == item.uf).OrderBy(o => o.periodo);
-                        // The prior-year rows are matched by title only, not by state or
-                        // periodicity.
-                        var ordemPorVeiculoAnoAnterior = listaVeiculosAnoAnterior.Where(x => x.veiculo == item.veiculo).OrderBy(o => o.periodo);
+                        var ordemPorVeiculoAnoAnterior = listaVeiculosAnoAnterior.Where(x => x.veiculo == item.veiculo && x.periodicidade == item.periodicidade && x.uf == item.uf).OrderBy(o => o.periodo);
 
                         foreach (var ordem in ordemPorVeiculo)
                         {
@@ -387,9 +385,11 @@ namespace Repository.PosicaoParticipacao
             else if (categoria.Count == 6)
                 return "Controladas";
             else if (categoria.Count == 7)
-                return "Controladas";
-            else
+                return "Controladas, Jornal Pago";
+            else if (categoria.Count == 8)
                 return "Controladas, Revista Paga";
+            else
+                return "Controladas, Jornal Pago, Revista Paga";
         }
 
         /// <summary>
