@@ -57,8 +57,7 @@ namespace Repository.Jornais
                 catch{
                 }
                
-                // Print query grouped by month, format and sale type. idVeiculo and veiculo come
-                // from one arbitrary row per group. Only circulation types 1 and 2, and movement
+                // Print query grouped by month, title, format and sale type. Only circulation types 1 and 2, and movement
                 // types 1 to 5, are counted. The averages divide summed sales by the weekday
                 // counts held for the title and month.
                 string sql = $@"SELECT SQL_CACHE
@@ -99,9 +98,9 @@ namespace Repository.Jornais
                             AND P.codPublicacao NOT IN (942) 
                             {filtroPermissaoEstado}
                     GROUP BY
-                          periodo, idTipoFormato, idTipoVenda";
+                          periodo, idVeiculo, idTipoFormato, idTipoVenda";
 
-                // Digital query. It is grouped per title as well, unlike the print query. Movement
+                // Digital query. It is grouped per title as well. Movement
                 // type 6 is also included. Titles are matched to print titles by name, as in
                 // DetalhesRegiaoRepository. The state filter applies to the print title's home
                 // state.
