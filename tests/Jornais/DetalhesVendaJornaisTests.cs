@@ -8,14 +8,14 @@ namespace Tests.Jornais
 {
     public class DetalhesVendaJornaisTests
     {
-        // Titles 91011 (print, state 9101, daily), 91012 (print, state 9102, Mon/Wed/Fri), 91013 (digital edition of 91011).
+        // Titles 91011 (print, state 47, daily), 91012 (print, state 48, Mon/Wed/Fri), 91013 (digital edition of 91011).
         private static void InsertRows()
         {
             Db.MySql(@"DELETE FROM publicacao WHERE codPublicacao IN (91011, 91012, 91013);
                 DELETE FROM circulacao_jornal WHERE codPublicacao IN (91011, 91012, 91013);
                 DELETE FROM circulacao_jornal_dias_da_semana WHERE codPublicacao IN (91011, 91012, 91013);
                 INSERT INTO publicacao (codPublicacao, codTipoPublicacao, codCirculacao, nomePublicacao, codUfSede, status)
-                VALUES (91011, 1, 4, 'Venda Um 910', 9101, 'A'), (91012, 1, 4, 'Venda Dois 910', 9102, 'A'), (91013, 11, 4, 'Venda Um 910 - Digital', 9101, 'A');
+                VALUES (91011, 1, 4, 'Venda Um 910', 47, 'A'), (91012, 1, 4, 'Venda Dois 910', 48, 'A'), (91013, 11, 4, 'Venda Um 910 - Digital', 47, 'A');
                 INSERT IGNORE INTO tipo_circulacao VALUES (1, 'Venda Avulsa'), (2, 'Assinaturas');
                 INSERT INTO circulacao_jornal VALUES
                     (91011, 1, 1, 1, 2091, 700, 500, 500, 400, 400, 400, 400), (91011, 1, 2, 1, 2091, 4, 26, 0, 0, 0, 0, 0),
@@ -53,7 +53,7 @@ namespace Tests.Jornais
         {
             InsertRows();
 
-            Assert.Equal(new[] { "2091-01 91012 1/1 650 130 130" }, Post("", "{\"estados\": \"9102\"}"));
+            Assert.Equal(new[] { "2091-01 91012 1/1 650 130 130" }, Post("", "{\"estados\": \"48\"}"));
             Assert.Empty(Post("", "{\"estados\": \"x\"}"));
             Assert.Equal(4, Post("", "null").Length);
         }

@@ -8,19 +8,19 @@ namespace Tests.Jornais
 {
     public class TotalGeralJornaisTests
     {
-        // Titles 91001 (print, state 9101), 91002 (its digital edition), 91003 (print, state 9102); March 2091.
+        // Titles 91001 (print, state 47), 91002 (its digital edition), 91003 (print, state 48); March 2091.
         private static void InsertRows()
         {
-            Db.MySql(@"DELETE FROM geo_uf_cods WHERE cod_uf IN (9101, 9102); DELETE FROM geo_lat_long_city_br WHERE id = 91001;
+            Db.MySql(@"DELETE FROM geo_uf_cods WHERE cod_uf IN (47, 48); DELETE FROM geo_lat_long_city_br WHERE id = 91001;
                 DELETE FROM filiado_impresso WHERE codFiliado = 91001; DELETE FROM publicacao WHERE codPublicacao IN (91001, 91002, 91003);
                 DELETE FROM circulacao_jornal WHERE codPublicacao IN (91001, 91002, 91003);
                 DELETE FROM circulacao_jornal_dias_da_semana WHERE codPublicacao IN (91001, 91002, 91003);
-                INSERT INTO geo_uf_cods VALUES (9101, 'T1', 'Estado Um 910', 9101), (9102, 'T2', 'Estado Dois 910', 9101);
-                INSERT INTO geo_lat_long_city_br VALUES (91001, 9101, 1, 'Cidade 910');
-                INSERT INTO filiado_impresso (codFiliado, nomeFiliado, site, codUf, codCidade) VALUES (91001, 'Filiado 910', 'f910.example', 9101, 1);
+                INSERT INTO geo_uf_cods VALUES (47, 'T1', 'Estado Um 910', 47), (48, 'T2', 'Estado Dois 910', 47);
+                INSERT INTO geo_lat_long_city_br VALUES (91001, 47, 1, 'Cidade 910');
+                INSERT INTO filiado_impresso (codFiliado, nomeFiliado, site, codUf, codCidade) VALUES (91001, 'Filiado 910', 'f910.example', 47, 1);
                 INSERT INTO publicacao (codPublicacao, codFiliado, codTipoPublicacao, codCirculacao, nomePublicacao, codUfSede, codCidadeSede, status)
-                VALUES (91001, 91001, 1, 4, 'Total Um 910', 9101, 1, 'A'), (91002, 91001, 11, 4, 'Total Um 910 - Digital', 9101, 1, 'A'),
-                       (91003, 91001, 1, 4, 'Total Dois 910', 9102, 1, 'A');
+                VALUES (91001, 91001, 1, 4, 'Total Um 910', 47, 1, 'A'), (91002, 91001, 11, 4, 'Total Um 910 - Digital', 47, 1, 'A'),
+                       (91003, 91001, 1, 4, 'Total Dois 910', 48, 1, 'A');
                 INSERT IGNORE INTO tipo_circulacao VALUES (1, 'Venda Avulsa'), (2, 'Assinaturas');
                 INSERT IGNORE INTO tipo_publicacao VALUES (1, 'Diário'), (11, 'Digital');
                 INSERT IGNORE INTO tipo_movimento VALUES (1, 'Normal'), (6, 'Digital');
@@ -48,7 +48,7 @@ namespace Tests.Jornais
 
             Assert.Equal(new[] { "91001:1:1", "91003:1:1", "91001:2:1" }, rows.Select(r => $"{r["idVeiculo"]}:{r["idTipoFormato"]}:{r["idTipoMovimento"]}"));
             var print = rows[0];
-            Assert.Equal("Total Um 910|Filiado 910|f910.example|Cidade 910|T1|910100001|D,S,T,Q,Q,S,S|30",
+            Assert.Equal("Total Um 910|Filiado 910|f910.example|Cidade 910|T1|4700001|D,S,T,Q,Q,S,S|30",
                 string.Join("|", print["veiculo"], print["nomeFiliado"], print["site"], print["cidade"], print["uf"], print["idCidade"], print["diasDaSemana"], print["qtdeDias"]));
             Assert.Equal(new[] { 2600.0, 100, 3300, 110 }, new[] { (double)print["totalSegSab"], (double)print["mediaSegSab"], (double)print["totalSegDom"], (double)print["mediaSegDom"] });
             var digital = rows[2];
@@ -60,8 +60,8 @@ namespace Tests.Jornais
         {
             InsertRows();
 
-            Assert.Equal(new[] { 91001, 91001 }, Post("9101").Select(r => (int)r["idVeiculo"]));
-            Assert.Equal(new[] { 91003 }, Post(" 9102, x").Select(r => (int)r["idVeiculo"]));
+            Assert.Equal(new[] { 91001, 91001 }, Post("47").Select(r => (int)r["idVeiculo"]));
+            Assert.Equal(new[] { 91003 }, Post(" 48, x").Select(r => (int)r["idVeiculo"]));
         }
     }
 }
