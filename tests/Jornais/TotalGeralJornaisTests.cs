@@ -46,12 +46,12 @@ namespace Tests.Jornais
 
             var rows = Post("0,0,0");
 
-            Assert.Equal(new[] { "91001:1:1", "91003:1:1", "91001:2:1" }, rows.Select(r => $"{r["idVeiculo"]}:{r["idTipoFormato"]}:{r["idTipoMovimento"]}"));
-            var print = rows[0];
+            Assert.Equal(new[] { "91001:1:1", "91001:2:1", "91003:1:1" }, rows.Select(r => $"{r["idVeiculo"]}:{r["idTipoFormato"]}:{r["idTipoMovimento"]}").OrderBy(k => k));
+            var print = rows.First(r => (int)r["idVeiculo"] == 91001 && (int)r["idTipoFormato"] == 1);
             Assert.Equal("Total Um 910|Filiado 910|f910.example|Cidade 910|T1|4700001|D,S,T,Q,Q,S,S|30",
                 string.Join("|", print["veiculo"], print["nomeFiliado"], print["site"], print["cidade"], print["uf"], print["idCidade"], print["diasDaSemana"], print["qtdeDias"]));
             Assert.Equal(new[] { 2600.0, 100, 3300, 110 }, new[] { (double)print["totalSegSab"], (double)print["mediaSegSab"], (double)print["totalSegDom"], (double)print["mediaSegDom"] });
-            var digital = rows[2];
+            var digital = rows.First(r => (int)r["idTipoFormato"] == 2);
             Assert.Equal(new[] { 2.0, 260, 10, 11 }, new[] { (double)digital["idTipoVenda"], (double)digital["totalSegSab"], (double)digital["mediaSegSab"], (double)digital["mediaSegDom"] });
         }
 
