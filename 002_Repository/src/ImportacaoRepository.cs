@@ -1593,10 +1593,8 @@ namespace Repository
             using (IDbConnection connection = BaseRepository.ConnectionMySQLQuavomex())
             {
                 // Prices are taken from precos with no Ordem filter, unlike the magazine query, so
-                // a publication with several price rows in one period yields several rows. The
-                // publication column is returned as codigo_publica, not aliased as in the other
-                // queries.
-                string sqlComplementar = @"SELECT codigo_publica,
+                // a publication with several price rows in one period yields several rows.
+                string sqlComplementar = @"SELECT codigo_publica AS codPublicacao,
                                             right(periodo,2) AS mes, 
                                             left(periodo,4) AS ano,
                                             PR_02 AS precoCapaDiasUteis, 

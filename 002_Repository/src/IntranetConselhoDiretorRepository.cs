@@ -44,8 +44,8 @@ namespace Repository
         }
 
         /// <summary>
-        /// Unlike the other Save methods this returns nothing and the INSERT does not read
-        /// LAST_INSERT_ID(), so after an insert the passed object's Id stays 0.
+        /// Unlike the other Save methods this returns nothing; after an insert the new id is read
+        /// back into the passed object on the same connection.
         /// </summary>
         public async Task SaveConselhoDiretorPresidencia(ConselhoDiretorPresidencia conselhoDiretorPresidencia)
         {
@@ -97,7 +97,9 @@ namespace Repository
                                                 @Vice2Email,
                                                 @Vigencia);";
 
+                    connection.Open();
                     await connection.ExecuteAsync(query, conselhoDiretorPresidencia);
+                    conselhoDiretorPresidencia.Id = await connection.ExecuteScalarAsync<int>("SELECT LAST_INSERT_ID();");
                 }
             }
         }
