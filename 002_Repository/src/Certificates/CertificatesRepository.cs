@@ -172,7 +172,7 @@ namespace Repository.Certificates
                                     AND DC.semana_ano IS NULL 
                                     AND STR_TO_DATE(CONCAT(DC.ano,'-',DC.mes,'-',1), '%Y-%c-%e') < '2017-04-01'
                                GROUP BY 
-                                    DC.ano, DC.mes 
+                                    DC.cod_filiado, DC.ano, DC.mes 
                                ORDER BY 
                                     Period DESC;";
                             break;
