@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
@@ -65,7 +66,11 @@ namespace Services.Spa
                         await _usuarioRepository.SaveUsuario(transaction, new Usuario { IdUsuario = usuarioConfig.IdUsuario, UsuarioConfig = usuarioConfig }, IdOrigemLegado);
 
                     foreach (var parecer in pareceres)
+                    {
+                        // The legacy tables keep no creation or update time: the import's own moment is written.
+                        parecer.Criacao = parecer.Atualizacao = DateTime.Now;
                         await _parecerRepository.InsertOldParecer(transaction, parecer, IdOrigemLegado);
+                    }
 
                     foreach (var parecerPublicacao in parecerPublicacoes)
                         await _parecerRepository.InsertOldParecerPublicacao(transaction, parecerPublicacao);
