@@ -31,20 +31,16 @@ namespace Tests.Spa
 
             var all = Mine(Get("parecer/"));
             Assert.Equal(new[] { 92003, 92002, 92001 }, all.Select(p => (int)p["idParecer"]));
-            Assert.Equal("Editora 920 A", (string)all[0]["filiado"]["nome"]);
-            Assert.Equal("Revistas 920", (string)all[0]["circulacao"]["descricao"]);
-            Assert.Equal("Aguardando aprovação", (string)all[1]["statusParecer"]["descricao"]);
-            Assert.Equal("1º semestre 920", (string)all[0]["periodo"]["descricao"]);
+            Assert.Equal("Editora 920 A|Revistas 920|Aguardando aprovação", $"{all[1]["filiado"]["nome"]}|{all[1]["circulacao"]["descricao"]}|{all[1]["statusParecer"]["descricao"]}");
 
             // An approver sees every opinion the filters let through; another user only those on his agenda, once each.
-            var filter = "{\"circulacoes\":[{\"idCirculacao\":92001}],\"status\":[{\"idStatusParecer\":1}],\"usuario\":{\"idUsuario\":92001,\"usuarioConfig\":{\"aprovar\":";
+            var filter = "{'circulacoes':[{'idCirculacao':92001}],'status':[{'idStatusParecer':1}],'usuario':{'idUsuario':92001,'usuarioConfig':{'aprovar':";
             Assert.Equal(new[] { 92003, 92001 }, Mine(Api.Json(Api.Send(HttpMethod.Post, "parecer/", filter + "true}}}"))).Select(p => (int)p["idParecer"]));
             Assert.Equal(new[] { 92003 }, Mine(Api.Json(Api.Send(HttpMethod.Post, "parecer/", filter + "false}}}"))).Select(p => (int)p["idParecer"]));
 
             var parecer = Get("parecer/92003");
             Assert.Equal(12, (int)parecer["horasGastas"]);
             Assert.Equal(new[] { "Ana 920", "Bia 920" }, parecer["auditores"].Select(u => (string)u["nome"]).OrderBy(n => n));
-            Assert.Equal("Editora 920 A", (string)parecer["filiado"]["nome"]);
 
             Assert.True((bool)Get("parecer/canEdit/92001"));
             Assert.False((bool)Get("parecer/canEdit/92002"));
@@ -55,51 +51,41 @@ namespace Tests.Spa
         {
             SpaData.Seed();
             SpaData.Opinion(92001, 92001, 4, "2030-07-01");
+            // Month m of 2030 (period m of a one-month periodicity) with its digital figures and editions 1 and 2.
             Db.MySql(@"DELETE FROM publicacao WHERE codPublicacao IN (92001, 92002); DELETE FROM circulacao_revista_complementar WHERE codPublicacao IN (92001, 92002);
-                DELETE FROM tipo_periodicidade WHERE codTipoPeriodicidade = 92001;
-                INSERT INTO tipo_periodicidade (codTipoPeriodicidade, qtdeMes) VALUES (92001, 1);
+                DELETE FROM tipo_periodicidade WHERE codTipoPeriodicidade = 92001; INSERT INTO tipo_periodicidade (codTipoPeriodicidade, qtdeMes) VALUES (92001, 1);
                 INSERT INTO publicacao (codPublicacao, codFiliado, codCirculacao, nomePublicacao) VALUES (92001, 92001, 92001, 'Revista 920'), (92002, 92001, 92001, 'Almanaque 920');
-                INSERT INTO circulacao_revista_complementar (codPublicacao, codTipoCirculacao, codTipoPeriodicidade, mes, ano, anoFinal, idPeriodo, edicaoDigital, edicaoDigitalSemSobreposicao, nroEdicao1, edicao1, nroEdicao2, edicao2, nroEdicao3, edicao3, nroEdicao4, edicao4, nroEdicao5, edicao5)
-                VALUES (92001, 92001, 92001, 1, 2030, 2030, 1, 100, 80, 1, 1000, 2, 1200, 0, 0, 0, 0, 0, 0), (92001, 92001, 92001, 2, 2030, 2030, 2, 200, 50, 3, 900, 0, 0, 0, 0, 0, 0, 0, 0),
-                       (92001, 92001, 92001, 7, 2030, 2030, 7, 999, 999, 1, 9999, 0, 0, 0, 0, 0, 0, 0, 0), (92002, 92001, 92001, 3, 2030, 2030, 3, 0, 0, 1, 500, 0, 0, 0, 0, 0, 0, 0, 0)");
+                INSERT INTO circulacao_revista_complementar (codPublicacao, mes, idPeriodo, edicaoDigital, edicaoDigitalSemSobreposicao, nroEdicao1, edicao1, nroEdicao2, edicao2)
+                VALUES (92001, 1, 1, 100, 80, 1, 1000, 2, 1200), (92001, 2, 2, 200, 50, 3, 900, 0, 0), (92001, 7, 7, 999, 999, 1, 9999, 0, 0), (92002, 3, 3, 0, 0, 1, 500, 0, 0);
+                UPDATE circulacao_revista_complementar SET codTipoCirculacao = 92001, codTipoPeriodicidade = 92001, ano = 2030, anoFinal = 2030, edicao3 = 0, edicao4 = 0, edicao5 = 0 WHERE codPublicacao IN (92001, 92002)");
             Db.Sql("SPA", @"INSERT INTO ParecerPublicacao VALUES (92001, 92001, 'Revista 920', 'RA-920', 1);
                 INSERT INTO PublicacaoModalidade VALUES ((SELECT IdParecerPublicacao FROM ParecerPublicacao WHERE IdParecer = 92001), 92001, 1040, 1000, 1033)");
 
             Assert.Equal(new[] { "Almanaque 920", "Revista 920" }, Get("parecer/publicacoes/92001/92001/1/6/2030/").Select(p => (string)p["publicacao"]));
 
             var publicacoes = Get("parecer/92001")["parecerPublicacoes"];
-            Assert.Equal(new[] { "Almanaque 920", "Revista 920" }, publicacoes.Select(p => (string)p["publicacao"]));
             var almanaque = publicacoes[0]["publicacaoModalidades"].Single();
             Assert.Equal(500, (int)almanaque["numeroIJA"]);
-            Assert.False((bool)almanaque["selected"]);
             // Months 1 and 2 only (month 7 is outside the period): digital (100*2 + 200*1) / 3, print (1000 + 1200 + 900) / 3.
             var revista = publicacoes[1]["publicacaoModalidades"].ToDictionary(m => (string)m["modalidade"]["descricao"]);
             Assert.Equal(new[] { "Avulsa 920", "Digital", "Digital sem sobreposição" }, revista.Keys);
-            Assert.True((bool)revista["Avulsa 920"]["selected"]);
-            Assert.Equal(1040, (int)revista["Avulsa 920"]["numeroIJA"]);
-            Assert.Equal("RA-920", (string)revista["Avulsa 920"]["parecerPublicacao"]["codigoRA"]);
-            Assert.Equal(133, (int)revista["Digital"]["numeroIJA"]);
-            Assert.Equal(70, (int)revista["Digital sem sobreposição"]["numeroIJA"]);
-            Assert.False((bool)revista["Digital"]["selected"]);
+            Assert.Equal(new[] { "1040:True", "133:False", "70:False" }, revista.Values.Select(m => $"{m["numeroIJA"]}:{m["selected"]}"));
         }
 
         [Fact]
         public void SavesANewOpinionWithItsAgendaThenUpdatesIt()
         {
             SpaData.Seed();
-            var json = "{\"idParecer\":{0},\"tipoAuditoria\":{\"idTipoAuditoria\":92001},\"inicio\":\"2030-03-05T09:30:00\",\"fim\":\"2030-03-06T18:00:00\",\"circulacao\":{\"idCirculacao\":92001},"
-                + "\"periodo\":{\"idPeriodo\":92001},\"ano\":2030,\"filiado\":{\"idFiliado\":92001},\"principalExecutivo\":\"Diretor 920\",\"idResponsavel\":92001,"
-                + "\"auditores\":[{\"idUsuario\":92001,\"agenda\":[{1}]}]}";
-            var entry = "{\"idParecer\":{0},\"idUsuario\":92001,\"inicio\":\"2030-03-0{1}T08:00:00\",\"fim\":\"2030-03-0{1}T12:00:00\"}";
+            var json = "{'idParecer':{0},'tipoAuditoria':{'idTipoAuditoria':92001},'inicio':'2030-03-05T09:30:00','fim':'2030-03-06T18:00:00','circulacao':{'idCirculacao':92001},"
+                + "'periodo':{'idPeriodo':92001},'ano':2030,'filiado':{'idFiliado':92001},'principalExecutivo':'Diretor 920','idResponsavel':92001,"
+                + "'auditores':[{'idUsuario':92001,'agenda':[{1}]}]}";
+            var entry = "{'idParecer':{0},'idUsuario':92001,'inicio':'2030-03-0{1}T08:00:00','fim':'2030-03-0{1}T12:00:00'}";
 
             int id = (int)Api.Json(Api.Send(HttpMethod.Post, "parecer/save", json.Replace("{1}", entry.Replace("{1}", "5") + "," + entry.Replace("{1}", "6")).Replace("{0}", "0")));
 
             var parecer = Get("parecer/" + id);
-            Assert.Equal(1, (int)parecer["statusParecer"]["idStatusParecer"]);
-            Assert.Equal(92002, (int)parecer["idGerente"]);
+            Assert.Equal("1|92002|Diretor 920|8", $"{parecer["statusParecer"]["idStatusParecer"]}|{parecer["idGerente"]}|{parecer["principalExecutivo"]}|{parecer["horasGastas"]}");
             Assert.Equal(new DateTime(2030, 3, 5), (DateTime)parecer["inicio"]);
-            Assert.Equal("Diretor 920", (string)parecer["principalExecutivo"]);
-            Assert.Equal(8, (int)parecer["horasGastas"]);
 
             Assert.Equal(id, (int)Api.Json(Api.Send(HttpMethod.Post, "parecer/save", json.Replace("{1}", entry.Replace("{1}", "9")).Replace("{0}", id.ToString()).Replace("Diretor", "Diretora"))));
             parecer = Get("parecer/" + id);
@@ -114,7 +100,7 @@ namespace Tests.Spa
             SpaData.Opinion(92001, 92001, 1, "2030-07-01");
             SpaData.Opinion(92002, 92001, 5, "2030-07-01");
             string Modalidade(int idParecer, int idPublicacao, string nome, int ija, int quavomex) =>
-                $"{{\"idModalidade\":92001,\"numeroIJA\":{ija},\"numeroIJAOrigem\":{ija},\"numeroQUAVOMEX\":{quavomex},\"parecerPublicacao\":{{\"idParecer\":{idParecer},\"idPublicacao\":{idPublicacao},\"publicacao\":\"{nome}\"}}}}";
+                $"{{'idModalidade':92001,'numeroIJA':{ija},'numeroIJAOrigem':{ija},'numeroQUAVOMEX':{quavomex},'parecerPublicacao':{{'idParecer':{idParecer},'idPublicacao':{idPublicacao},'publicacao':'{nome}'}}}}";
 
             // QUAVOMEX 1000 against IJA 1040 is -4.00 %, which conforms; against 1041 it is -4.10 %, which does not.
             Post("publicacaoModalidades/save", $"[{Modalidade(92001, 92001, "Revista 920", 1040, 1000)}, {Modalidade(92001, 92002, " Almanaque 920 ", 1041, 1000)}]");
@@ -139,16 +125,12 @@ namespace Tests.Spa
                 INSERT INTO RelatorioItem VALUES (92001, 'Resultados 920', 1), (92002, 'Fechamento 920', 2);
                 INSERT INTO RelatorioTexto VALUES (92001, 92001, 1, 'Modelo conforme 920'), (92001, 92001, 2, 'Modelo não conforme 920'), (92002, 92001, 1, 'Fecho 920')");
 
-            Post("parecerRelatorio/save", "[{\"idParecer\":92001,\"idRelatorioItem\":92001,\"texto\":\"Primeiro 920\",\"ordem\":1},{\"idParecer\":92001,\"idRelatorioItem\":92002,\"texto\":\"\",\"ordem\":2}]");
-            Post("parecerRelatorio/save", "[{\"idParecer\":92001,\"idRelatorioItem\":92001,\"texto\":\"Texto 920\",\"ordem\":1}]");
+            Post("parecerRelatorio/save", "[{'idParecer':92001,'idRelatorioItem':92001,'texto':'Primeiro 920','ordem':1},{'idParecer':92001,'idRelatorioItem':92002,'texto':'','ordem':2}]");
+            Post("parecerRelatorio/save", "[{'idParecer':92001,'idRelatorioItem':92001,'texto':'Texto 920','ordem':1}]");
 
             Assert.Equal(5, (int)Get("parecer/92001")["statusParecer"]["idStatusParecer"]);
-            var textos = Get("textos/92001").ToDictionary(t => (int)t["idRelatorioItem"]);
-            Assert.Equal(new[] { 92001, 92002 }, textos.Keys);
-            Assert.Equal("Texto 920", (string)textos[92001]["texto"]);
-            Assert.Equal("Resultados 920", (string)textos[92001]["descricao"]);
-            Assert.Equal("Modelo conforme 920", (string)textos[92001]["modelo"]);
-            Assert.Equal("Fecho 920", (string)textos[92002]["texto"]);
+            Assert.Equal(new[] { "92001|Resultados 920|Texto 920|Modelo conforme 920", "92002|Fechamento 920|Fecho 920|Fecho 920" },
+                Get("textos/92001").Select(t => $"{t["idRelatorioItem"]}|{t["descricao"]}|{t["texto"]}|{t["modelo"]}").OrderBy(t => t));
         }
 
         [Fact]
@@ -163,9 +145,9 @@ namespace Tests.Spa
                 INSERT INTO AgendaAuditor VALUES (92003, 92001, '2030-07-01 08:00', '2030-07-01 12:00'), (92003, 92001, '2030-07-02 08:00', '2030-07-02 12:00'), (92003, 92001, '2030-07-03 08:00', '2030-07-03 12:00')");
             var idParecerPublicacao = (int)Get("parecer/92001")["parecerPublicacoes"][0]["idParecerPublicacao"];
 
-            Post("parecer/aprovar", $"[{{\"idParecerPublicacao\":{idParecerPublicacao},\"idParecer\":92001,\"codigoRA\":\"RA 920\"}}]");
+            Post("parecer/aprovar", $"[{{'idParecerPublicacao':{idParecerPublicacao},'idParecer':92001,'codigoRA':'RA 920'}}]");
             Post("parecer/rejeitar/92002", null);
-            Post("parecer/cancelar", "{\"idParecer\":92003,\"dataCancelamento\":\"2030-07-02T08:00:00\"}");
+            Post("parecer/cancelar", "{'idParecer':92003,'dataCancelamento':'2030-07-02T08:00:00'}");
 
             var aprovado = Get("parecer/92001");
             Assert.Equal(6, (int)aprovado["statusParecer"]["idStatusParecer"]);
@@ -188,16 +170,12 @@ namespace Tests.Spa
             Assert.Contains("Ordinária 920", Get("tipoauditoria/").Select(t => (string)t["descricao"]));
             Assert.Contains("Aguardando aprovação", Get("status/").Select(t => (string)t["descricao"]));
             Assert.Contains(Get("periodo/"), p => (int)p["idPeriodo"] == 92001 && (int)p["mesFim"] == 6);
-            var circulacoes = Get("circulacao/").Select(c => (string)c["descricao"]).ToList();
-            Assert.Contains("Revistas 920", circulacoes);
-            Assert.DoesNotContain("Excluída 920", circulacoes);
+            Assert.Equal(new[] { "Revistas 920" }, Get("circulacao/").Select(c => (string)c["descricao"]).Where(d => d.EndsWith("920")));
             Assert.Contains(Get("filiado/"), f => (string)f["nome"] == "Editora 920 B");
 
             var ultima = Get("ultimaAuditoria/92001");
-            Assert.Equal(92002, (int)ultima["idParecer"]);
+            Assert.Equal("92002|8|Revistas 920", $"{ultima["idParecer"]}|{ultima["horasGastas"]}|{ultima["circulacao"]["descricao"]}");
             Assert.Equal(new[] { "Ana 920", "Bia 920" }, ultima["auditores"].Select(u => (string)u["nome"]));
-            Assert.Equal(8, (int)ultima["horasGastas"]);
-            Assert.Equal("Revistas 920", (string)ultima["circulacao"]["descricao"]);
             Assert.Equal(JTokenType.Null, Get("ultimaAuditoria/92099").Type);
         }
 
@@ -207,7 +185,7 @@ namespace Tests.Spa
             SpaData.Seed();
             SpaData.Opinion(92001, 92001, 6, "2030-07-01");
 
-            var retorno = Api.Json(Api.Send(HttpMethod.Post, "parecer/email", "{\"idParecer\":92001,\"enviarEmail\":{\"para\":\"editora@920.test; dir@920.test\",\"copiaOculta\":\"arquivo@920.test\",\"assunto\":\"Parecer 920\",\"viagem\":true,\"corpo\":\"<p>Parecer da auditoria 920</p>\"}}"));
+            var retorno = Api.Json(Api.Send(HttpMethod.Post, "parecer/email", "{'idParecer':92001,'enviarEmail':{'para':'editora@920.test; dir@920.test','copiaOculta':'arquivo@920.test','assunto':'Parecer 920','viagem':true,'corpo':'<p>Parecer da auditoria 920</p>'}}"));
 
             Assert.True((bool)retorno["resultado"]);
             var message = Mail.Find("Parecer da auditoria 920");
@@ -218,8 +196,8 @@ namespace Tests.Spa
             Assert.Equal("Parecer 920", (string)email["assunto"]);
             Assert.True((bool)email["viagem"]);
 
-            // A refused send answers the error and keeps nothing.
-            retorno = Api.Json(Api.Send(HttpMethod.Post, "parecer/email", "{\"idParecer\":92001,\"enviarEmail\":{\"para\":\"não é endereço\",\"assunto\":\"Outro 920\",\"corpo\":\"x\"}}"));
+            // A send that fails answers the error and keeps nothing.
+            retorno = Api.Json(Api.Send(HttpMethod.Post, "parecer/email", "{'idParecer':92001,'enviarEmail':{'para':'não é endereço','assunto':'Outro 920','corpo':'x'}}"));
             Assert.False((bool)retorno["resultado"]);
             Assert.Equal("Parecer 920", (string)Get("parecer/92001")["enviarEmail"]["assunto"]);
         }

@@ -37,13 +37,13 @@ namespace Tests.Spa
         {
             SpaData.Seed();
 
-            Api.Send(HttpMethod.Post, "usuario/save/", "{\"idUsuario\":92003,\"usuarioConfig\":{\"idUsuarioConfig\":0,\"cor\":\"#920003\",\"agendar\":true}}");
+            Api.Send(HttpMethod.Post, "usuario/save/", "{'idUsuario':92003,'usuarioConfig':{'idUsuarioConfig':0,'cor':'#920003','agendar':true}}");
             var config = Get("usuario/92003")["usuarioConfig"];
             Assert.Equal("#920003", (string)config["cor"]);
             Assert.True((bool)config["agendar"]);
             Assert.False((bool)config["elaborar"]);
 
-            Api.Send(HttpMethod.Post, "usuario/save/", $"{{\"idUsuario\":92003,\"usuarioConfig\":{{\"idUsuarioConfig\":{config["idUsuarioConfig"]},\"cor\":\"#920004\",\"elaborar\":true}}}}");
+            Api.Send(HttpMethod.Post, "usuario/save/", $"{{'idUsuario':92003,'usuarioConfig':{{'idUsuarioConfig':{config["idUsuarioConfig"]},'cor':'#920004','elaborar':true}}}}");
             Assert.Single(Get("usuario/").Where(u => (int)u["idUsuario"] == 92003));
             config = Get("usuario/92003")["usuarioConfig"];
             Assert.Equal("#920004", (string)config["cor"]);
