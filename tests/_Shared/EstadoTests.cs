@@ -13,7 +13,7 @@ namespace Tests._Shared
             Db.MySql("INSERT INTO geo_uf_cods (cod_uf, estado, uf) VALUES (91, 'Zeta Teste', 'ZT'), (92, 'Alfa Teste', 'AT')");
             var controller = new EstadoController();
 
-            var estados = controller.Get().Where(e => e.idEstado >= 91).ToList();
+            var estados = controller.Get().Where(e => e.idEstado == 91 || e.idEstado == 92).ToList();
             Assert.Equal(new[] { "Alfa Teste", "Zeta Teste" }, estados.Select(e => e.descricaoEstado));
 
             var estado = controller.Get(91);
