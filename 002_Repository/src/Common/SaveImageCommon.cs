@@ -27,7 +27,7 @@ namespace Repository.Common
 
                 // The file is always encoded as JPEG whatever the extension of nameFile. An
                 // existing file is overwritten.
-                image.Save(path + @"\" + nameFile, ImageFormat.Jpeg);
+                image.Save(Path.Combine(path, nameFile), ImageFormat.Jpeg);
 
                 ms.Close();
                 ms.Dispose();

@@ -159,11 +159,10 @@ namespace Repository.Ooh
         {
             try
             {
-                // Keeps the first 10 characters, with a comma treated as a decimal point. For
-                // example, "-23,5505199" becomes "-23.550519". A value shorter than 10 characters
-                // makes Substring throw, which gives 0. Parsing uses the current culture's decimal
-                // separator.
-                return Convert.ToDouble(latOrLong.Replace(",", ".").Substring(0, 10));
+                // Keeps at most the first 10 characters, with a comma treated as a decimal point.
+                // For example, "-23,5505199" becomes "-23.550519". Parsing uses the current
+                // culture's decimal separator.
+                return Convert.ToDouble(latOrLong.Replace(",", ".").Substring(0, Math.Min(10, latOrLong.Length)));
             }
             catch
             {

@@ -81,7 +81,7 @@ namespace REST.Cysatix.Controllers.Ooh
             {
                 if (inventory.IdProfile.Equals((int)ProfileEnum.Fornecedor))
                 {
-                    SendEmail(model, inventory.ImageBytes);
+                    SendEmail(model, inventory.ImageBytes ?? new List<byte[]>());
                 }
                 return ApiResultFactory<ResultPutVM>.Builder(HttpStatusCode.OK, resultPutVM);
             }
