@@ -1,9 +1,11 @@
 using Newtonsoft.Json.Linq;
 using REST.Cysatix;
+using System.Configuration;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Web.Http;
 
@@ -16,6 +18,13 @@ namespace Tests
 
         private static HttpClient CreateClient()
         {
+            // System.Web's first use (HttpUtility, HttpRequest) swaps Mono's configuration for the web one, which holds
+            // no appSettings outside a host: that step is taken here and the app's configuration put back.
+            var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            var appConfig = ConfigurationManager.AppSettings != null ? system.GetValue(null) : null;
+            System.Web.HttpUtility.HtmlEncode("");
+            system.SetValue(null, appConfig);
+
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);
             // Register sets the JSON settings on the global configuration, which is this same one when hosted.
