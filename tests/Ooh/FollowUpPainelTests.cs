@@ -24,11 +24,11 @@ namespace Tests.Ooh
                 DELETE FROM [mooh].[dbo].[VeiculoPI] WHERE [IdVeiculoPI] = 91611;
                 DELETE FROM [mooh].[dbo].[Company] WHERE [idCompany] = 91611;
                 INSERT INTO [mooh].[dbo].[StatusCampanha] VALUES (7, 'Enviado para aprovação'), (8, 'Recusada'), (9, 'Aguardando o veículo'), (10, 'Reprovada pelo veículo'), (11, 'Aceito pelo contratante');
-                INSERT INTO [mooh].[dbo].[Veiculo] ([IdVeiculo], [Descricao], [Email], [IdCompany]) VALUES (91611, 'Telas 916', 'veic916@ooh.test', 91611);
+                INSERT INTO [mooh].[dbo].[Veiculo] ([IdVeiculo], [Descricao], [IdCompany]) VALUES (91611, 'Telas 916', 91611);
                 INSERT INTO [mooh].[dbo].[VeiculoPI] VALUES (91611, 'PI 916');
                 INSERT INTO [mooh].[dbo].[Company] VALUES (91611, 91611);
-                INSERT INTO [mooh].[dbo].[Campanha] ([IdCampanha], [IdStatusCampanha], [IdVeiculo], [IdVeiculoPI], [Titulo], [IdAnunciante], [CodigoFiliado], [Solicitante])
-                    VALUES (91611, 9, 91611, 91611, 'Própria 916', 91611, 91611, 'solic916@ooh.test'), (91612, 9, 91611, 91611, 'Contratada 916', 91611, 91612, 'solic916@ooh.test');
+                INSERT INTO [mooh].[dbo].[Campanha] ([IdCampanha], [IdStatusCampanha], [IdVeiculo], [IdVeiculoPI], [Titulo], [IdAnunciante], [CodigoFiliado])
+                    VALUES (91611, 9, 91611, 91611, 'Própria 916', 91611, 91611), (91612, 9, 91611, 91611, 'Contratada 916', 91611, 91612);
                 INSERT INTO [mooh].[dbo].[CampanhaFollowUp] ([IdCampanhaFollowUp], [IdStatusCampanha], [IdCampanha], [IdUsuario], [Usuario], [Auditor], [DataHora], [Observacao], [PossuiAprovacao], [Aprovado])
                     VALUES (91610, 7, 91611, 91611, 'Auditor', 1, '2020-01-01', 'Relatório 916', 0, 1), (91611, 7, 91612, 91611, 'Auditor', 1, '2020-01-01', 'Relatório 916', 0, 1),
                            (91612, 9, 91611, 91621, 'Vera', 0, '2020-01-02', 'http://rel/916', 1, NULL), (91613, 9, 91612, 91621, 'Vera', 0, '2020-01-02', 'ok', 1, NULL);");
@@ -80,7 +80,7 @@ namespace Tests.Ooh
         public async Task ApprovalByTheContractingVehicleIsFinalAndOtherwiseForwarded()
         {
             Seed();
-            Assert.Equal(JTokenType.Null, History(91611)[0]["aprovado"].Type);
+            Assert.Equal(JTokenType.Null, History(91611)[0]["aprovado"].Type); // also sets Api up before System.Web's first use
 
             Assert.True(await Approve(3, Step(91611, 91612, 9, "Aceite 916")));
             var steps = History(91611);
