@@ -31,7 +31,8 @@ CREATE TABLE [dbo].[Order] (
     [Cancel] BIT NOT NULL DEFAULT (0),
     [QttUpdate] INT NOT NULL DEFAULT (0),
     [LastUpdate] DATETIME NULL,
-    [RunLastUpdate] BIT NOT NULL DEFAULT (0)
+    -- 0 while an update waits to be run (UpdateCompletelyOrder sets it), 1 otherwise: a new order has none.
+    [RunLastUpdate] BIT NOT NULL DEFAULT (1)
 );
 CREATE UNIQUE INDEX [IX_Order_IdOrder] ON [dbo].[Order] ([IdOrder]);
 

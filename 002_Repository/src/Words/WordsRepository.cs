@@ -865,7 +865,7 @@ namespace Repository.Words
                                     FROM [dbo].[Order]                                    
                                     WHERE 
                                         [idOrder] = @IdOrder
-	                                    AND LastUpdate IS NULL";
+	                                    AND LastUpdate IS NOT NULL";
                 try
                 {
                     return await connection.ExecuteScalarAsync<bool>(sql, new { IdOrder = idOrder });
@@ -1374,7 +1374,7 @@ namespace Repository.Words
         {
             string geoKey = wordsFilter.WordsHeatMapFilter.GeoKey;
             string where = "WHERE IdAdminAreaLevel1 = @GeoKey";
-            if (wordsFilter.WordsHeatMapFilter.IsCountry)
+            if (wordsFilter.WordsHeatMapFilter.IsCountry || wordsFilter.WordsHeatMapFilter.IsDma)
             {
                 where = "WHERE CountryShortName = @GeoKey";
             }

@@ -161,12 +161,12 @@ namespace REST.MediaPlanner.Controllers.Words
 
             for (int i = 0; i < wordsNewOrder.WordsRejectedList.Length; i++)
             {
-                wordsNewOrder.WordsRejectedList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsRejectedList[i]).ToLower();
+                wordsNewOrder.WordsRejectedList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsRejectedList[i]).ToLower().Trim();
             }
 
             for (int i = 0; i < wordsNewOrder.WordsList.Length; i++)
             {
-                wordsNewOrder.WordsList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsList[i]).ToLower();
+                wordsNewOrder.WordsList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsList[i]).ToLower().Trim();
             }
 
             return await _wordsService.UpdateCompletelyOrder(wordsNewOrder);
@@ -181,12 +181,12 @@ namespace REST.MediaPlanner.Controllers.Words
             
             for (int i = 0; i < wordsNewOrder.WordsRejectedList.Length; i++)
             {
-                wordsNewOrder.WordsRejectedList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsRejectedList[i]).ToLower();
+                wordsNewOrder.WordsRejectedList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsRejectedList[i]).ToLower().Trim();
             }
 
             for (int i = 0; i < wordsNewOrder.WordsList.Length; i++)
             {
-                wordsNewOrder.WordsList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsList[i]).ToLower();
+                wordsNewOrder.WordsList[i] = Services.Helpers.AccentsHelper.Remove(wordsNewOrder.WordsList[i]).ToLower().Trim();
             }
 
             return await _wordsService.UpdateOrder(wordsNewOrder);
