@@ -20,7 +20,7 @@ class Keep:
 
     async def handle_DATA(self, server, session, envelope):
         Keep.count += 1
-        name = os.path.join(folder, time.strftime('%Y%m%d-%H%M%S') + '-%d-%d.eml' % (os.getpid(), Keep.count))
+        name = os.path.join(folder, time.strftime('%Y%m%d-%H%M%S') + '-%d-%06d.eml' % (os.getpid(), Keep.count))
         head = 'X-Auth-Login: %s\r\nX-Envelope-From: %s\r\nX-Envelope-To: %s\r\n' % (
             session.auth_data.login.decode(), envelope.mail_from, ', '.join(envelope.rcpt_tos))
         with open(name + '.part', 'wb') as f:
