@@ -61,6 +61,7 @@ CREATE INDEX [IX_CampanhaOp_IdCampanha] ON [dbo].[CampanhaOp] ([IdCampanha]);
 
 CREATE TABLE [dbo].[Circuito] (
     [IdCircuito] INT NOT NULL PRIMARY KEY,
+    [Descricao] NVARCHAR(200) NULL,
     [Digital] BIT NOT NULL
 );
 
@@ -86,7 +87,8 @@ CREATE TABLE [dbo].[CampanhaDashboardPrevisto] (
     [AdminAreaLevel1LongName] NVARCHAR(100) NULL,
     [IdAdminAreaLevel2] NVARCHAR(20) NULL,
     [AdminAreaLevel2LongName] NVARCHAR(100) NULL,
-    [QtdDias] INT NOT NULL
+    [QtdDias] INT NOT NULL,
+    [Previsto] INT NOT NULL DEFAULT (0)
 );
 CREATE INDEX [IX_CampanhaDashboardPrevisto_IdCampanha] ON [dbo].[CampanhaDashboardPrevisto] ([IdCampanha], [Data]);
 
@@ -95,12 +97,28 @@ CREATE TABLE [dbo].[CampanhaDashboardRealizado] (
     [IdCampanhaPontoOoh] INT NOT NULL,
     [IdCircuito] INT NOT NULL,
     [Data] DATETIME NOT NULL,
-    [Hora] INT NOT NULL,
+    [Hora] TIME NOT NULL,
     [CodigoPontoOohFiliado] NVARCHAR(50) NOT NULL,
     [CodigoPlayerPontoOoh] NVARCHAR(50) NOT NULL,
     [Realizado] INT NULL
 );
 CREATE INDEX [IX_CampanhaDashboardRealizado_IdCampanha] ON [dbo].[CampanhaDashboardRealizado] ([IdCampanha], [Data]);
+
+-- The plays that the audit invalidated, as CampanhaDashboardRealizado, with the cause
+-- (IdStatusInvalidado, Entities._Enum.InvalidadoEnum) and the days the play came late.
+CREATE TABLE [dbo].[CampanhaDashboardInvalidado] (
+    [IdCampanha] INT NOT NULL,
+    [IdCampanhaPontoOoh] INT NOT NULL,
+    [IdCircuito] INT NOT NULL,
+    [Data] DATETIME NOT NULL,
+    [Hora] TIME NOT NULL,
+    [CodigoPontoOohFiliado] NVARCHAR(50) NOT NULL,
+    [CodigoPlayerPontoOoh] NVARCHAR(50) NOT NULL,
+    [Realizado] INT NULL,
+    [IdStatusInvalidado] INT NOT NULL,
+    [QtdDiasAtrasado] INT NULL
+);
+CREATE INDEX [IX_CampanhaDashboardInvalidado_IdCampanha] ON [dbo].[CampanhaDashboardInvalidado] ([IdCampanha], [Data]);
 
 CREATE TABLE [dbo].[PontoOohPreco] (
     [IdVeiculo] INT NOT NULL,

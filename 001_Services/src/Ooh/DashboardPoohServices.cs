@@ -14,7 +14,7 @@ namespace Services.Ooh
 
     /// <summary>
     /// Builds the dashboard figures from the Ooh repository. Every method passes the filter
-    /// straight through, except that Anunciantes may rewrite it first.
+    /// straight through, except that Anunciantes and DadosAnunciantes may rewrite it first.
     /// </summary>
     public class DashboardPoohServices
     {
@@ -69,6 +69,16 @@ namespace Services.Ooh
             try
             {
                 DashboardDados dados = new DashboardDados();
+
+                // The state codes become uf codes here too, as in Anunciantes.
+                if (filter.GeoEstado != null && filter.GeoEstado.Any())
+                {
+                    var estadosFinais = _dashboardPoohRepository.GetEstados(filter.GeoEstado);
+                    if (estadosFinais != null && estadosFinais.Any())
+                    {
+                        filter.GeoEstado = estadosFinais.Select(s => s.uf).ToList();
+                    }
+                }
 
                 IEnumerable<AnunciantesDados> anunciantesDados = await _dashboardPoohRepository.Detalhes(filter);
 
