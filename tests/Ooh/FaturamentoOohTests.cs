@@ -13,13 +13,11 @@ namespace Tests.Ooh
         // 91923 a courtesy, 91924 billed. Affiliate 91922 (profile 1): 91925 in status 7, which it does not bill, and 91926 (status 9, 9.50).
         private static void InsertRows()
         {
-            Db.Sql("OOH", @"DELETE FROM [mooh].[dbo].[Campanha] WHERE [IdCampanha] BETWEEN 91921 AND 91926;
-                DELETE FROM [mooh].[dbo].[Faturamento] WHERE [CodigoFiliado] IN (91921, 91922);
-                DELETE FROM [mooh].[dbo].[FaturamentoCampanha] WHERE [IdCampanha] BETWEEN 91921 AND 91926;
-                DELETE FROM [mooh].[dbo].[Veiculo] WHERE [IdVeiculo] = 91921; DELETE FROM [mooh].[dbo].[StatusCampanha] WHERE [IdStatusCampanha] IN (4, 7, 9);
-                INSERT INTO [mooh].[dbo].[Veiculo] ([IdVeiculo], [Descricao]) VALUES (91921, 'Veiculo 9192');
-                INSERT INTO [mooh].[dbo].[StatusCampanha] ([IdStatusCampanha], [Descricao]) VALUES (4, 'Status 4'), (7, 'Status 7'), (9, 'Status 9');
-                INSERT INTO [mooh].[dbo].[Campanha] ([IdCampanha], [IdStatusCampanha], [IdVeiculo], [Titulo], [DataInicio], [DataFim], [UltimaAtualizacao], [ValorCampanha], [TipoPerfil], [CodigoFiliado], [Cortesia], [Faturado])
+            Db.Sql("OOH", @"DELETE FROM Campanha WHERE IdCampanha BETWEEN 91921 AND 91926; DELETE FROM Faturamento WHERE CodigoFiliado IN (91921, 91922);
+                DELETE FROM FaturamentoCampanha WHERE IdCampanha BETWEEN 91921 AND 91926;
+                DELETE FROM Veiculo WHERE IdVeiculo = 91921; DELETE FROM StatusCampanha WHERE IdStatusCampanha IN (4, 7, 9);
+                INSERT INTO Veiculo (IdVeiculo, Descricao) VALUES (91921, 'Veiculo 9192'); INSERT INTO StatusCampanha VALUES (4, 'Status 4'), (7, 'Status 7'), (9, 'Status 9');
+                INSERT INTO Campanha (IdCampanha, IdStatusCampanha, IdVeiculo, Titulo, DataInicio, DataFim, UltimaAtualizacao, ValorCampanha, TipoPerfil, CodigoFiliado, Cortesia, Faturado)
                 VALUES (91921, 4, 91921, 'C1', '2091-10-01', '2091-10-31', '2091-09-30', 95, 3, 91921, 0, 0), (91922, 7, 91921, 'C2', '2091-10-02', '2091-10-31', '2091-09-30', 190, 3, 91921, 0, 0),
                        (91923, 4, 91921, 'C3', '2091-10-03', '2091-10-31', '2091-09-30', 50, 3, 91921, 1, 0), (91924, 4, 91921, 'C4', '2091-10-04', '2091-10-31', '2091-09-30', 10, 3, 91921, 0, 1),
                        (91925, 7, 91921, 'C5', '2091-10-05', '2091-10-31', '2091-09-30', 95, 1, 91922, 0, 0), (91926, 9, 91921, 'C6', '2091-10-06', '2091-10-31', '2091-09-30', 9.5, 1, 91922, 0, 0)");
@@ -30,23 +28,26 @@ namespace Tests.Ooh
 
         private static JToken Post(string url, string json)
         {
-            var response = Api.Send(HttpMethod.Post, url, json);
+            var response = Api.Send(HttpMethod.Post, "ooh/" + url, json);
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             return Api.Json(response);
         }
 
-        private static JToken Notas(DateTime mes) => Post("ooh/faturamento/notas", $"{{\"mes\": {mes.Month}, \"ano\": {mes.Year}}}");
+        private static JToken Notas() => Post("faturamento/notas", $"{{\"mes\": {DateTime.Today.Month}, \"ano\": {DateTime.Today.Year}}}");
 
-        private static JToken[] Mine(JToken list, string key, int from, int to) => list.Where(r => (int)r[key] >= from && (int)r[key] <= to).ToArray();
+        private static string[] Rows(JToken list, int from, int to, string key, params string[] keys) =>
+            list.Where(r => (int)r[key] >= from && (int)r[key] <= to).Select(r => string.Join(":", keys.Select(k => (string)r[k]))).OrderBy(r => r).ToArray();
+
+        private const string Detalhe91921 = "{\"id\": 0, \"idFiliado\": 91921, \"idProfile\": 3, \"isVeiculo\": true}";
 
         [Fact]
         public void ListsTheMonthsCampaignsButCourtesies()
         {
             InsertRows();
 
-            var faturamento = Post("ooh/faturamento/", "{\"mes\": 10, \"ano\": 2091}");
+            var faturamento = Post("faturamento/", "{\"mes\": 10, \"ano\": 2091}");
 
-            Assert.Equal(new[] { 91921, 91922, 91924, 91925, 91926 }, Mine(faturamento["item1"], "idCampanha", 91921, 91926).Select(c => (int)c["idCampanha"]).OrderBy(i => i));
+            Assert.Equal(new[] { "91921", "91922", "91924", "91925", "91926" }, Rows(faturamento["item1"], 91921, 91926, "idCampanha", "idCampanha"));
             Assert.Equal(faturamento["item1"].Count(), (int)faturamento["item2"]["qtdCampanhas"]);
             Assert.Equal(faturamento["item1"].Sum(c => (decimal)c["valorCampanha"]), (decimal)faturamento["item2"]["valorTotal"]);
         }
@@ -56,31 +57,29 @@ namespace Tests.Ooh
         {
             InsertRows();
 
-            var notas = Notas(DateTime.Today);
-            Assert.Equal(new[] { "0:91921:3:2:300.00:Veiculo Filiado 919:919-1", "0:91922:1:1:10.00:Consumo Filiado 919:919-2" },
-                Mine(notas["item1"], "codigoFiliado", 91921, 91922).Select(n => $"{n["id"]}:{n["codigoFiliado"]}:{n["tipoPerfil"]}:{n["qtdCampanhas"]}:{(decimal)n["valorCampanha"]:0.00}:{n["contratante"]}:{n["cnpj"]}").OrderBy(n => n));
+            var notas = Notas();
+            Assert.Equal(new[] { "0:91921:3:2:300:Veiculo Filiado 919:919-1", "0:91922:1:1:10:Consumo Filiado 919:919-2" },
+                Rows(notas["item1"], 91921, 91922, "codigoFiliado", "id", "codigoFiliado", "tipoPerfil", "qtdCampanhas", "valorCampanha", "contratante", "cnpj"));
             Assert.Equal(notas["item1"].Sum(n => (int)n["qtdCampanhas"]), (int)notas["item2"]["qtdCampanhas"]);
 
-            var detalhe = Post("ooh/faturamento/detalhe", "{\"id\": 0, \"idFiliado\": 91921, \"idProfile\": 3, \"isVeiculo\": true}");
-            Assert.Equal(new[] { "91921:100.00", "91922:200.00" }, detalhe.Select(c => $"{c["idCampanha"]}:{(decimal)c["valorCampanha"]:0.00}"));
-            var consumo = Post("ooh/faturamento/detalhe", "{\"id\": 0, \"idFiliado\": 91922, \"idProfile\": 1, \"isVeiculo\": false}");
-            Assert.Equal(new[] { 91926 }, consumo.Select(c => (int)c["idCampanha"]));
+            Assert.Equal(new[] { "91921:100", "91922:200" }, Rows(Post("faturamento/detalhe", Detalhe91921), 0, 99999, "idCampanha", "idCampanha", "valorCampanha"));
+            var consumo = Post("faturamento/detalhe", "{\"id\": 0, \"idFiliado\": 91922, \"idProfile\": 1, \"isVeiculo\": false}");
+            Assert.Equal(new[] { "91926" }, Rows(consumo, 0, 99999, "idCampanha", "idCampanha"));
         }
 
         [Fact]
         public void BillsTheCampaignsOfOneAffiliateAsOneInvoice()
         {
             InsertRows();
-            var campanhas = Post("ooh/faturamento/detalhe", "{\"id\": 0, \"idFiliado\": 91921, \"idProfile\": 3, \"isVeiculo\": true}");
+            var campanhas = Post("faturamento/detalhe", Detalhe91921);
             var faturamento = "{\"codigoFiliado\": 91921, \"contratante\": \"Veiculo Filiado 919\", \"cnpj\": \"919-1\", \"tipoPerfil\": 3, \"perfil\": \"Veiculo\"}";
 
-            var id = (int)Post("ooh/faturar/", "{\"faturamento\": " + faturamento + ", \"campanhas\": " + campanhas.ToString() + "}");
+            var id = (int)Post("faturar/", "{\"faturamento\": " + faturamento + ", \"campanhas\": " + campanhas + "}");
 
             Assert.True(id > 0);
-            var notas = Mine(Notas(DateTime.Today)["item1"], "codigoFiliado", 91921, 91921);
-            Assert.Equal(new[] { $"{id}:2:300.00:True" }, notas.Select(n => $"{n["id"]}:{n["qtdCampanhas"]}:{(decimal)n["valorCampanha"]:0.00}:{n["faturado"]}"));
-            var detalhe = Post("ooh/faturamento/detalhe", "{\"id\": " + id + "}");
-            Assert.Equal(new[] { "91921:C1:Veiculo 9192:100.00", "91922:C2:Veiculo 9192:200.00" }, detalhe.Select(c => $"{c["idCampanha"]}:{c["titulo"]}:{c["veiculo"]}:{(decimal)c["valorCampanha"]:0.00}"));
+            Assert.Equal(new[] { $"{id}:2:300:True" }, Rows(Notas()["item1"], 91921, 91921, "codigoFiliado", "id", "qtdCampanhas", "valorCampanha", "faturado"));
+            Assert.Equal(new[] { "91921:C1:Veiculo 9192:100", "91922:C2:Veiculo 9192:200" },
+                Rows(Post("faturamento/detalhe", "{\"id\": " + id + "}"), 0, 99999, "idCampanha", "idCampanha", "titulo", "veiculo", "valorCampanha"));
         }
 
         [Fact]
@@ -88,10 +87,8 @@ namespace Tests.Ooh
         {
             InsertRows();
 
-            var id = (int)Post("ooh/faturar/", "{\"faturamento\": {\"codigoFiliado\": 91922, \"tipoPerfil\": 1}, \"campanhas\": []}");
-
-            Assert.Equal(0, id);
-            Assert.Equal(new[] { 0 }, Mine(Notas(DateTime.Today)["item1"], "codigoFiliado", 91922, 91922).Select(n => (int)n["id"]));
+            Assert.Equal(0, (int)Post("faturar/", "{\"faturamento\": {\"codigoFiliado\": 91922, \"tipoPerfil\": 1}, \"campanhas\": []}"));
+            Assert.Equal(new[] { "0" }, Rows(Notas()["item1"], 91922, 91922, "codigoFiliado", "id"));
         }
     }
 }
