@@ -19,7 +19,7 @@ namespace Tests.Ooh
                 DELETE FROM CampanhaDashboardInvalidado WHERE IdCampanha = 91901;
                 INSERT INTO StatusCampanha VALUES (91901, 'Status 919'); INSERT INTO Company VALUES (91901, 91901);
                 INSERT INTO Veiculo (IdVeiculo, Descricao, Email, IdCompany) VALUES (91901, 'Veiculo 919', 'v919@example.test', 91901);
-                INSERT INTO Campanha (IdCampanha, IdStatusCampanha, IdVeiculo, Titulo, IdAnunciante, CodigoFiliado) VALUES (91901, 91901, 91901, 'Campanha 919', 91901, 91999);
+                INSERT INTO Campanha (IdCampanha, IdStatusCampanha, IdVeiculo, Titulo, DataInicio, IdAnunciante, CodigoFiliado) VALUES (91901, 91901, 91901, 'Campanha 919', '2019-03-01', 91901, 91999);
                 INSERT INTO Circuito VALUES (91901, 'Circuito A 919', 1), (91902, 'Circuito B 919', 1); INSERT INTO CampanhaCircuito VALUES (91901, 91901), (91901, 91902);
                 INSERT INTO CampanhaOp (IdCampanha, CodigoOp, Tempo) VALUES (91901, 'OP2', 10), (91901, 'OP1', 20);
                 INSERT INTO CampanhaDashboardPrevisto (IdCampanha, IdCampanhaPontoOoh, IdCircuito, IdPontoOoh, Data, DiaDaSemana, CodigoPontoOohFiliado,
@@ -95,6 +95,8 @@ namespace Tests.Ooh
             var dados = Send("Campanhas/Circuitos/Invalidado/91901", "[91901]");
             Assert.Equal("2:2:1:1:50:50:2", Join(dados["indicadoresInvalidados"], "total", "qtdDias", "porDuplicidade", "porAtraso", "porDuplicidadePercentual", "porAtrasoPercentual", "mediaQtdDiasAtrasado"));
             Assert.Equal(30, (int)dados["totalExibicoesDias"]["realizado"]);
+            Assert.Equal("91901|Por Atraso:50|Por Duplicidade:50", string.Join("|", dados["totaisInvalidadosChart"]["serieName"].Select(n => (string)n).Concat(
+                dados["totaisInvalidadosChart"]["serieData"].Take(2).Select(c => $"{c["name"]}:{string.Join(",", c["data"])}"))));
 
             var atraso = Send("Campanhas/Circuitos/Invalidado/91901/5", "[91901]");
             Assert.Equal(new[] { "04/03/2019 (Seg):P1:B:100:10" }, atraso["pontosReportados"].Select(p => Join(p, "dia", "codigo", "player", "previsto", "realizado")));
