@@ -234,9 +234,12 @@ namespace Repository.Account
         {
             using (IDbConnection connection = BaseRepository.ConnectionMySQL())
             {
-                var sql = $@"";
+                var sql = @"UPDATE users
+                       SET senha = @password
+                       WHERE 
+                        login = @email";
 
-                await connection.ExecuteAsync(sql);
+                await connection.ExecuteAsync(sql, new { user.password, user.email });
             }
         }
 

@@ -211,7 +211,7 @@ namespace Repository._Shared
                     user.IdProfileAccess = entityCompanyCurrent.IdProfileAccess;
                     user.ProfileAccess = entityCompanyCurrent.ProfileAccess;
                     if (user.IdAccess == 3)
-                        user.Permissions = null;
+                        user.CompanyPermissions = null;
                 }
             }
 
