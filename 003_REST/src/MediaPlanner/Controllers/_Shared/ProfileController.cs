@@ -61,7 +61,7 @@ namespace REST.MediaPlanner.Controllers._Shared
 
             switch (response)
             {
-                case "Perfil criado com sucesso":
+                case "Perfil alterado com sucesso":
                     return ApiResultFactory<string>.Builder(HttpStatusCode.OK, response);
 
                 default:
