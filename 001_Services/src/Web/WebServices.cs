@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 namespace Services.Web
 {
     /// <summary>
-    /// Pass-through over WebRepository.
+    /// Pass-through over WebRepository; a cod_editor already there is not created again.
     /// </summary>
     public class WebServices
     {
@@ -23,6 +23,9 @@ namespace Services.Web
 
         public async Task<bool> Create(Entities._Shared.Web web)
         {
+            if (await _webRepository.WebExists(web))
+                return false;
+
             return await _webRepository.Create(web);
         }
 

@@ -45,8 +45,7 @@ namespace Repository.Web
         }
 		
 		/// <summary>
-		/// The INSERT returns no result set, so the scalar read yields default(bool) and a
-		/// successful insert still returns false.
+		/// True when the row was inserted.
 		/// </summary>
 		public async Task<bool> Create(Entities._Shared.Web web)
         {
@@ -57,15 +56,14 @@ namespace Repository.Web
                                     VALUES
                                         (@cod_editor, @razao_social, @ativo)";
 
-                var result = await connection.ExecuteScalarAsync<bool>(sql, new { web.cod_editor, web.razao_social, web.ativo });
+                var result = await connection.ExecuteAsync(sql, new { web.cod_editor, web.razao_social, web.ativo }) > 0;
 
                 return result;
             }
         }
 
         /// <summary>
-        /// Any exception is swallowed and reported as false; like Create, the UPDATE returns no
-        /// scalar, so a success also comes back as false.
+        /// Any exception is swallowed and reported as false, as is a cod_editor with no row.
         /// </summary>
         public async Task<bool> Update(Entities._Shared.Web web)
         {
@@ -78,7 +76,7 @@ namespace Repository.Web
                               ativo = @ativo
                          WHERE cod_editor = @cod_editor";
 
-                    var result = await connection.ExecuteScalarAsync<bool>(sql, new { web.razao_social, web.ativo, web.cod_editor });
+                    var result = await connection.ExecuteAsync(sql, new { web.razao_social, web.ativo, web.cod_editor }) > 0;
 
                     return result;
                 }
@@ -90,8 +88,8 @@ namespace Repository.Web
         }
 
         /// <summary>
-        /// Deleting a cod_editor with no matching row is not an error; exceptions are swallowed and
-        /// reported as false.
+        /// A cod_editor with no matching row gives false; exceptions are swallowed and reported as
+        /// false too.
         /// </summary>
         public async Task<bool> Delete(int codigo)
         {
@@ -101,7 +99,7 @@ namespace Repository.Web
                 {
                     string sql = @"DELETE FROM filiado_web WHERE cod_editor = @codigo";
 
-                    var result = await connection.ExecuteScalarAsync<bool>(sql, new { codigo });
+                    var result = await connection.ExecuteAsync(sql, new { codigo }) > 0;
 
                     return result;
                 }

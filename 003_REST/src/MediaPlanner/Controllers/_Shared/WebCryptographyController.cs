@@ -29,7 +29,7 @@ namespace REST.MediaPlanner.Controllers._Shared
         [Route("WebCryptography/DecHash")]
         public async Task<string> DecHash([FromBody] Cryptography cryptography)
         {
-            var response = await _webCryptographyServices.EncHash(cryptography);
+            var response = await _webCryptographyServices.DecHash(cryptography);
             return response;
         }
     }
