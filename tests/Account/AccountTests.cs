@@ -2,6 +2,7 @@ using Dapper;
 using MimeKit;
 using Newtonsoft.Json.Linq;
 using Repository;
+using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -12,7 +13,7 @@ using Xunit;
 
 namespace Tests.Account
 {
-    public class AccountTests
+    public class AccountTests : IDisposable
     {
         // Users 91701-91703 of companies 91701 (consumo, active), 91702 (consumo, inactive) and 91703 (impresso).
         private static void Seed()
@@ -51,9 +52,15 @@ namespace Tests.Account
                 return connection.ExecuteScalar<string>("SELECT chave FROM users WHERE login = @login", new { login });
         }
 
-        /// <summary>The text of the mail that holds the text given (mails land in /tmp/backend-mail).</summary>
+        private static int MenuProfiles(int idUser)
+        {
+            using (var connection = BaseRepository.ConnectionSQL("AUTH"))
+                return connection.ExecuteScalar<int>("SELECT COUNT(*) FROM user_profile WHERE idUser = @idUser", new { idUser });
+        }
+
+        /// <summary>The mail whose text holds the text given (mails land in /tmp/backend-mail).</summary>
         private static MimeMessage Mail(string text) =>
-            Directory.GetFiles("/tmp/backend-mail", "*.eml").Select(f => MimeMessage.Load(f)).Single(m => m.TextBody.Contains(text));
+            Directory.GetFiles("/tmp/backend-mail", "*.eml").Select(f => MimeMessage.Load(f)).Single(m => m.TextBody?.Contains(text) == true);
 
         // The links in the mails are built from the request's host, which only a web host gives. Building one
         // puts the web configuration in place, so the app's own settings are put back.
@@ -64,6 +71,8 @@ namespace Tests.Account
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
             settings.SetValue(null, own);
         }
+
+        public void Dispose() => HttpContext.Current = null;
 
         [Fact]
         public void LogsInAndLoadsTheSession()
@@ -160,12 +169,14 @@ namespace Tests.Account
             Assert.True((bool)Post("account/login", new { email = "novo@job17.test", password = "editada" })["isTrial"]);
 
             Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/20/true")));
+            Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/21/true")));
+            Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/21/false")));
+            Assert.Equal(1, MenuProfiles(id));
             Db.Sql("CYSATIX", "INSERT INTO [dbo].[AnuncianteResponsavel] (IdAnunciante, IdEmpresa, IdUsuario, Nome, Email, Veiculo) VALUES (91701, 91701, @id, 'Novo', 'novo@job17.test', 0)", new { id });
 
             Assert.True((bool)Post("account/delete/" + id, new { }));
             Assert.Equal(JTokenType.Null, Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@job17.test")).Type);
-            using (var auth = BaseRepository.ConnectionSQL("AUTH"))
-                Assert.Equal(0, auth.ExecuteScalar<int>("SELECT COUNT(*) FROM user_profile WHERE idUser = @id", new { id }));
+            Assert.Equal(0, MenuProfiles(id));
             using (var cysatix = BaseRepository.ConnectionSQL("CYSATIX"))
                 Assert.Equal(0, cysatix.ExecuteScalar<int>("SELECT COUNT(*) FROM AnuncianteResponsavel WHERE IdUsuario = @id", new { id }));
         }
