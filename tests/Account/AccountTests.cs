@@ -1,5 +1,4 @@
 using Dapper;
-using MimeKit;
 using Newtonsoft.Json.Linq;
 using Repository;
 using System;
@@ -57,10 +56,6 @@ namespace Tests.Account
             using (var connection = BaseRepository.ConnectionSQL("AUTH"))
                 return connection.ExecuteScalar<int>("SELECT COUNT(*) FROM user_profile WHERE idUser = @idUser", new { idUser });
         }
-
-        /// <summary>The mail whose text holds the text given (mails land in /tmp/backend-mail).</summary>
-        private static MimeMessage Mail(string text) =>
-            Directory.GetFiles("/tmp/backend-mail", "*.eml").Select(f => MimeMessage.Load(f)).Single(m => m.TextBody?.Contains(text) == true);
 
         // The links in the mails are built from the request's host, which only a web host gives. Building one
         // puts the web configuration in place, so the app's own settings are put back.
@@ -129,7 +124,7 @@ namespace Tests.Account
             var sent = Post("account/forgot", new { email = "ativo@job17.test" });
             Assert.True((bool)sent["resultado"]);
             var token = Chave("ativo@job17.test");
-            var mail = Mail(token);
+            var mail = Mail.Find(token);
             Assert.Equal("Esqueci minha senha", mail.Subject);
             Assert.Equal("ativo@job17.test", mail.To.Mailboxes.Single().Address);
             Assert.Contains("https://local.portal.example/#/account/reset/" + token, mail.TextBody);
@@ -157,7 +152,7 @@ namespace Tests.Account
 
             var created = Post("account/create", new { email = "novo@job17.test", username = "Novo", idProfile = 1, idCompany = 91701, isTrial = true });
             Assert.Equal(200, (int)created["statusCode"]);
-            Assert.Equal("Bem vindo ao Portal Exemplo", Mail(Chave("novo@job17.test")).Subject);
+            Assert.Equal("Bem vindo ao Portal Exemplo", Mail.Find(Chave("novo@job17.test")).Subject);
             Assert.Equal(400, (int)Post("account/create", new { email = "novo@job17.test", username = "Outro", idProfile = 1, idCompany = 91701 })["statusCode"]);
 
             var found = Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@job17.test"));
