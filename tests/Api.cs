@@ -53,5 +53,11 @@ namespace Tests
         }
 
         public static JToken Json(HttpResponseMessage response) => JToken.Parse(Body(response));
+
+        /// <summary>HttpContext.Current as a host sets it, for actions that read it (the in-memory server sets none).</summary>
+        public static void AsIfHosted()
+        {
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://localhost/", ""), new System.Web.HttpResponse(TextWriter.Null));
+        }
     }
 }

@@ -2,11 +2,8 @@ using Dapper;
 using Newtonsoft.Json.Linq;
 using Repository;
 using System;
-using System.Configuration;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Web;
 using Xunit;
 
@@ -59,14 +56,6 @@ namespace Tests.Account
 
         // The links in the mails are built from the request's host, which only a web host gives. Building one
         // puts the web configuration in place, so the app's own settings are put back.
-        private static void AsIfHosted()
-        {
-            var settings = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            var own = settings.GetValue(null);
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-            settings.SetValue(null, own);
-        }
-
         public void Dispose() => HttpContext.Current = null;
 
         [Fact]
@@ -119,7 +108,7 @@ namespace Tests.Account
         public void ResetsAPasswordThroughTheMailedLinkAndChangesIt()
         {
             Seed();
-            AsIfHosted();
+            Api.AsIfHosted();
 
             var sent = Post("account/forgot", new { email = "ativo@job17.test" });
             Assert.True((bool)sent["resultado"]);
@@ -147,7 +136,7 @@ namespace Tests.Account
         public void CreatesEditsAndDeletesAUser()
         {
             Seed();
-            AsIfHosted();
+            Api.AsIfHosted();
             Db.Sql("CYSATIX", "DELETE FROM [dbo].[AnuncianteResponsavel] WHERE IdEmpresa = 91701");
 
             var created = Post("account/create", new { email = "novo@job17.test", username = "Novo", idProfile = 1, idCompany = 91701, isTrial = true });

@@ -23,7 +23,7 @@ namespace Tests.Ooh
                 INSERT INTO [mooh].[dbo].[Veiculo] ([IdVeiculo], [Descricao], [IdCompany]) VALUES (91621, 'Digital 916', 91621);
                 INSERT INTO [mooh].[dbo].[VeiculoPI] VALUES (91621, 'PI 916');
                 INSERT INTO [mooh].[dbo].[Company] VALUES (91621, 91621);
-                INSERT INTO [mooh].[dbo].[Circuito] VALUES (91621, 1), (91622, 0);
+                INSERT INTO [mooh].[dbo].[Circuito] ([IdCircuito], [Digital]) VALUES (91621, 1), (91622, 0);
                 INSERT INTO [mooh].[dbo].[Campanha] ([IdCampanha], [IdStatusCampanha], [IdVeiculo], [IdVeiculoPI], [Titulo])
                     VALUES (91621, 3, 91621, 91621, 'Digital'), (91622, 5, 91621, 91621, 'Estática'), (91623, 4, 91621, 91621, 'Em tratativa');
                 INSERT INTO [mooh].[dbo].[CampanhaCircuito] VALUES (91621, 91621), (91621, 91622), (91622, 91622), (91623, 91621);

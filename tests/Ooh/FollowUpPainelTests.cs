@@ -2,7 +2,6 @@ using Entities.Ooh;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using REST.Cysatix.Controllers.Ooh;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -71,7 +70,7 @@ namespace Tests.Ooh
         private static Task<bool> Approve(int profile, FollowUp step)
         {
             // The action reads the request's host from HttpContext.Current before its first await; the in-memory server sets none.
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+            Api.AsIfHosted();
             try { return new FollowUpPainelController().FollowUpAprovar(profile, 91611, step); }
             finally { HttpContext.Current = null; }
         }
