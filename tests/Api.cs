@@ -54,6 +54,10 @@ namespace Tests
 
         public static JToken Json(HttpResponseMessage response) => JToken.Parse(Body(response));
 
+        public static JToken Get(string url) => Json(Send(HttpMethod.Get, url));
+
+        public static JToken Post(string url, object body) => Json(Send(HttpMethod.Post, url, JToken.FromObject(body).ToString()));
+
         /// <summary>HttpContext.Current as a host sets it, for actions that read it (the in-memory server sets none).</summary>
         public static void AsIfHosted()
         {

@@ -40,8 +40,6 @@ namespace Tests.Account
             Db.Sql("AUTH", "INSERT INTO user_profile (idUser, idProfile) VALUES (91701, 91701), (91703, 91701)");
         }
 
-        private static JToken Post(string url, object body) => Api.Json(Api.Send(HttpMethod.Post, url, JToken.FromObject(body).ToString()));
-
         private static string Chave(string login)
         {
             using (var connection = BaseRepository.ConnectionMySQL())
@@ -63,13 +61,13 @@ namespace Tests.Account
         {
             Seed();
 
-            var user = Post("account/login", new { email = "ativo@job17.test", password = "s3nha" });
+            var user = Api.Post("account/login", new { email = "ativo@job17.test", password = "s3nha" });
             Assert.Equal(91701, (int)user["idUsername"]);
             Assert.Equal(91701, (int)user["idCompany"]);
             Assert.True((bool)user["isTrial"]);
             Assert.NotNull((string)Api.Json(Api.Send(HttpMethod.Get, "account/users/91701/1"))[0]["lastAccess"]);
 
-            var info = Post("account/info", user);
+            var info = Api.Post("account/info", user);
             Assert.Equal(200, (int)info["statusCode"]);
             Assert.Equal("Agencia Ativa", (string)info["result"]["company"]);
             Assert.Equal("Regional", (string)info["result"]["access"]);
@@ -85,9 +83,9 @@ namespace Tests.Account
         {
             Seed();
 
-            Assert.Equal(JTokenType.Null, Post("account/login", new { email = "ativo@job17.test", password = "outra" }).Type);
-            Assert.Equal(JTokenType.Null, Post("account/login", new { email = "inativo@job17.test", password = "s3nha" }).Type);
-            Assert.Equal(91703, (int)Post("account/login", new { email = "jornal@job17.test", password = "s3nha" })["idUsername"]);
+            Assert.Equal(JTokenType.Null, Api.Post("account/login", new { email = "ativo@job17.test", password = "outra" }).Type);
+            Assert.Equal(JTokenType.Null, Api.Post("account/login", new { email = "inativo@job17.test", password = "s3nha" }).Type);
+            Assert.Equal(91703, (int)Api.Post("account/login", new { email = "jornal@job17.test", password = "s3nha" })["idUsername"]);
         }
 
         [Fact]
@@ -96,11 +94,11 @@ namespace Tests.Account
             Seed();
             Db.MySql("UPDATE filiado_consumo SET catContribuicao = 3, status = 'A' WHERE codFiliado = 91702");
 
-            var info = Post("account/info", new { idUsername = 91701, idCompany = 91702, idProfile = 1 })["result"];
+            var info = Api.Post("account/info", new { idUsername = 91701, idCompany = 91702, idProfile = 1 })["result"];
             Assert.Equal(JTokenType.Null, info["companyPermissions"].Type);
             Assert.Equal("/relatorios,/vendas", (string)info["permissions"]);
 
-            var inactive = Post("account/info", new { idUsername = 91701, idCompany = 91702, idProfile = 3 });
+            var inactive = Api.Post("account/info", new { idUsername = 91701, idCompany = 91702, idProfile = 3 });
             Assert.Equal(400, (int)inactive["statusCode"]);
         }
 
@@ -110,7 +108,7 @@ namespace Tests.Account
             Seed();
             Api.AsIfHosted();
 
-            var sent = Post("account/forgot", new { email = "ativo@job17.test" });
+            var sent = Api.Post("account/forgot", new { email = "ativo@job17.test" });
             Assert.True((bool)sent["resultado"]);
             var token = Chave("ativo@job17.test");
             var mail = Mail.Find(token);
@@ -118,17 +116,17 @@ namespace Tests.Account
             Assert.Equal("ativo@job17.test", mail.To.Mailboxes.Single().Address);
             Assert.Contains("https://local.portal.example/#/account/reset/" + token, mail.TextBody);
 
-            Assert.True((bool)Post("account/" + token, new { email = "ativo@job17.test", password = "nova" }));
-            Assert.False((bool)Post("account/" + token, new { email = "ativo@job17.test", password = "outra" }));
-            Assert.Equal(91701, (int)Post("account/login", new { email = "ativo@job17.test", password = "nova" })["idUsername"]);
+            Assert.True((bool)Api.Post("account/" + token, new { email = "ativo@job17.test", password = "nova" }));
+            Assert.False((bool)Api.Post("account/" + token, new { email = "ativo@job17.test", password = "outra" }));
+            Assert.Equal(91701, (int)Api.Post("account/login", new { email = "ativo@job17.test", password = "nova" })["idUsername"]);
 
-            var wrong = Post("account/changepassword", new { email = "ativo@job17.test", password = "s3nha", newPassword = "x" });
+            var wrong = Api.Post("account/changepassword", new { email = "ativo@job17.test", password = "s3nha", newPassword = "x" });
             Assert.Equal("false", (string)wrong["resultado"]);
-            var changed = Post("account/changepassword", new { email = "ativo@job17.test", password = "nova", newPassword = "outra" });
+            var changed = Api.Post("account/changepassword", new { email = "ativo@job17.test", password = "nova", newPassword = "outra" });
             Assert.Equal("true", (string)changed["resultado"]);
-            Assert.Equal(91701, (int)Post("account/login", new { email = "ativo@job17.test", password = "outra" })["idUsername"]);
+            Assert.Equal(91701, (int)Api.Post("account/login", new { email = "ativo@job17.test", password = "outra" })["idUsername"]);
 
-            var unknown = Post("account/forgot", new { email = "ninguem@job17.test" });
+            var unknown = Api.Post("account/forgot", new { email = "ninguem@job17.test" });
             Assert.False((bool)unknown["resultado"]);
         }
 
@@ -139,18 +137,18 @@ namespace Tests.Account
             Api.AsIfHosted();
             Db.Sql("CYSATIX", "DELETE FROM [dbo].[AnuncianteResponsavel] WHERE IdEmpresa = 91701");
 
-            var created = Post("account/create", new { email = "novo@job17.test", username = "Novo", idProfile = 1, idCompany = 91701, isTrial = true });
+            var created = Api.Post("account/create", new { email = "novo@job17.test", username = "Novo", idProfile = 1, idCompany = 91701, isTrial = true });
             Assert.Equal(200, (int)created["statusCode"]);
             Assert.Equal("Bem vindo ao Portal Exemplo", Mail.Find(Chave("novo@job17.test")).Subject);
-            Assert.Equal(400, (int)Post("account/create", new { email = "novo@job17.test", username = "Outro", idProfile = 1, idCompany = 91701 })["statusCode"]);
+            Assert.Equal(400, (int)Api.Post("account/create", new { email = "novo@job17.test", username = "Outro", idProfile = 1, idCompany = 91701 })["statusCode"]);
 
             var found = Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@job17.test"));
             int id = (int)found["idUsername"];
             Assert.Equal(91701, (int)found["idCompany"]);
             Assert.Equal(new[] { "Ativo", "Novo" }, Api.Json(Api.Send(HttpMethod.Get, "account/users/91701/1")).Select(u => (string)u["username"]));
 
-            Assert.True((bool)Post("account/edit", new { email = "novo@job17.test", password = "editada" }));
-            Assert.True((bool)Post("account/login", new { email = "novo@job17.test", password = "editada" })["isTrial"]);
+            Assert.True((bool)Api.Post("account/edit", new { email = "novo@job17.test", password = "editada" }));
+            Assert.True((bool)Api.Post("account/login", new { email = "novo@job17.test", password = "editada" })["isTrial"]);
 
             Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/20/true")));
             Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/21/true")));
@@ -158,7 +156,7 @@ namespace Tests.Account
             Assert.Equal(1, MenuProfiles(id));
             Db.Sql("CYSATIX", "INSERT INTO [dbo].[AnuncianteResponsavel] (IdAnunciante, IdEmpresa, IdUsuario, Nome, Email, Veiculo) VALUES (91701, 91701, @id, 'Novo', 'novo@job17.test', 0)", new { id });
 
-            Assert.True((bool)Post("account/delete/" + id, new { }));
+            Assert.True((bool)Api.Post("account/delete/" + id, new { }));
             Assert.Equal(JTokenType.Null, Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@job17.test")).Type);
             Assert.Equal(0, MenuProfiles(id));
             using (var cysatix = BaseRepository.ConnectionSQL("CYSATIX"))

@@ -7,8 +7,6 @@ namespace Tests.Filiado
 {
     public class FiliadoTests
     {
-        private static JToken Post(string url, object body) => Api.Json(Api.Send(HttpMethod.Post, url, JToken.FromObject(body).ToString()));
-
         [Fact]
         public void ListsTheAgenciesAndVehiclesOfAdvertisersWithTheirAdvertisers()
         {
@@ -31,8 +29,8 @@ namespace Tests.Filiado
             Assert.Equal("Jornal F917", (string)jornal["nome"]);
             Assert.True((bool)jornal["veiculo"]);
 
-            var deAgencia = Post("filiado/anunciante/details", new { idFiliado = 91781, veiculo = false })["result"]["idsAnunciantes"];
-            var deJornal = Post("filiado/anunciante/details", new { idFiliado = 91782, veiculo = true })["result"]["idsAnunciantes"];
+            var deAgencia = Api.Post("filiado/anunciante/details", new { idFiliado = 91781, veiculo = false })["result"]["idsAnunciantes"];
+            var deJornal = Api.Post("filiado/anunciante/details", new { idFiliado = 91782, veiculo = true })["result"]["idsAnunciantes"];
             var ids = Api.Json(Api.Send(HttpMethod.Get, "anunciante/getall")).Where(a => ((string)a["nome"]).StartsWith("Filiado 917")).OrderBy(a => (string)a["nome"]).Select(a => (string)a["idAnunciante"]).ToList();
             Assert.Equal(new[] { ids[0] }, deAgencia.Select(a => (string)a));
             Assert.Equal(new[] { ids[1] }, deJornal.Select(a => (string)a));

@@ -9,25 +9,21 @@ namespace Tests.Intranet
     {
         private const string Route = "intranet/institucional/conselhoDiretor/";
 
-        private static JToken Get(string route) => Api.Json(Api.Send(HttpMethod.Get, route));
-
-        private static JToken Post(string route, object body) => Api.Json(Api.Send(HttpMethod.Post, route, JToken.FromObject(body).ToString()));
-
         [Fact]
         public void SavesThePresidencyOnceAndThenUpdatesIt()
         {
             Db.MySql("DELETE FROM intranet_conselho_diretor_presidente WHERE vigencia LIKE '9921%'");
             Db.MySql("INSERT INTO intranet_conselho_diretor_presidente (presidente_nome, vigencia) VALUES ('Antigo 921', '9921-9922')");
 
-            var saved = Post(Route + "presidencia", new { PresidenteNome = "Ana 921", PresidenteEmail = "ana@921.test", Vice1Nome = "Bia", Vice2Nome = "Caio", Vigencia = "9921-9923" });
+            var saved = Api.Post(Route + "presidencia", new { PresidenteNome = "Ana 921", PresidenteEmail = "ana@921.test", Vice1Nome = "Bia", Vice2Nome = "Caio", Vigencia = "9921-9923" });
             Assert.True((int)saved["id"] > 0);
             saved["presidenteNome"] = "Ana Maria 921";
-            Post(Route + "presidencia", saved);
+            Api.Post(Route + "presidencia", saved);
 
-            var atual = Get(Route + "presidencia");
+            var atual = Api.Get(Route + "presidencia");
             Assert.Equal(new[] { (string)saved["id"], "Ana Maria 921", "Caio", "9921-9923" },
                 new[] { (string)atual["id"], (string)atual["presidenteNome"], (string)atual["vice2Nome"], (string)atual["vigencia"] });
-            var presidentes = Get("intranet/institucional/relacaoDePresidentes").Where(p => ((string)p["vigencia"]).StartsWith("9921"));
+            var presidentes = Api.Get("intranet/institucional/relacaoDePresidentes").Where(p => ((string)p["vigencia"]).StartsWith("9921"));
             Assert.Equal(new[] { "Ana Maria 921", "Antigo 921" }, presidentes.Select(p => (string)p["presidenteNome"]));
         }
 
@@ -39,16 +35,16 @@ namespace Tests.Intranet
 
             foreach (var (lista, campo) in new[] { ("agenciasAnunciantes", "agenciaAnunciante"), ("veiculos", "veiculo") })
             {
-                var saved = Post(Route + lista, new JObject { ["nome"] = "Davi 921", [campo] = "Casa 921", ["email"] = "davi@921.test" });
+                var saved = Api.Post(Route + lista, new JObject { ["nome"] = "Davi 921", [campo] = "Casa 921", ["email"] = "davi@921.test" });
                 Assert.True((long)saved["id"] > 0);
                 saved[campo] = "Outra Casa 921";
-                Post(Route + lista, saved);
+                Api.Post(Route + lista, saved);
 
-                var membro = Get(Route + lista).Single(m => (string)m["nome"] == "Davi 921");
+                var membro = Api.Get(Route + lista).Single(m => (string)m["nome"] == "Davi 921");
                 Assert.Equal(new[] { (string)saved["id"], "Outra Casa 921" }, new[] { (string)membro["id"], (string)membro[campo] });
 
                 Api.Send(HttpMethod.Post, Route + lista + "/" + saved["id"]);
-                Assert.DoesNotContain(Get(Route + lista), m => (string)m["nome"] == "Davi 921");
+                Assert.DoesNotContain(Api.Get(Route + lista), m => (string)m["nome"] == "Davi 921");
             }
         }
     }

@@ -20,29 +20,25 @@ namespace Tests.Menu
             Db.Sql("AUTH", "INSERT INTO menu_topics (id, idArea, idParent) VALUES (91711, 91711, NULL), (91713, 91713, 91711)");
         }
 
-        private static JToken Get(string url) => Api.Json(Api.Send(HttpMethod.Get, url));
-
-        private static JToken Post(string url, object body) => Api.Json(Api.Send(HttpMethod.Post, url, JToken.FromObject(body).ToString()));
-
         [Fact]
         public void BuildsTheMenuOfAProfileAndPlacesItsTopics()
         {
             Seed();
 
-            var created = Post("menu/createtopic", new { idMenuTopic = 91712, idParent = 91711 });
+            var created = Api.Post("menu/createtopic", new { idMenuTopic = 91712, idParent = 91711 });
             Assert.Equal(200, (int)created["statusCode"]);
-            Assert.Equal(400, (int)Post("menu/createtopic", new { idMenuTopic = 91712, idParent = 91711 })["statusCode"]);
+            Assert.Equal(400, (int)Api.Post("menu/createtopic", new { idMenuTopic = 91712, idParent = 91711 })["statusCode"]);
 
-            var menu = Get("menu/91711");
+            var menu = Api.Get("menu/91711");
             var top = Assert.Single(menu);
             Assert.Equal("/cadastros", (string)top["uri"]);
             var child = Assert.Single(top["children"]);
             Assert.Equal("Usuarios 917", (string)child["description"]);
 
-            Assert.Equal(200, (int)Post("menu/updatetopic", new { idMenuTopic = (int)child["idMenuTopic"], idParent = 0 })["statusCode"]);
-            Assert.Equal(new[] { "Cadastros 917", "Usuarios 917" }, Get("menu/91711").Select(t => (string)t["description"]));
+            Assert.Equal(200, (int)Api.Post("menu/updatetopic", new { idMenuTopic = (int)child["idMenuTopic"], idParent = 0 })["statusCode"]);
+            Assert.Equal(new[] { "Cadastros 917", "Usuarios 917" }, Api.Get("menu/91711").Select(t => (string)t["description"]));
 
-            var all = Get("menu").Single(t => (string)t["description"] == "Cadastros 917");
+            var all = Api.Get("menu").Single(t => (string)t["description"] == "Cadastros 917");
             Assert.Equal("Outra 917", (string)Assert.Single(all["children"])["description"]);
         }
     }

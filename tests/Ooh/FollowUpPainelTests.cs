@@ -37,9 +37,7 @@ namespace Tests.Ooh
             Db.MySql("DELETE FROM users WHERE Id = 91611; INSERT INTO users (Id, login, nome) VALUES (91611, 'auditor916@ooh.test', 'Auditor')");
         }
 
-        private static JToken Post(string url, object body) => Api.Json(Api.Send(HttpMethod.Post, url, JsonConvert.SerializeObject(body)));
-
-        private static JToken History(int campaign) => Post($"ooh/FollowUpPainel/{campaign}", new { idCompany = 47, idProfile = 2 });
+        private static JToken History(int campaign) => Api.Post($"ooh/FollowUpPainel/{campaign}", new { idCompany = 47, idProfile = 2 });
 
         private static FollowUp Step(int campaign, int step, int status, string title = "") => new FollowUp
         {
@@ -52,18 +50,18 @@ namespace Tests.Ooh
         {
             Seed();
 
-            var all = Post("FollowUpPainel/FollowUpPainel", new { idCompany = 47, idProfile = 2 }).Where(c => (int)c["idCampanha"] / 10 == 9161);
+            var all = Api.Post("FollowUpPainel/FollowUpPainel", new { idCompany = 47, idProfile = 2 }).Where(c => (int)c["idCampanha"] / 10 == 9161);
             Assert.Equal(new[] { "Aguardando o veículo" }, all.Select(c => (string)c["statusCampanha"]).Distinct());
             Assert.Equal(2, all.Count());
-            var contractor = Post("FollowUpPainel/FollowUpPainel", new { idCompany = 91612, idUsername = 91622, idProfile = 6 });
+            var contractor = Api.Post("FollowUpPainel/FollowUpPainel", new { idCompany = 91612, idUsername = 91622, idProfile = 6 });
             Assert.Equal(new[] { 91612 }, contractor.Select(c => (int)c["idCampanha"]));
-            Assert.Empty(Post("FollowUpPainel/FollowUpPainel", new { idCompany = 91612, idUsername = 91699, idProfile = 6 }));
+            Assert.Empty(Api.Post("FollowUpPainel/FollowUpPainel", new { idCompany = 91612, idUsername = 91699, idProfile = 6 }));
 
             var history = History(91611);
             Assert.Equal(new[] { 91612, 91610 }, history.Select(f => (int)f["idCampanhaFollowUp"]));
             Assert.All(history, f => Assert.False((bool)f["possuiAprovacao"]));
             Assert.True((bool)history[0]["link"]);
-            var own = Post("ooh/FollowUpPainel/91611", new { idCompany = 91611, idProfile = 3 }).Single();
+            var own = Api.Post("ooh/FollowUpPainel/91611", new { idCompany = 91611, idProfile = 3 }).Single();
             Assert.True((bool)own["possuiAprovacao"]);
         }
 
@@ -109,16 +107,16 @@ namespace Tests.Ooh
             Seed();
 
             var body = Step(91612, 91613, 9);
-            Assert.True((bool)Post("ooh/FollowUpPainel/Rejeitar/91612", body));
+            Assert.True((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91612", body));
             var step = History(91612)[0];
             Assert.Equal(10, (int)step["idStatusCampanha"]);
             Assert.Equal("auditor916@ooh.test", (string)step["enviadoPara"]);
             var mail = Mail.Find("Visto 916 91612");
             Assert.Equal("[SOLICITADO REVISÃO] QUAVOMEX DOOH/OOH - Campanha follow-up - 91612", mail.Subject);
             Assert.Equal("auditor916@ooh.test", mail.To.Mailboxes.Single().Address);
-            Assert.False((bool)Post("ooh/FollowUpPainel/Rejeitar/91612", body));
+            Assert.False((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91612", body));
 
-            Assert.True((bool)Post("ooh/FollowUpPainel/Rejeitar/91611", Step(91611, 91612, 7)));
+            Assert.True((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91611", Step(91611, 91612, 7)));
             Assert.Equal(8, (int)History(91611)[0]["idStatusCampanha"]);
         }
     }

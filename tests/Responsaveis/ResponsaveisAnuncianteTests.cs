@@ -7,12 +7,10 @@ namespace Tests.Responsaveis
 {
     public class ResponsaveisAnuncianteTests
     {
-        private static JToken Post(string url, object body) => Api.Json(Api.Send(HttpMethod.Post, url, JToken.FromObject(body).ToString()));
-
         private static object User(int id) => new { idUsername = id, username = " Usuario " + id, email = id + "@job17.test " };
 
         private static string[] Users(int id, int perfil) =>
-            Post("responsaveis/anunciante/details", new { idAnunciante = id, idEmpresa = 91791, idPerfil = perfil })["result"]["users"]?.Select(u => (string)u["username"]).ToArray();
+            Api.Post("responsaveis/anunciante/details", new { idAnunciante = id, idEmpresa = 91791, idPerfil = perfil })["result"]["users"]?.Select(u => (string)u["username"]).ToArray();
 
         [Fact]
         public void AnAgencySeesItsAdvertisersAndKeepsItsRecipientsApartFromTheVehicles()
@@ -29,13 +27,13 @@ namespace Tests.Responsaveis
             var todos = Api.Json(Api.Send(HttpMethod.Get, "responsaveis/anunciante/getall/91791/3")).Select(a => (string)a["nome"]);
             Assert.Contains("Responsavel 917 B", todos);
 
-            var agencia = Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 1, users = new[] { User(91791), User(91792) } });
+            var agencia = Api.Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 1, users = new[] { User(91791), User(91792) } });
             Assert.Equal(200, (int)agencia["statusCode"]);
-            Assert.Equal(200, (int)Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 3, users = new[] { User(91793) } })["statusCode"]);
+            Assert.Equal(200, (int)Api.Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 3, users = new[] { User(91793) } })["statusCode"]);
             Assert.Equal(new[] { "Usuario 91791", "Usuario 91792" }, Users(id, 1).OrderBy(u => u));
             Assert.Equal(new[] { "Usuario 91793" }, Users(id, 3));
 
-            Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 1, users = new[] { User(91792) } });
+            Api.Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 1, users = new[] { User(91792) } });
             Assert.Equal(new[] { "Usuario 91792" }, Users(id, 1));
             Assert.Equal(new[] { "Usuario 91793" }, Users(id, 3));
         }

@@ -9,8 +9,6 @@ namespace Tests.Spa
 {
     public class ManutencaoTests
     {
-        private static JToken Get(string url) => Api.Json(Api.Send(HttpMethod.Get, url));
-
         [Fact]
         public void ReadsAndSavesTheTemplateTexts()
         {
@@ -20,8 +18,8 @@ namespace Tests.Spa
                 INSERT INTO RelatorioItem VALUES (92001, 'Resultados 920', 1), (92002, 'Fechamento 920', 2);
                 INSERT INTO RelatorioTexto VALUES (92001, 92001, 2, 'Não conforme 920'), (92001, 92001, 1, 'Conforme 920'), (92002, 92001, 1, 'Fecho 920'), (92001, 92002, 1, 'Outra circulação 920')");
 
-            Assert.Contains(Get("relatorioItem/"), i => (int)i["idRelatorioItem"] == 92002 && (string)i["descricao"] == "Fechamento 920" && (int)i["ordem"] == 2);
-            var textos = Get("relatorioItem/92001/92001");
+            Assert.Contains(Api.Get("relatorioItem/"), i => (int)i["idRelatorioItem"] == 92002 && (string)i["descricao"] == "Fechamento 920" && (int)i["ordem"] == 2);
+            var textos = Api.Get("relatorioItem/92001/92001");
             Assert.Equal(new[] { "Conforme:Conforme 920", "Não conforme:Não conforme 920" }, textos.Select(t => $"{t["descricao"]}:{t["texto"]}"));
 
             // The edited text is updated, the new one inserted, the emptied one kept.
@@ -31,8 +29,8 @@ namespace Tests.Spa
                 new JObject { ["idRelatorioTexto"] = null, ["idRelatorioItem"] = 92002, ["idCirculacao"] = 92001, ["idResultado"] = 2, ["texto"] = "Fecho não conforme 920" });
             Assert.True(Api.Send(HttpMethod.Post, "relatorioItem/save", salvar.ToString()).IsSuccessStatusCode);
 
-            Assert.Equal(new[] { "Conforme revisto 920", "Não conforme 920" }, Get("relatorioItem/92001/92001").Select(t => (string)t["texto"]));
-            Assert.Equal(new[] { "Fecho 920", "Fecho não conforme 920" }, Get("relatorioItem/92001/92002").Select(t => (string)t["texto"]));
+            Assert.Equal(new[] { "Conforme revisto 920", "Não conforme 920" }, Api.Get("relatorioItem/92001/92001").Select(t => (string)t["texto"]));
+            Assert.Equal(new[] { "Fecho 920", "Fecho não conforme 920" }, Api.Get("relatorioItem/92001/92002").Select(t => (string)t["texto"]));
         }
 
         [Fact]

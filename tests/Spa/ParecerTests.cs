@@ -9,8 +9,6 @@ namespace Tests.Spa
 {
     public class ParecerTests
     {
-        private static JToken Get(string url) => Api.Json(Api.Send(HttpMethod.Get, url));
-
         private static void Post(string url, string json)
         {
             var response = Api.Send(HttpMethod.Post, url, json);
@@ -29,7 +27,7 @@ namespace Tests.Spa
             SpaData.Opinion(92003, 92001, 1, "2021-01-06");
             Db.Sql("SPA", "INSERT INTO AgendaAuditor VALUES (92003, 92001, '2021-01-06 08:00', '2021-01-06 12:00'), (92003, 92001, '2021-01-07 08:00', '2021-01-07 12:00'), (92003, 92002, '2021-01-06 08:00', '2021-01-06 12:00')");
 
-            var all = Mine(Get("parecer/"));
+            var all = Mine(Api.Get("parecer/"));
             Assert.Equal(new[] { 92003, 92002, 92001 }, all.Select(p => (int)p["idParecer"]));
             Assert.Equal("Editora 920 A|Revistas 920|Aguardando aprovação", $"{all[1]["filiado"]["nome"]}|{all[1]["circulacao"]["descricao"]}|{all[1]["statusParecer"]["descricao"]}");
 
@@ -38,12 +36,12 @@ namespace Tests.Spa
             Assert.Equal(new[] { 92003, 92001 }, Mine(Api.Json(Api.Send(HttpMethod.Post, "parecer/", filter + "true}}}"))).Select(p => (int)p["idParecer"]));
             Assert.Equal(new[] { 92003 }, Mine(Api.Json(Api.Send(HttpMethod.Post, "parecer/", filter + "false}}}"))).Select(p => (int)p["idParecer"]));
 
-            var parecer = Get("parecer/92003");
+            var parecer = Api.Get("parecer/92003");
             Assert.Equal(12, (int)parecer["horasGastas"]);
             Assert.Equal(new[] { "Ana 920", "Bia 920" }, parecer["auditores"].Select(u => (string)u["nome"]).OrderBy(n => n));
 
-            Assert.True((bool)Get("parecer/canEdit/92001"));
-            Assert.False((bool)Get("parecer/canEdit/92002"));
+            Assert.True((bool)Api.Get("parecer/canEdit/92001"));
+            Assert.False((bool)Api.Get("parecer/canEdit/92002"));
         }
 
         [Fact]
@@ -61,9 +59,9 @@ namespace Tests.Spa
             Db.Sql("SPA", @"INSERT INTO ParecerPublicacao VALUES (92001, 92001, 'Revista 920', 'RA-920', 1);
                 INSERT INTO PublicacaoModalidade VALUES ((SELECT IdParecerPublicacao FROM ParecerPublicacao WHERE IdParecer = 92001), 92001, 1040, 1000, 1033)");
 
-            Assert.Equal(new[] { "Almanaque 920", "Revista 920" }, Get("parecer/publicacoes/92001/92001/1/6/2030/").Select(p => (string)p["publicacao"]));
+            Assert.Equal(new[] { "Almanaque 920", "Revista 920" }, Api.Get("parecer/publicacoes/92001/92001/1/6/2030/").Select(p => (string)p["publicacao"]));
 
-            var publicacoes = Get("parecer/92001")["parecerPublicacoes"];
+            var publicacoes = Api.Get("parecer/92001")["parecerPublicacoes"];
             var almanaque = publicacoes[0]["publicacaoModalidades"].Single();
             Assert.Equal(500, (int)almanaque["numeroIJA"]);
             // Months 1 and 2 only (month 7 is outside the period): digital (100*2 + 200*1) / 3, print (1000 + 1200 + 900) / 3.
@@ -83,12 +81,12 @@ namespace Tests.Spa
 
             int id = (int)Api.Json(Api.Send(HttpMethod.Post, "parecer/save", json.Replace("{1}", entry.Replace("{1}", "5") + "," + entry.Replace("{1}", "6")).Replace("{0}", "0")));
 
-            var parecer = Get("parecer/" + id);
+            var parecer = Api.Get("parecer/" + id);
             Assert.Equal("1|92002|Diretor 920|8", $"{parecer["statusParecer"]["idStatusParecer"]}|{parecer["idGerente"]}|{parecer["principalExecutivo"]}|{parecer["horasGastas"]}");
             Assert.Equal(new DateTime(2030, 3, 5), (DateTime)parecer["inicio"]);
 
             Assert.Equal(id, (int)Api.Json(Api.Send(HttpMethod.Post, "parecer/save", json.Replace("{1}", entry.Replace("{1}", "9")).Replace("{0}", id.ToString()).Replace("Diretor", "Diretora"))));
-            parecer = Get("parecer/" + id);
+            parecer = Api.Get("parecer/" + id);
             Assert.Equal("Diretora 920", (string)parecer["principalExecutivo"]);
             Assert.Equal(new DateTime(2030, 3, 9, 8, 0, 0), (DateTime)parecer["auditores"][0]["agenda"].Single()["inicio"]);
         }
@@ -104,14 +102,14 @@ namespace Tests.Spa
 
             // QUAVOMEX 1000 against IJA 1040 is -4.00 %, which conforms; against 1041 it is -4.10 %, which does not.
             Post("publicacaoModalidades/save", $"[{Modalidade(92001, 92001, "Revista 920", 1040, 1000)}, {Modalidade(92001, 92002, " Almanaque 920 ", 1041, 1000)}]");
-            var parecer = Get("parecer/92001");
+            var parecer = Api.Get("parecer/92001");
             Assert.Equal(4, (int)parecer["statusParecer"]["idStatusParecer"]);
             Assert.Equal(2, (int)parecer["idResultado"]);
             Assert.Equal(new[] { "Almanaque 920:False", "Revista 920:True" }, parecer["parecerPublicacoes"].Select(p => $"{p["publicacao"]}:{p["conforme"]}"));
 
             // Saving again replaces the publications; only status 1 moves to 4.
             Post("publicacaoModalidades/save", $"[{Modalidade(92002, 92001, "Revista 920", 0, 0)}]");
-            parecer = Get("parecer/92002");
+            parecer = Api.Get("parecer/92002");
             Assert.Equal(5, (int)parecer["statusParecer"]["idStatusParecer"]);
             Assert.Equal(1, (int)parecer["idResultado"]);
         }
@@ -128,9 +126,9 @@ namespace Tests.Spa
             Post("parecerRelatorio/save", "[{'idParecer':92001,'idRelatorioItem':92001,'texto':'Primeiro 920','ordem':1},{'idParecer':92001,'idRelatorioItem':92002,'texto':'','ordem':2}]");
             Post("parecerRelatorio/save", "[{'idParecer':92001,'idRelatorioItem':92001,'texto':'Texto 920','ordem':1}]");
 
-            Assert.Equal(5, (int)Get("parecer/92001")["statusParecer"]["idStatusParecer"]);
+            Assert.Equal(5, (int)Api.Get("parecer/92001")["statusParecer"]["idStatusParecer"]);
             Assert.Equal(new[] { "92001|Resultados 920|Texto 920|Modelo conforme 920", "92002|Fechamento 920|Fecho 920|Fecho 920" },
-                Get("textos/92001").Select(t => $"{t["idRelatorioItem"]}|{t["descricao"]}|{t["texto"]}|{t["modelo"]}").OrderBy(t => t));
+                Api.Get("textos/92001").Select(t => $"{t["idRelatorioItem"]}|{t["descricao"]}|{t["texto"]}|{t["modelo"]}").OrderBy(t => t));
         }
 
         [Fact]
@@ -143,17 +141,17 @@ namespace Tests.Spa
             Db.Sql("SPA", @"INSERT INTO ParecerPublicacao VALUES (92001, 92001, 'Revista 920', '', 1);
                 INSERT INTO PublicacaoModalidade VALUES ((SELECT IdParecerPublicacao FROM ParecerPublicacao WHERE IdParecer = 92001), 92001, 10, 10, 10);
                 INSERT INTO AgendaAuditor VALUES (92003, 92001, '2030-07-01 08:00', '2030-07-01 12:00'), (92003, 92001, '2030-07-02 08:00', '2030-07-02 12:00'), (92003, 92001, '2030-07-03 08:00', '2030-07-03 12:00')");
-            var idParecerPublicacao = (int)Get("parecer/92001")["parecerPublicacoes"][0]["idParecerPublicacao"];
+            var idParecerPublicacao = (int)Api.Get("parecer/92001")["parecerPublicacoes"][0]["idParecerPublicacao"];
 
             Post("parecer/aprovar", $"[{{'idParecerPublicacao':{idParecerPublicacao},'idParecer':92001,'codigoRA':'RA 920'}}]");
             Post("parecer/rejeitar/92002", null);
             Post("parecer/cancelar", "{'idParecer':92003,'dataCancelamento':'2030-07-02T08:00:00'}");
 
-            var aprovado = Get("parecer/92001");
+            var aprovado = Api.Get("parecer/92001");
             Assert.Equal(6, (int)aprovado["statusParecer"]["idStatusParecer"]);
             Assert.Equal("RA 920", (string)aprovado["parecerPublicacoes"][0]["codigoRA"]);
-            Assert.Equal(7, (int)Get("parecer/92002")["statusParecer"]["idStatusParecer"]);
-            var cancelado = Get("parecer/92003");
+            Assert.Equal(7, (int)Api.Get("parecer/92002")["statusParecer"]["idStatusParecer"]);
+            var cancelado = Api.Get("parecer/92003");
             Assert.Equal(3, (int)cancelado["statusParecer"]["idStatusParecer"]);
             Assert.Equal(new[] { new DateTime(2030, 7, 1, 8, 0, 0) }, cancelado["auditores"][0]["agenda"].Select(a => (DateTime)a["inicio"]));
         }
@@ -167,16 +165,16 @@ namespace Tests.Spa
             SpaData.Opinion(92002, 92001, 1, "2030-07-01");
             Db.Sql("SPA", "INSERT INTO AgendaAuditor VALUES (92002, 92002, '2030-07-01 08:00', '2030-07-01 12:00'), (92002, 92001, '2030-07-01 08:00', '2030-07-01 12:00')");
 
-            Assert.Contains("Ordinária 920", Get("tipoauditoria/").Select(t => (string)t["descricao"]));
-            Assert.Contains("Aguardando aprovação", Get("status/").Select(t => (string)t["descricao"]));
-            Assert.Contains(Get("periodo/"), p => (int)p["idPeriodo"] == 92001 && (int)p["mesFim"] == 6);
-            Assert.Equal(new[] { "Revistas 920" }, Get("circulacao/").Select(c => (string)c["descricao"]).Where(d => d.EndsWith("920")));
-            Assert.Contains(Get("filiado/"), f => (string)f["nome"] == "Editora 920 B");
+            Assert.Contains("Ordinária 920", Api.Get("tipoauditoria/").Select(t => (string)t["descricao"]));
+            Assert.Contains("Aguardando aprovação", Api.Get("status/").Select(t => (string)t["descricao"]));
+            Assert.Contains(Api.Get("periodo/"), p => (int)p["idPeriodo"] == 92001 && (int)p["mesFim"] == 6);
+            Assert.Equal(new[] { "Revistas 920" }, Api.Get("circulacao/").Select(c => (string)c["descricao"]).Where(d => d.EndsWith("920")));
+            Assert.Contains(Api.Get("filiado/"), f => (string)f["nome"] == "Editora 920 B");
 
-            var ultima = Get("ultimaAuditoria/92001");
+            var ultima = Api.Get("ultimaAuditoria/92001");
             Assert.Equal("92002|8|Revistas 920", $"{ultima["idParecer"]}|{ultima["horasGastas"]}|{ultima["circulacao"]["descricao"]}");
             Assert.Equal(new[] { "Ana 920", "Bia 920" }, ultima["auditores"].Select(u => (string)u["nome"]));
-            Assert.Equal(JTokenType.Null, Get("ultimaAuditoria/92099").Type);
+            Assert.Equal(JTokenType.Null, Api.Get("ultimaAuditoria/92099").Type);
         }
 
         [Fact]
@@ -192,14 +190,14 @@ namespace Tests.Spa
             Assert.Equal("spa@backend.test", message.Headers["X-Auth-Login"]);
             Assert.Equal(new[] { "editora@920.test", "dir@920.test" }, message.To.Mailboxes.Select(m => m.Address));
             Assert.Contains("arquivo@920.test", message.Headers["X-Envelope-To"]);
-            var email = Get("parecer/92001")["enviarEmail"];
+            var email = Api.Get("parecer/92001")["enviarEmail"];
             Assert.Equal("Parecer 920", (string)email["assunto"]);
             Assert.True((bool)email["viagem"]);
 
             // A send that fails answers the error and keeps nothing.
             retorno = Api.Json(Api.Send(HttpMethod.Post, "parecer/email", "{'idParecer':92001,'enviarEmail':{'para':'não é endereço','assunto':'Outro 920','corpo':'x'}}"));
             Assert.False((bool)retorno["resultado"]);
-            Assert.Equal("Parecer 920", (string)Get("parecer/92001")["enviarEmail"]["assunto"]);
+            Assert.Equal("Parecer 920", (string)Api.Get("parecer/92001")["enviarEmail"]["assunto"]);
         }
     }
 }
