@@ -7,10 +7,6 @@ set -e
 cmd=$1
 if [ "$cmd" = start ]; then
   port=$2; dir=$3; shift 3
-  if ! command -v mariadb-install-db >/dev/null; then
-    apt-get update -qq
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mariadb-server >/dev/null
-  fi
   if [ -f "$dir/mysqld.pid" ] && kill -0 "$(cat "$dir/mysqld.pid")" 2>/dev/null; then exit 0; fi
   rm -rf "$dir"; mkdir -p "$dir"
   mariadb-install-db --no-defaults --user=root --datadir="$dir/data" --auth-root-authentication-method=normal \

@@ -12,10 +12,6 @@ stubs=("smtp 587 stubs/smtp/smtp.py 003_REST/Web.config /tmp/backend-mail 587"
        "auth 8092 stubs/auth/auth.py 8092")
 case "$1" in
   start)
-    if ! /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null; then
-      apt-get update -qq
-      DEBIAN_FRONTEND=noninteractive apt-get install -y -qq python3-aiosmtpd >/dev/null
-    fi
     mkdir -p $run /tmp/backend-mail
     for s in "${stubs[@]}"; do
       set -- $s; name=$1; port=$2; shift 2

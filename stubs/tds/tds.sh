@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # The SQL Server stand-in: start | stop.
-# start: installs python3-pymysql if missing, starts its MariaDB on 127.0.0.1:3307 (data in /tmp/backend-mssql, apart
+# start (python3-pymysql installed by scripts/install.sh): starts its MariaDB on 127.0.0.1:3307 (data in /tmp/backend-mssql, apart
 # from the MySQL store) and the TDS server stubs/tds/tds.py on 127.0.0.1:1433, which loads db/sqlserver/*.sql; waits
 # until it accepts. stop: ends both.
 set -e
@@ -16,10 +16,6 @@ stop_server() {
 }
 case "$1" in
   start)
-    if ! /usr/bin/python3 -c 'import pymysql' 2>/dev/null; then
-      apt-get update -qq
-      DEBIAN_FRONTEND=noninteractive apt-get install -y -qq python3-pymysql >/dev/null
-    fi
     bash scripts/mariadb.sh start 3307 /tmp/backend-mssql --sql-mode=MSSQL,NO_BACKSLASH_ESCAPES,PAD_CHAR_TO_FULL_LENGTH
     mkdir -p $run
     stop_server
