@@ -47,12 +47,14 @@ namespace Tests.Ooh
                 bitmap.Save(stream, ImageFormat.Jpeg);
                 jpeg = stream.ToArray();
             }
+            var key = "V91601P91601S91611D" + DateTime.Now.ToString("yyyyMMdd");
+            foreach (var old in Directory.GetFiles("/tmp/backend-files/appimgs", key + "*.jpg"))
+                File.Delete(old);
             var answer = Put(6, 91611, 91601, "-23.5614", "-46.6559", "-23.5623", "vistoria 91601", $"[\"{Convert.ToBase64String(jpeg)}\"]");
 
             Assert.True((bool)Newtonsoft.Json.Linq.JToken.Parse(answer)["result"]["transaction"]);
             Assert.Equal(new[] { 91612 }, Api.Json(Api.Send(HttpMethod.Get, list))["result"].Select(p => (int)p["idSchedule"]));
             var check = Check("vistoria 91601");
-            var key = "V91601P91601S91611D" + DateTime.Now.ToString("yyyyMMdd");
             Assert.Equal(key, (string)check.ChaveImagem);
             Assert.Equal(100, (int)Math.Round((double)check.Raio));
             Assert.InRange((DateTime)check.DataVerificacao, DateTime.Now.AddMinutes(-1), DateTime.Now);
