@@ -85,5 +85,14 @@ namespace Tests.Ooh
             Assert.NotNull(Check("veiculo 91601"));
             Assert.Null(Mail.Find("veiculo 91601"));
         }
+
+        [Fact]
+        public void ACheckOfAnUnknownPointAnswersAFailedCheck()
+        {
+            OohData.Field();
+            var answer = Newtonsoft.Json.Linq.JToken.Parse(Put(6, 0, 91699, "-22.9711", "-43.1822", "-22.972", "desconhecido 91601"));
+            Assert.Equal(406, (int)answer["statusCode"]);
+            Assert.False((bool)answer["result"]["transaction"]);
+        }
     }
 }

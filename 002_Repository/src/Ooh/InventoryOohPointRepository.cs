@@ -148,7 +148,7 @@ namespace Repository.Ooh
                 }
                 catch
                 {
-                    return result;
+                    return result ?? new InventoryOohReport();
                 }
             }
 

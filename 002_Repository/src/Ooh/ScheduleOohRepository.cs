@@ -38,8 +38,8 @@ namespace Repository.Ooh
         #region Commands
 
         /// <summary>
-        /// Counts a user's unverified points per campaign on the filter's date, as
-        /// InventoryOohPointRepository lists them.
+        /// Counts a user's unverified points per campaign for today. The filter's date is ignored
+        /// here, unlike InventoryOohPointRepository.
         /// </summary>
         private static string CommandScheduleOohSQL(FilterScheduleOoh filter)
         {
@@ -69,7 +69,7 @@ namespace Repository.Ooh
 					,P.[IdCampanha]
 					,C.[Titulo]
 				ORDER BY
-					[DataProgramacao];", filter.IdUser, filter.DateSchedule.ToString("yyyy-MM-dd"), campaign);
+					[DataProgramacao];", filter.IdUser, DateTime.Now.ToString("yyyy-MM-dd"), campaign);
         }
 
         #endregion
