@@ -23,7 +23,9 @@ namespace Tests._Shared
         [Fact]
         public void AnUnknownCepIsNotFoundAndAShortOneIsRefused()
         {
-            Assert.Equal(HttpStatusCode.NotFound, Api.Send(HttpMethod.Get, "_Shared/BuscaCEP/99999999").StatusCode);
+            var unknown = Api.Send(HttpMethod.Get, "_Shared/BuscaCEP/99999999");
+            Assert.Equal(HttpStatusCode.NotFound, unknown.StatusCode);
+            Assert.Null(unknown.Content); // an empty body is one the served app can't write
 
             var shortCep = Api.Send(HttpMethod.Get, "_Shared/BuscaCEP/1234567");
             Assert.Equal(HttpStatusCode.BadRequest, shortCep.StatusCode);

@@ -9,6 +9,8 @@ namespace REST.Cysatix.Filters
         public override void OnActionExecuted(HttpActionExecutedContext actContext)
         {
             var content = actContext.Response.Content;
+            // An answer without content keeps none: the host (Mono) fails on an empty body and loses the status.
+            if (content == null) return;
             var bytes = content == null ? null : content.ReadAsByteArrayAsync().Result;
             var zlibBytes = bytes == null ? new byte[0] : CompressionHelper.DeflateByte(bytes);
 
