@@ -11,8 +11,8 @@ namespace REST.Cysatix.Filters
             var content = actContext.Response.Content;
             // An answer without content keeps none: the host (Mono) fails on an empty body and loses the status.
             if (content == null) return;
-            var bytes = content == null ? null : content.ReadAsByteArrayAsync().Result;
-            var zlibBytes = bytes == null ? new byte[0] : CompressionHelper.DeflateByte(bytes);
+            var bytes = content.ReadAsByteArrayAsync().Result;
+            var zlibBytes = CompressionHelper.DeflateByte(bytes);
 
             actContext.Response.Content = new System.Net.Http.ByteArrayContent(zlibBytes);
             actContext.Response.Content.Headers.Remove("Content-Type");
