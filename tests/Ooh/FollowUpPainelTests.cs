@@ -63,6 +63,8 @@ namespace Tests.Ooh
             Assert.True((bool)history[0]["link"]);
             var own = Api.Post("ooh/FollowUpPainel/91611", new { idCompany = 91611, idProfile = 3 }).Single();
             Assert.True((bool)own["possuiAprovacao"]);
+            // a campaign with no follow-up yet has no history to show
+            Assert.Empty(Api.Post("ooh/FollowUpPainel/91699", new { idCompany = 91611, idProfile = 3 }));
         }
 
         private static Task<bool> Approve(int profile, FollowUp step)

@@ -113,9 +113,13 @@ namespace Services.FollowUp
             // them, with PossuiAprovacao cleared.
             if (user.IdCompany != (int)CompanyEnum.DaldeTor && user.IdProfile != (int)ProfileEnum.Auditor)
             {
-                // This assumes the repository returns at least one item; an empty list would throw
-                // on the property access.
+                // An empty list from the repository yields an empty result.
                 var followUp = followUps.FirstOrDefault();
+
+                if (followUp == null)
+                {
+                    return followUpList;
+                }
 
                 if (!string.IsNullOrEmpty(followUp.Observacao))
                 {
