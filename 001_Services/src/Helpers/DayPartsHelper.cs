@@ -45,12 +45,13 @@ namespace Services.Helpers
                 var suspiciousTotal = model.Select(x => x.Suspicious).Sum();
 
                 // Each row becomes its share of that device's total across the model, so 30 out of
-                // a total of 120 gives 25. A null count stays null.
-                desktop = model.Select(x => ((decimal?)x.Desktops * 100) / desktopTotal).ToList();
-                smartphone = model.Select(x => ((decimal?)x.Smartphones * 100) / smartphoneTotal).ToList();
-                tablet = model.Select(x => ((decimal?)x.Tablets * 100) / tabletTotal).ToList();
-                others = model.Select(x => ((decimal?)x.Others * 100) / othersTotal).ToList();
-                suspicious = model.Select(x => ((decimal?)x.Suspicious * 100) / suspiciousTotal).ToList();
+                // a total of 120 gives 25. A null count stays null, and a device whose total is 0
+                // gets null values.
+                desktop = model.Select(x => ((decimal?)x.Desktops * 100) / (desktopTotal == 0 ? null : desktopTotal)).ToList();
+                smartphone = model.Select(x => ((decimal?)x.Smartphones * 100) / (smartphoneTotal == 0 ? null : smartphoneTotal)).ToList();
+                tablet = model.Select(x => ((decimal?)x.Tablets * 100) / (tabletTotal == 0 ? null : tabletTotal)).ToList();
+                others = model.Select(x => ((decimal?)x.Others * 100) / (othersTotal == 0 ? null : othersTotal)).ToList();
+                suspicious = model.Select(x => ((decimal?)x.Suspicious * 100) / (suspiciousTotal == 0 ? null : suspiciousTotal)).ToList();
             }
             else
             {
