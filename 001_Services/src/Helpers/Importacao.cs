@@ -87,7 +87,7 @@ namespace Services.Helpers
             foreach(var item in ajustados.GroupBy(g => new { g.nomePublicacao, g.periodo}).Select(s => s.First()).OrderBy(o=> o.nomePublicacao).ThenBy(t=> t.periodo))
             {
                 // Code of the first non-11 row in the group. It is null when the group has only
-                // type 11 rows, and the .Value reads below then throw.
+                // type 11 rows, and those rows then keep their own code.
                 var revistaComplementar = ajustados.Where(w => w.nomePublicacao == item.nomePublicacao && w.periodo == item.periodo).FirstOrDefault(f => f.codTipoPublicacao != 11)?.codPublicacao;
                 foreach (var revista in ajustados.Where(w => w.nomePublicacao == item.nomePublicacao && w.periodo == item.periodo))
                 {
@@ -133,7 +133,7 @@ namespace Services.Helpers
                                 //INSERIR Digital da Complementar ALTERAR CODPUB para o código do JORNAL
                                 if (revista.codTipoCirculacaoAlterado == 6 && revista.codTipoMovimento == 8)
                                 {
-                                    revista.codPublicacao = revistaComplementar.Value;
+                                    revista.codPublicacao = revistaComplementar ?? revista.codPublicacao;
                                     revistas.Add(revista);
                                     continue;
                                 }
@@ -142,20 +142,23 @@ namespace Services.Helpers
 
                                 if (revista.tipoResumo == 20 && revista.codTipoCirculacao == 1)
                                 {
-                                    // Adds the same row twice: the original on its own code, then
-                                    // a copy on the companion's code.
+                                    // Adds the same row twice: the original on its own code, then,
+                                    // when a companion exists, a copy on the companion's code.
                                     revista.codTipoCirculacaoAlterado = 1;
                                     revistas.Add(revista);
                                     //caso seja controlada separar as duas circulações em duas linhas distintas 2a linha digital
-                                    var controlada = new JornaisImportacao(revista);
-                                    controlada.codPublicacao = revistaComplementar.Value;
-                                    revistas.Add(controlada);
+                                    if (revistaComplementar.HasValue)
+                                    {
+                                        var controlada = new JornaisImportacao(revista);
+                                        controlada.codPublicacao = revistaComplementar.Value;
+                                        revistas.Add(controlada);
+                                    }
 
                                     continue;
                                 }
 
                                 var complementar = new JornaisImportacao(revista);
-                                complementar.codPublicacao = revistaComplementar.Value;
+                                complementar.codPublicacao = revistaComplementar ?? revista.codPublicacao;
                                 revistas.Add(complementar);
                                 continue;
                             }
