@@ -10,12 +10,11 @@ namespace Services.Helpers
     {
         /// <summary>
         /// Groups rows by Key and sums their metrics, so each key ends up as one entry in every map
-        /// series. Keys are compared case-sensitively here but lowercased later, so "SP" and "sp"
-        /// give two entries with the same key.
+        /// series. Keys are lowercased before grouping, so "SP" and "sp" are summed into one entry.
         /// </summary>
         public static async Task AddAllMetricMap(MapModel mapDevice, IEnumerable<MapDbModel> mapList)
         {
-            var map = mapList.GroupBy(g => g.Key).Select(x => new MapDbModel
+            var map = mapList.GroupBy(g => g.Key?.ToLower()).Select(x => new MapDbModel
             {
                 Key = x.Key,
                 IdDeviceType = (int)DeviceTypeEnum.Web,
