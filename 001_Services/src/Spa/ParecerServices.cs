@@ -153,14 +153,6 @@ namespace Services.Spa
                     });
                 }
             }
-            // The flattened list is taken before the loop below. Candidates added during that loop
-            // are not in it, so a second source row with the same publication and modality is not
-            // skipped by this check.
-            var pm = new List<List<PublicacaoModalidade>>(
-                parecerPublicacaoList.Select(a => a.PublicacaoModalidades));
-            var modalidades = pm.SelectMany(x =>
-                x).ToList();
-
             // Source candidates are added only for modalities not already saved for that
             // publication, so a saved value is never overwritten by the source figure. Added
             // candidates are marked not Selected.
@@ -168,7 +160,7 @@ namespace Services.Spa
             {
                 if (parecerPublicacaoList.Any(x =>
                 x.IdPublicacao == item.ParecerPublicacao.IdPublicacao &&
-                modalidades.Any(m => m.IdModalidade == item.IdModalidade &&
+                x.PublicacaoModalidades.Any(m => m.IdModalidade == item.IdModalidade &&
                 m.ParecerPublicacao.IdPublicacao == item.ParecerPublicacao.IdPublicacao)))
                     continue;
 
