@@ -106,15 +106,15 @@ namespace Services.Words
                     result = await _wordsRepository.InsertStopWord(wordsNewOrder);
                 if (result && wordsNewOrder.WordsList.Length > 0)
                     result = await _wordsRepository.InsertWord(wordsNewOrder);
-                // This assignment does not check the previous result, so a failed stop-word or
-                // word insert is overwritten by the permission outcome.
-                result = await _wordsRepository.UpdatePermission(wordsNewOrder);
+                // Permissions are updated only if the stop-word and word inserts succeeded.
+                if (result)
+                    result = await _wordsRepository.UpdatePermission(wordsNewOrder);
                 if (result && wordsNewOrder.WeeklyOrderList.Count() > 0)
                 {
                     result = await _wordsRepository.UpdateNewWeeklyOrder(wordsNewOrder);
-                    // The result of UpdateNewWeeklyOrder is overwritten here, so only the
-                    // reprocess outcome is returned.
-                    result = await _wordsRepository.UpdateReprocessWeeklyOrder(wordsNewOrder);
+                    // The reprocess update runs only if UpdateNewWeeklyOrder succeeded.
+                    if (result)
+                        result = await _wordsRepository.UpdateReprocessWeeklyOrder(wordsNewOrder);
                 }
             }
             return result;
