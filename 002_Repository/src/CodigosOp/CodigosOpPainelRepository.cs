@@ -173,14 +173,22 @@ namespace Repository.CodigosOp
                                         WHERE [IdCampanha] = @idCampanha;";
 
                     // The old rows are deleted before the new ones go in, and the two statements
-                    // share no transaction, so an INSERT that fails afterwards leaves the campaign
-                    // with no codes and the method returns false.
-                    await connection.ExecuteAsync(sqlCommand, new { idCampanha });
+                    // share one transaction, so an INSERT that fails afterwards rolls the delete
+                    // back and the method returns false.
+                    if (connection.State != ConnectionState.Open)
+                    {
+                        connection.Open();
+                    }
+
+                    IDbTransaction transaction = connection.BeginTransaction();
+
+                    await connection.ExecuteAsync(sqlCommand, new { idCampanha }, transaction);
 
                     // An empty list is a valid request that clears every code of the campaign, and
                     // it counts as success.
                     if (campanhaOps.Count() == 0)
                     {
+                        transaction.Commit();
                         return true;
                     }
 
@@ -216,7 +224,9 @@ namespace Repository.CodigosOp
                     // summed row count, e.g. 3 codes give 3. The INSERT lists no columns, so the
                     // values must match the table's column order, with a constant 1 in the sixth
                     // column.
-                    int result = await connection.ExecuteAsync(sqlCommand, campanhaOps);
+                    int result = await connection.ExecuteAsync(sqlCommand, campanhaOps, transaction);
+
+                    transaction.Commit();
 
                     return result >= 1;
                 }
