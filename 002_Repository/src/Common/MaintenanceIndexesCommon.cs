@@ -123,11 +123,11 @@ namespace Repository.Common
                 foreach (var item in list)
                 {
                     // A fill factor of 80 leaves 20% free space per page. STATISTICS_NORECOMPUTE
-                    // turns off automatic statistics updates for the rebuilt indexes.
+                    // is off, so automatic statistics updates stay on for the rebuilt indexes.
                     SqlCommand cmd = new SqlCommand(@"DECLARE @sql nvarchar(max) = N'ALTER INDEX ALL ON ' + @database + N'.'
                                 + ISNULL(QUOTENAME(PARSENAME(@table, 2)) + N'.', N'') + QUOTENAME(PARSENAME(@table, 1)) + N'
                             REBUILD WITH(FILLFACTOR = 80, SORT_IN_TEMPDB = ON,
-                                         STATISTICS_NORECOMPUTE = ON);';
+                                         STATISTICS_NORECOMPUTE = OFF);';
                             EXEC sp_executesql @sql;", (SqlConnection)cn);
                     cmd.Parameters.AddWithValue("@database", QuoteName(filter.Database));
                     cmd.Parameters.AddWithValue("@table", item);
