@@ -20,6 +20,7 @@ namespace Repository.Common
                 var ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
 
                 ms.Write(imageBytes, 0, imageBytes.Length);
+                ms.Position = 0;
 
                 // The stream has to stay open while the Image is used, since GDI+ may read from it
                 // lazily.
