@@ -18,7 +18,7 @@ namespace Repository.Controladas
             {
 
                 // Builds the same yyyyMM number as ListaVeiculosRepository and filters on state in
-                // the same way, including the empty "IN ()" case.
+                // the same way, including the "IN (NULL)" that a list with no valid entry gives.
                 string periodo = (filtros.periodo.mes < 10) ? filtros.periodo.ano + "0" + filtros.periodo.mes : filtros.periodo.ano + "" + filtros.periodo.mes;
 
                 string estado = string.Empty;
@@ -26,7 +26,7 @@ namespace Repository.Controladas
                 {
                     if (filtros.permissao.estados != null && !filtros.permissao.estados.Equals("0,0,0"))
                     {
-                        estado = "AND P.codUfSede IN (" + string.Join(",", filtros.permissao.estados.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && s.All(char.IsDigit))) + ")";
+                        estado = "AND P.codUfSede IN (" + string.Join(",", filtros.permissao.estados.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && s.All(char.IsDigit)).DefaultIfEmpty("NULL")) + ")";
                     }
                 }
                 catch { }
