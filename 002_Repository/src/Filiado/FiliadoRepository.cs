@@ -39,8 +39,8 @@ public class FiliadoRepository
     {
         using (IDbConnection connection = BaseRepository.ConnectionMySQL())
         {
-            string Veiculo = string.Join(",", filiados.Where(w => w.Veiculo).Select(s => s.IdFiliado));
-            string agencia = string.Join(",", filiados.Where(w => !w.Veiculo).Select(s => s.IdFiliado));
+            string Veiculo = string.Join(",", filiados.Where(w => w.Veiculo).Select(s => s.IdFiliado.ToString()).DefaultIfEmpty("NULL"));
+            string agencia = string.Join(",", filiados.Where(w => !w.Veiculo).Select(s => s.IdFiliado.ToString()).DefaultIfEmpty("NULL"));
             string filiadoListCmd = $" SELECT \r\n\t                        codFiliado AS IdFiliado\r\n\t                        ,nomeFiliado AS Nome\r\n                            ,1 AS Veiculo\r\n                        FROM\r\n\t                        filiado_impresso\r\n                        WHERE\r\n\t                        codFiliado IN ({Veiculo})\r\n                        UNION\r\n                        SELECT \r\n\t                        codFiliado AS IdFiliado\r\n\t                        ,nomeFiliado AS Nome\r\n                            ,0 AS Veiculo\r\n                        FROM\r\n\t                        filiado_consumo\r\n                        WHERE\r\n\t                        codFiliado IN ({agencia})";
 
             return await connection.QueryAsync<Entities.Filiado.Filiado>(filiadoListCmd);
