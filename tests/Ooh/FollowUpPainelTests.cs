@@ -118,7 +118,10 @@ namespace Tests.Ooh
             Assert.Equal("auditor916@ooh.test", mail.To.Mailboxes.Single().Address);
             Assert.False((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91612", body));
 
-            Assert.True((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91611", Step(91611, 91612, 7)));
+            // a rejection without a note still opens the next step
+            var noNote = Step(91611, 91612, 7);
+            noNote.Observacao = null;
+            Assert.True((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91611", noNote));
             Assert.Equal(8, (int)History(91611)[0]["idStatusCampanha"]);
         }
     }

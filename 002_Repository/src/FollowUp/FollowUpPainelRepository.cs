@@ -103,11 +103,11 @@ namespace Repository.FollowUp
 
         /// <summary>
         /// True when any vehicle of the user's company has an e-mail column containing the user's
-        /// e-mail as a substring. A null e-mail becomes "", and LIKE '%%' then matches every
-        /// vehicle of the company.
+        /// e-mail as a substring. A user with no e-mail is never a vehicle responsible.
         /// </summary>
         public async Task<bool> CheckUsuarioOOHVeiculoResponsavel(User user)
         {
+            if (string.IsNullOrWhiteSpace(user.Email)) return false;
             using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))
             {
                 string sql = string.Format(
@@ -349,7 +349,7 @@ namespace Repository.FollowUp
                                        ,@enviadoPara
                                        ,{strPossuiAprovacao}
                                        ,{strAprovado});",
-                            new { usuario = followUp.Usuario.Trim(), observacao = followUp.Observacao.Trim(), enviadoPara = followUp.EnviadoPara.Trim() });
+                            new { usuario = followUp.Usuario.Trim(), observacao = followUp.Observacao?.Trim(), enviadoPara = followUp.EnviadoPara?.Trim() });
                     }
                     return result == 1;
                 }
@@ -440,7 +440,7 @@ namespace Repository.FollowUp
                                        ,@enviadoPara
                                        ,{strPossuiAprovacao}
                                        ,{strAprovado});",
-                            new { usuario = followUp.Usuario.Trim(), observacao = followUp.Observacao.Trim(), enviadoPara = followUp.EnviadoPara.Trim() });
+                            new { usuario = followUp.Usuario.Trim(), observacao = followUp.Observacao?.Trim(), enviadoPara = followUp.EnviadoPara?.Trim() });
                     }
                     return result == 1;
                 }
