@@ -26,7 +26,7 @@ namespace Repository.Gratuitos
                     if (filtros.permissao.estados != null && !filtros.permissao.estados.Equals("0,0,0"))
                     {
                         var idsEstados = filtros.permissao.estados.Split(',').Select(e => e.Trim()).Where(e => e.Length > 0 && e.All(char.IsDigit));
-                        strRestringeEstados = "AND P.codUfSede IN (" + string.Join(",", idsEstados) + ")";
+                        strRestringeEstados = "AND P.codUfSede IN (" + string.Join(",", idsEstados.DefaultIfEmpty("NULL")) + ")";
                     }
                 }
                 catch
@@ -72,7 +72,7 @@ namespace Repository.Gratuitos
                         AND GDGP.ano = @ano 
                         {0}
                 GROUP BY
-                        GDGP.idTipoPonto , GDGP.idPublicacao, TPE.codTipoPeriodicidade
+                        GDGP.idTipoPonto , GDGP.idPublicacao, TPE.codTipoPeriodicidade, GDGP.idRegiao, GDGP.idUf
                 ORDER BY
                         GTP.descricaoTipoPonto, P.nomePublicacao;", strRestringeEstados);
 
