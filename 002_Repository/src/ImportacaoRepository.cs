@@ -156,7 +156,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(filiados, async item =>
+            Parallel.ForEach(filiados, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -275,7 +275,7 @@ namespace Repository
                             };
                         }
 
-                        await connection.ExecuteAsync(sql, parametros);
+                        connection.Execute(sql, parametros);
                     }
                     catch (Exception err)
                     {
@@ -328,7 +328,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(publicacoes, async item =>
+            Parallel.ForEach(publicacoes, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -503,7 +503,7 @@ namespace Repository
                                                     @status,
                                                     @codSegmento);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             codPublicacao = item.Codigo_Publica,
                             codFiliado = item.Codigo_Filiado,
@@ -541,7 +541,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(associativaJornais, async item =>
+            Parallel.ForEach(associativaJornais, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -551,7 +551,7 @@ namespace Repository
                                             VALUES(@codPublicacao,
                                                     @qtdeDiasCirculacao);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             codPublicacao = item.Codigo_Publica,
                             qtdeDiasCirculacao = item.QtdeDias
@@ -727,14 +727,14 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(revistas, async item =>
+            Parallel.ForEach(revistas, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
                     try
                     {
                         // The column list and the VALUES part are kept apart, and every
-                        // ExecuteAsync below joins them, so a new column must be added to both
+                        // Execute below joins them, so a new column must be added to both
                         // strings and to each of the parameter objects.
                         string insertCommand = @"INSERT INTO circulacao_revista (codPublicacao,codTipoCirculacao,codTipoPeriodicidade,codEstado,metropolitana,mes,ano,mesFinal,anoFinal,idPeriodo,periodo,anoPeriodo,qtdeCirculacao)";
                         string sql = @"VALUES(@codPublicacao,
@@ -759,7 +759,7 @@ namespace Repository
                         // rows and the split differ.
                         if (item.uf == 53)
                         {
-                            await connection.ExecuteAsync(insertCommand + @" " + sql, new
+                            connection.Execute(insertCommand + @" " + sql, new
                             {
                                 item.codPublicacao,
                                 codTipoCirculacao = item.tipoCirculacaoA,
@@ -775,7 +775,7 @@ namespace Repository
                                 item.anoPeriodo,
                                 qtdeCirculacao = item.circulacaoCapitalA + item.circulacaoInteriorA
                             });
-                            await connection.ExecuteAsync(insertCommand + @" " + sql, new
+                            connection.Execute(insertCommand + @" " + sql, new
                             {
                                 item.codPublicacao,
                                 codTipoCirculacao = item.tipoCirculacaoB,
@@ -794,7 +794,7 @@ namespace Repository
                         }
                         else
                         {
-                            await connection.ExecuteAsync(insertCommand + @" " + sql, new
+                            connection.Execute(insertCommand + @" " + sql, new
                             {
                                 item.codPublicacao,
                                 codTipoCirculacao = item.tipoCirculacaoA,
@@ -810,7 +810,7 @@ namespace Repository
                                 item.anoPeriodo,
                                 qtdeCirculacao = item.circulacaoCapitalA
                             });
-                            await connection.ExecuteAsync(insertCommand + @" " + sql, new
+                            connection.Execute(insertCommand + @" " + sql, new
                             {
                                 item.codPublicacao,
                                 codTipoCirculacao = item.tipoCirculacaoA,
@@ -826,7 +826,7 @@ namespace Repository
                                 item.anoPeriodo,
                                 qtdeCirculacao = item.circulacaoInteriorA
                             });
-                            await connection.ExecuteAsync(insertCommand + @" " + sql, new
+                            connection.Execute(insertCommand + @" " + sql, new
                             {
                                 item.codPublicacao,
                                 codTipoCirculacao = item.tipoCirculacaoB,
@@ -842,7 +842,7 @@ namespace Repository
                                 item.anoPeriodo,
                                 qtdeCirculacao = item.circulacaoCapitalB
                             });
-                            await connection.ExecuteAsync(insertCommand + @" " + sql, new
+                            connection.Execute(insertCommand + @" " + sql, new
                             {
                                 item.codPublicacao,
                                 codTipoCirculacao = item.tipoCirculacaoB,
@@ -1066,7 +1066,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(revistas, async item =>
+            Parallel.ForEach(revistas, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1101,7 +1101,7 @@ namespace Repository
                                                     @edicao5
                                                     );";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             codTipoCirculacao = item.codtipoCirculacao,
@@ -1281,7 +1281,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(revistas, async item =>
+            Parallel.ForEach(revistas, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1303,7 +1303,7 @@ namespace Repository
                                                     @empresas,
                                                     @exemplares);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             item.codTipoPeriodicidade,
@@ -1364,7 +1364,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(jornais, async item =>
+            Parallel.ForEach(jornais, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1380,7 +1380,7 @@ namespace Repository
                                                     @domingoAssinatura,
                                                     @segSabAssinatura);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             item.codEstado,
@@ -1437,7 +1437,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(jornais, async item =>
+            Parallel.ForEach(jornais, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1468,7 +1468,7 @@ namespace Repository
 
                         // Two inserts per item on the same connection, with no transaction. If the
                         // interior insert fails, the capital row of that item stays in the table.
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             item.codEstado,
@@ -1478,7 +1478,7 @@ namespace Repository
                             item.segSab,
                             item.segDom
                         });
-                        await connection.ExecuteAsync(insertCommandInterior, new
+                        connection.Execute(insertCommandInterior, new
                         {
                             item.codPublicacao,
                             item.codEstado,
@@ -1540,7 +1540,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(jornais, async item =>
+            Parallel.ForEach(jornais, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1558,7 +1558,7 @@ namespace Repository
                                                     @sexta,
                                                     @sabado);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             item.mes,
@@ -1611,7 +1611,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(jornais, async item =>
+            Parallel.ForEach(jornais, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1624,7 +1624,7 @@ namespace Repository
                                                     @precoCapaDiasUteis,
                                                     @precoCapaDomingo);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             item.mes,
@@ -1696,7 +1696,7 @@ namespace Repository
         {
             string retorno = "OK";
 
-            Parallel.ForEach(jornais, async item =>
+            Parallel.ForEach(jornais, item =>
             {
                 using (IDbConnection connection = BaseRepository.ConnectionMySQL())
                 {
@@ -1716,7 +1716,7 @@ namespace Repository
                                                     @sexta,
                                                     @sabado);";
 
-                        await connection.ExecuteAsync(sql, new
+                        connection.Execute(sql, new
                         {
                             item.codPublicacao,
                             codTipoCirculacao = item.codTipoCirculacaoAlterado,
