@@ -62,6 +62,7 @@ namespace Tests.Jornais
 
             Assert.Equal(new[] { 91001, 91001 }, Post("47").Select(r => (int)r["idVeiculo"]));
             Assert.Equal(new[] { 91003 }, Post(" 48, x").Select(r => (int)r["idVeiculo"]));
+            Assert.Empty(Post("x"));
         }
     }
 }

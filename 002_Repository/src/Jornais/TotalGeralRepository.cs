@@ -35,9 +35,9 @@ namespace Repository.Jornais
                         // SQL can hold nothing but digits. For "35, 33,,x" the list becomes
                         // "35,33".
                         var idsEstados = filtros.permissao.estados.Split(',').Select(e => e.Trim()).Where(e => e.Length > 0 && e.All(char.IsDigit));
-                        // If every token is filtered out the clause becomes "IN ()", which MySQL
-                        // rejects; the query then fails when run, outside this try block.
-                        strRestringeEstados = "AND P.codUfSede IN (" + string.Join(",", idsEstados) + ")";
+                        // If every token is filtered out the clause becomes "IN (NULL)", which
+                        // matches no rows, so the restriction still holds.
+                        strRestringeEstados = "AND P.codUfSede IN (" + string.Join(",", idsEstados.DefaultIfEmpty("NULL")) + ")";
                     }
                 }
                 catch { }
@@ -104,8 +104,8 @@ namespace Repository.Jornais
                             {0}", strRestringeEstados);
 
                 // Digital editions (type 11) are matched to their print title by the name part
-                // before " -", so "Folha - Digital" links to the type 1 publication named "Folha";
-                // a digital name without " -" yields an empty prefix and finds no match.
+                // before " -", so "Folha - Digital" links to the type 1 publication named "Folha" in
+                // the same state; a digital name without " -" yields an empty prefix and finds no match.
                 var sqlDigitais = string.Format(@" SELECT SQL_CACHE
                             P.codPublicacao AS idVeiculo, 
                             CASE 
@@ -166,6 +166,7 @@ namespace Repository.Jornais
                                     publicacao PD
                                 INNER JOIN
                                     publicacao P ON TRIM(P.nomePublicacao) = TRIM(SUBSTRING(PD.nomePublicacao,1,INSTR(PD.nomePublicacao, ' -')))
+                                    AND P.codUfSede = PD.codUfSede
                                     AND P.codCirculacao = 4
                                     AND P.codTipoPublicacao = 1
                                 WHERE
