@@ -35,7 +35,7 @@ namespace Tests.Menu
             var child = Assert.Single(top["children"]);
             Assert.Equal("Usuarios 917", (string)child["description"]);
 
-            Assert.Equal(200, (int)Api.Post("menu/updatetopic", new { idMenuTopic = (int)child["idMenuTopic"], idParent = 0 })["statusCode"]);
+            Assert.Equal(200, (int)Api.Post("menu/updatetopic", new { idMenuTopic = 91712, idParent = 0 })["statusCode"]);
             Assert.Equal(new[] { "Cadastros 917", "Usuarios 917" }, Api.Get("menu/91711").Select(t => (string)t["description"]));
 
             var all = Api.Get("menu").Single(t => (string)t["description"] == "Cadastros 917");

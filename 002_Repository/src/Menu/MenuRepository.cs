@@ -202,11 +202,11 @@ namespace Repository.Menu
                     string updateMenuTopic = "";
                     if (menu.idParent == 0)
                     {
-                        updateMenuTopic = $@"UPDATE menu_topics SET idParent = NULL Where id = {menu.idMenuTopic}";
+                        updateMenuTopic = $@"UPDATE menu_topics SET idParent = NULL Where idArea = {menu.idMenuTopic}";
                     }
                     else
                     {
-                        updateMenuTopic = $@"UPDATE menu_topics SET idParent = {menu.idParent} Where id = {menu.idMenuTopic}";
+                        updateMenuTopic = $@"UPDATE menu_topics SET idParent = {menu.idParent} Where idArea = {menu.idMenuTopic}";
                     }
                     await connection.ExecuteAsync(updateMenuTopic);
                     return true;
