@@ -14,7 +14,7 @@ public class NearMeOohRepository
         using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))
         {
             var command = GetCommandSQL(filter);
-            return connection.Query<NearMeOoh>(command).ToList();
+            return connection.Query<NearMeOoh>(command, new { filter.Qtt, filter.Lat, filter.Long, filter.Distance }).ToList();
         }
     }
 
@@ -23,13 +23,13 @@ public class NearMeOohRepository
         using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))
         {
             var command = GetCommandSQL(filter);
-            return connection.Query<NearMeOoh>(command).ToList();
+            return connection.Query<NearMeOoh>(command, new { filter.Qtt, filter.Lat, filter.Long, filter.Distance }).ToList();
         }
     }
 
     static string GetCommandSQL(FilterNearMe filter)
     {
-        string query = $@"SELECT TOP {filter.Qtt}
+        string query = $@"SELECT TOP (@Qtt)
                            P.[IdEnderecoPontoOoh] AS IdAddressPointOoh
                           ,E.[Logradouro] AS Address
                           ,TR.[Numero] AS Number
@@ -42,11 +42,11 @@ public class NearMeOohRepository
 		                    SELECT *, 
 		                       ( 6371  * 
 			                    acos( 
-				                    cos( radians({filter.Lat}) ) 
+				                    cos( radians(@Lat) ) 
 				                    * cos( radians( EPO.latitude ) )  
 				                    * cos( radians( EPO.longitude ) 
-				                    - radians({filter.Long}) ) 
-				                    + sin( radians({filter.Lat}) ) 
+				                    - radians(@Long) ) 
+				                    + sin( radians(@Lat) ) 
 				                    * sin( radians( EPO.latitude ) ) 
 			                    ) 
 			                    ) AS Distance   
@@ -60,7 +60,7 @@ public class NearMeOohRepository
                     INNER JOIN 
                         [mooh].[dbo].[Veiculo] V ON V.[idVeiculo] = P.[idVeiculo]
                     WHERE 
-                        TR.[Distance] < {filter.Distance}
+                        TR.[Distance] < @Distance
                         AND V.[Ativo] = 1
                     ORDER BY 
                         TR.[Distance];";
