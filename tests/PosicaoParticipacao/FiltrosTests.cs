@@ -54,6 +54,12 @@ namespace Tests.PosicaoParticipacao
             Assert.Equal(new[] { 65.0, 20.0, 15.0 }, rows.Select(r => Math.Round((double)r["participacao"], 6)));
             Assert.Equal(2, (int)report["totalVeiculo"]);
             Assert.Equal(new[] { "Edição", "Todos", "Controladas, Jornal Pago, Revista Paga" }, new[] { (string)report["tipoMedia"], (string)report["estado"], (string)report["categoria"] });
+
+            // empty lists filter nothing, as absent ones
+            var empty = Post(new { relatorio = new[] { 1 }, meses = 3, periodo = new { completo = "2093-03-01" }, periodoAnterior = new { }, veiculos = new[] { 91301, 91302, 91303 },
+                categoria = new int[0], tipoLocalidade = new bool[0], tipoFormato = new int[0], status = new string[0], geoEstado = new int[0] });
+            Assert.Equal(1000, (int)empty["totalCirculacao"]);
+            Assert.Equal("Capital, Interior|Digital, Impressa|Ativas, Inativas|Todos", string.Join("|", empty["localidade"], empty["edicao"], empty["status"], empty["estado"]));
         }
 
         [Fact]

@@ -292,7 +292,7 @@ namespace Repository.PosicaoParticipacao
 
         private string GetEstado(List<int> geoEstado)
         {
-            if (geoEstado == null)
+            if (geoEstado == null || geoEstado.Count == 0)
                 return "Todos";
 
             var repository = new EstadoRepository();
@@ -302,7 +302,7 @@ namespace Repository.PosicaoParticipacao
 
         private string GetRegiao(List<int> geoRegiao)
         {
-            if (geoRegiao == null)
+            if (geoRegiao == null || geoRegiao.Count == 0)
                 return "Todos";
 
             var repository = new RegiaoRepository();
@@ -313,7 +313,7 @@ namespace Repository.PosicaoParticipacao
         private string GetLocalidade(List<bool> tipoLocalidade)
         {
             // A null list means both locations. Otherwise only the first flag decides.
-            if (tipoLocalidade == null)
+            if (tipoLocalidade == null || tipoLocalidade.Count == 0)
                 return "Capital, Interior";
 
             if (tipoLocalidade.First() == true)
@@ -351,7 +351,7 @@ namespace Repository.PosicaoParticipacao
 
         private string GetEdicao(List<int> tipoFormato)
         {
-            if (tipoFormato == null)
+            if (tipoFormato == null || tipoFormato.Count == 0)
                 return "Digital, Impressa";
 
             if (tipoFormato.First() == 1)
@@ -362,7 +362,7 @@ namespace Repository.PosicaoParticipacao
 
         private string GetStatus(List<string> status)
         {
-            if (status == null)
+            if (status == null || status.Count == 0)
                 return "Ativas, Inativas";
 
             if (status.First() == "A")
@@ -487,8 +487,8 @@ namespace Repository.PosicaoParticipacao
 
                 var categoria = "AND P.codCirculacao IN (1,2,3,5,6,9,10,11)";
 
-                // An empty non-null categoria list produces "IN ()".
-                if (filtros.categoria != null)
+                // An empty categoria list keeps the default category set.
+                if (filtros.categoria != null && filtros.categoria.Count > 0)
                     categoria = "AND P.codCirculacao IN (" + string.Join(",", filtros.categoria.ToArray()) + ")";
 
                 var permissaoEstado = string.Empty;
