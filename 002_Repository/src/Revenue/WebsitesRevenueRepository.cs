@@ -486,9 +486,8 @@ namespace Repository.Revenue
                                 @Exchange, @Obs);";
 
                 }
-                // The INSERT selects nothing, so ExecuteScalar gets no value and the result does
-                // not report whether the row was written.
-                var response = await connection.ExecuteScalarAsync<bool>(query, new
+                // The result reports whether the row was written.
+                var response = await connection.ExecuteAsync(query, new
                 {
                     company.IdPlataform,
                     company.IdCompany,
@@ -500,7 +499,7 @@ namespace Repository.Revenue
                     company.Obs
                 });
 
-                return response;
+                return response > 0;
             }
         }
 
@@ -541,9 +540,8 @@ namespace Repository.Revenue
 
                 }
 
-                // As with Create, the UPDATE returns no scalar, so the bool does not reflect the
-                // outcome.
-                var response = await connection.ExecuteScalarAsync<bool>(query, new
+                // As with Create, the bool reports whether a row was updated.
+                var response = await connection.ExecuteAsync(query, new
                 {
                     company.IdPlataform,
                     company.IdCompany,
@@ -556,7 +554,7 @@ namespace Repository.Revenue
                     company.IdCompanyBonus
                 });
 
-                return response;
+                return response > 0;
             }
         }
 
