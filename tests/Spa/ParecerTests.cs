@@ -89,6 +89,10 @@ namespace Tests.Spa
             parecer = Api.Get("parecer/" + id);
             Assert.Equal("Diretora 920", (string)parecer["principalExecutivo"]);
             Assert.Equal(new DateTime(2030, 3, 9, 8, 0, 0), (DateTime)parecer["auditores"][0]["agenda"].Single()["inicio"]);
+
+            // an update without agenda entries leaves the opinion with none
+            Assert.Equal(id, (int)Api.Json(Api.Send(HttpMethod.Post, "parecer/save", json.Replace("{1}", "").Replace("{0}", id.ToString()))));
+            Assert.Empty(Api.Get("parecer/" + id)["auditores"]);
         }
 
         [Fact]

@@ -647,9 +647,12 @@ namespace Repository.Spa
 
                 // The statement is only valid with at least one agenda entry. The opinion row is
                 // already written before this runs, on a separate statement.
-                builderSQL = $@"INSERT INTO AgendaAuditor VALUES " + String.Join(",", auditoresString);
+                if (auditoresString.Any())
+                {
+                    builderSQL = $@"INSERT INTO AgendaAuditor VALUES " + String.Join(",", auditoresString);
 
-                await connection.ExecuteAsync(builderSQL);
+                    await connection.ExecuteAsync(builderSQL);
+                }
 
                 return idParecer;
             }
@@ -779,22 +782,33 @@ namespace Repository.Spa
 
                 // The agenda is replaced, not merged: every entry of the opinion is deleted before
                 // the new ones are inserted. The delete and the insert are separate statements
-                // with no transaction.
-                builderSQL = $@"DELETE FROM AgendaAuditor WHERE IdParecer = {parecer.IdParecer}";
+                // run in one transaction.
+                if (connection.State != System.Data.ConnectionState.Open)
+                    connection.Open();
 
-                await connection.ExecuteAsync(builderSQL);
+                using (var transaction = connection.BeginTransaction())
+                {
+                    builderSQL = $@"DELETE FROM AgendaAuditor WHERE IdParecer = {parecer.IdParecer}";
 
-                var auditoresString = new List<string>();
-                // The rows take IdParecer from each agenda entry, not from parecer.IdParecer, so
-                // the entries must carry the opinion's id.
-                foreach (var auditor in parecer.Auditores)
-                    auditoresString.AddRange(auditor.Agenda.Select(x => $"({x.IdParecer}, {x.IdUsuario}, '{x.Inicio.ToString("yyyy-MM-dd HH:mm:ss.fff")}', '{x.Fim.ToString("yyyy-MM-dd HH:mm:ss.fff")}')"));
+                    await connection.ExecuteAsync(builderSQL, transaction: transaction);
 
-                // Needs at least one agenda entry. With none, the statement is incomplete after
-                // the old entries are already gone.
-                builderSQL = $@"INSERT INTO AgendaAuditor VALUES " + String.Join(",", auditoresString);
+                    var auditoresString = new List<string>();
+                    // The rows take IdParecer from each agenda entry, not from parecer.IdParecer, so
+                    // the entries must carry the opinion's id.
+                    foreach (var auditor in parecer.Auditores)
+                        auditoresString.AddRange(auditor.Agenda.Select(x => $"({x.IdParecer}, {x.IdUsuario}, '{x.Inicio.ToString("yyyy-MM-dd HH:mm:ss.fff")}', '{x.Fim.ToString("yyyy-MM-dd HH:mm:ss.fff")}')"));
 
-                await connection.ExecuteAsync(builderSQL);
+                    // Needs at least one agenda entry. With none, the insert is skipped and the
+                    // opinion is left without agenda entries.
+                    if (auditoresString.Any())
+                    {
+                        builderSQL = $@"INSERT INTO AgendaAuditor VALUES " + String.Join(",", auditoresString);
+
+                        await connection.ExecuteAsync(builderSQL, transaction: transaction);
+                    }
+
+                    transaction.Commit();
+                }
             }
         }
 
