@@ -125,7 +125,7 @@ namespace Repository.Streaming
                     foreach (var veiculo in associe.Veiculos)
                     {
                         var selectCanalQuery = "SELECT IdCanal FROM dbo.Canal WHERE IdFiliado = @IdFiliado AND UrlCanal = @UrlCanal";
-                        int? canalExists = await connection.ExecuteScalarAsync<int?>(selectCanalQuery, new { IdFiliado = idFiliado, UrlCanal = veiculo.Url }, transaction);
+                        int? canalExists = await connection.ExecuteScalarAsync<int?>(selectCanalQuery, new { IdFiliado = idFiliado, UrlCanal = veiculo.Url ?? string.Empty }, transaction);
 
                         var canalParams = MapearParametrosCanal(idFiliado, veiculo, ativo);
                         if (canalExists != null)
