@@ -69,7 +69,7 @@ namespace Repository.TagCloud
                           AND Word NOT IN (SELECT Word FROM TempStopWord WHERE Date = tc.Date)
                           AND Word NOT IN (SELECT Word FROM StopWord)
                           AND Active = 1
-                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = Year(Date))
+                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = CONVERT(varchar(4), Year(Date)))
                     GROUP BY Word, Date, Active
                     ORDER BY PageViews DESC";
 
@@ -126,7 +126,7 @@ namespace Repository.TagCloud
                           AND Word NOT IN (SELECT Word FROM TempStopWord WHERE Date = tc.Date)
                           AND Word NOT IN (SELECT Word FROM StopWord)
                           AND Active = 1
-                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = Year(Date))
+                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = CONVERT(varchar(4), Year(Date)))
                     GROUP BY Word, Date, Active
                     ORDER BY PageViews DESC";
 
@@ -150,7 +150,7 @@ namespace Repository.TagCloud
                     WHERE Date = (SELECT MAX(Date) FROM TagCloud WHERE Active = 1)
                           AND Word NOT IN (SELECT Word FROM StopWord)
                           AND Active = 1
-                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = Year(Date))
+                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = CONVERT(varchar(4), Year(Date)))
                     GROUP BY Word, Date, Active
                     ORDER BY PageViews DESC";
 
@@ -174,7 +174,7 @@ namespace Repository.TagCloud
                     WHERE Date = (SELECT MAX(Date) FROM TagCloud WHERE Active = 1)
                           AND Word NOT IN (SELECT Word FROM StopWord)
                           AND Active = 1
-                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = Year(Date))
+                          AND NOT (IsNumeric(Word) = 1 AND LEN(Word) = 8 AND SUBSTRING(Word,5,4) = CONVERT(varchar(4), Year(Date)))
                     GROUP BY Word, Date, Active
                     ORDER BY PageViews DESC";
 
