@@ -10,7 +10,7 @@ namespace Repository._Shared
 
         /// <summary>
         /// null and false become NULL, true becomes 1, and anything else is quoted with single
-        /// quotes replaced by spaces. Example: O'Neil gives 'O Neil'.
+        /// quotes and backslashes replaced by spaces. Example: O'Neil gives 'O Neil'.
         /// </summary>
         public static string PropIsNull<T>(T prop)
         {
@@ -24,7 +24,7 @@ namespace Repository._Shared
             }
             else
             {
-                return "'" + prop.ToString().Replace("'", " ") + "'";
+                return "'" + prop.ToString().Replace("'", " ").Replace("\\", " ") + "'";
             }
         }
     }
