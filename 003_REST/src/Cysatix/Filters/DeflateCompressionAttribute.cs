@@ -8,6 +8,12 @@ namespace REST.Cysatix.Filters
     {
         public override void OnActionExecuted(HttpActionExecutedContext actContext)
         {
+            if (actContext.Response == null)
+            {
+                base.OnActionExecuted(actContext);
+                return;
+            }
+
             var content = actContext.Response.Content;
             // An answer without content keeps none: the host (Mono) fails on an empty body and loses the status.
             if (content == null) return;
