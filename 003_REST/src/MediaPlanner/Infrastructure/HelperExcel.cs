@@ -26,12 +26,13 @@ namespace REST.MediaPlanner.Infrastructure
             foreach (var prop in info)
             {
                 var nameColumn = prop.Name;
-                // The header comes from the first constructor argument of the first attribute, so
-                // DisplayName("Page Impressions") gives "Page Impressions". That first attribute
-                // must take an argument.
-                if (prop.CustomAttributes.Any())
+                // The header comes from the first constructor argument of the first attribute whose
+                // first argument is a string, so DisplayName("Page Impressions") gives "Page Impressions".
+                // Other attributes are skipped.
+                var attribute = prop.CustomAttributes.FirstOrDefault(a => a.ConstructorArguments.Count > 0 && a.ConstructorArguments[0].Value is string);
+                if (attribute != null)
                 {
-                    nameColumn = prop.CustomAttributes.First().ConstructorArguments[0].Value.ToString();
+                    nameColumn = attribute.ConstructorArguments[0].Value.ToString();
                 }
 
                 // DataColumn rejects Nullable<T>, so an int? property becomes an int column.
