@@ -25,11 +25,11 @@ namespace Repository.Controladas
                 try
                 {
                     // "0,0,0" means no state restriction. Only all-digit, non-empty items reach
-                    // the IN list; if nothing survives, the clause becomes "IN ()" and the query
-                    // fails.
+                    // the IN list; if nothing survives, the clause becomes "IN (NULL)" and matches
+                    // no rows.
                     if (filtros.permissao.estados != null && !filtros.permissao.estados.Equals("0,0,0"))
                     {
-                        estado = "AND P.codUfSede IN (" + string.Join(",", filtros.permissao.estados.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && s.All(char.IsDigit))) + ")";
+                        estado = "AND P.codUfSede IN (" + string.Join(",", filtros.permissao.estados.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && s.All(char.IsDigit)).DefaultIfEmpty("NULL")) + ")";
                     }
                 }
                 catch { }                
