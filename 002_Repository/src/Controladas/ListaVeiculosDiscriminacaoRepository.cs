@@ -45,9 +45,8 @@ namespace Repository.Controladas
                         var estados = filtros.permissao.estados.Split(',')
                             .Select(e => e.Trim())
                             .Where(e => e.Length > 0 && e.All(c => c >= '0' && c <= '9'));
-                        // If no token survives, this yields "IN ()", which the database rejects
-                        // when the query runs.
-                        StrFiltroEstados = "AND P.codUfSede IN (" + string.Join(",", estados) + ")";
+                        // If no token survives, this yields "IN (NULL)", which matches no rows.
+                        StrFiltroEstados = "AND P.codUfSede IN (" + string.Join(",", estados.DefaultIfEmpty("NULL")) + ")";
                     }
                 }
                 catch { }
