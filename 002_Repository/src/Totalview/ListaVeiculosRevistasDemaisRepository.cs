@@ -119,8 +119,8 @@ namespace Repository.Totalview
                                 WHEN P.codTipoPublicacao IN (5,6,7,8) THEN CONCAT(P.nomePublicacao,' - Extraordinária')
                                 ELSE P.nomePublicacao
                             END AS veiculo,
-                            2 AS idTipoFormato,
-                            'Digital' AS descricaoTipoFormato, 
+                            IF(P.codTipoPublicacao = 2 AND P.codCirculacao = 11,2,1) AS idTipoFormato,
+                            IF(P.codTipoPublicacao = 2 AND P.codCirculacao = 11,'Digital','Impresso') AS descricaoTipoFormato,
                             0 AS idRegiao,
                             'Não Localizável' AS descricaoRegiao,
                             1 AS idEstado,
