@@ -62,12 +62,12 @@ namespace Services.Ooh
         public async Task<IEnumerable<dynamic>> Campanhas(FilterDashboard filter)
         {
             var bypassAnunciante = false;
-            bool veiculo = (filter.User.IdProfile == 3);
+            bool veiculo = (filter.User.IdProfile == (int)ProfileEnum.Veiculo);
             var anunciantes = new List<int>();
 
-            if (filter.User.IdCompany != 47)
+            if (filter.User.IdCompany != (int)CompanyEnum.DaldeTor)
             {
-                if (filter.User.IdProfile != 2)
+                if (filter.User.IdProfile != (int)ProfileEnum.Auditor)
                 {
                     var anunciantesAcesso = await _followUpPainelRepository.GetIdAnunciantes(filter.User);
                     if (anunciantesAcesso != null)

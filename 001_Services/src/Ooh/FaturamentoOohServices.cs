@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Entities._Enum;
 
 namespace Services.Ooh
 {
@@ -57,7 +58,7 @@ namespace Services.Ooh
             {
                 notas = notas.ToList();
 
-                foreach (var grupo in notas.Where(w => w.Id == 0).GroupBy(g => g.TipoPerfil == 3))
+                foreach (var grupo in notas.Where(w => w.Id == 0).GroupBy(g => g.TipoPerfil == (int)ProfileEnum.Veiculo))
                 {
                     var filiados = await _faturamentoOohRepository.DetalheFiliado(string.Join(",", grupo.Select(s => s.CodigoFiliado)), grupo.Key);
                     if (filiados == null)

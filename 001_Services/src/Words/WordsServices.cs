@@ -9,6 +9,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Entities._Enum;
 
 namespace Services.Words
 {
@@ -360,7 +361,7 @@ namespace Services.Words
         {
             // Only company 47 gets the consolidated purchase list; every other or missing company
             // gets null.
-            if (filter.IdCompany == null || filter.IdCompany != 47)
+            if (filter.IdCompany == null || filter.IdCompany != (int)CompanyEnum.DaldeTor)
                 return null;
             return await _wordsRepository.PurchaseConsolidateByCompany(filter);
         }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
+using Entities._Enum;
 
 namespace Repository.CodigosOp
 {
@@ -20,7 +21,7 @@ namespace Repository.CodigosOp
 
             if (user != null)
             {
-                if (user.IdProfile == 3)
+                if (user.IdProfile == (int)ProfileEnum.Veiculo)
                 {
                     veiculo = "1";
                 }
@@ -105,7 +106,7 @@ namespace Repository.CodigosOp
             {
                 // Company 47 and profile 2 see campaigns of every affiliate. All other users are
                 // limited to their own codFiliado.
-                if (user.IdCompany != 47 && user.IdProfile != 2)
+                if (user.IdCompany != (int)CompanyEnum.DaldeTor && user.IdProfile != (int)ProfileEnum.Auditor)
                 {
                     filiado = "AND E.[codFiliado] = @IdCompany";
                 }

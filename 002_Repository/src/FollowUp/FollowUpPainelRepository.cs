@@ -6,6 +6,7 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using Dapper;
+using Entities._Enum;
 
 namespace Repository.FollowUp
 {
@@ -46,7 +47,7 @@ namespace Repository.FollowUp
         {
             string strVeiculo = "0";
             if (user == null) return null;
-            if (user?.IdProfile == 3) strVeiculo = "1";
+            if (user?.IdProfile == (int)ProfileEnum.Veiculo) strVeiculo = "1";
 
             using (IDbConnection connection = BaseRepository.ConnectionSQL("QUAVOMEX"))
             {
@@ -139,7 +140,7 @@ namespace Repository.FollowUp
             // empty result.
             if (user == null) return null;
 
-            if (user?.IdCompany != 47 && user?.IdProfile != 2)
+            if (user?.IdCompany != (int)CompanyEnum.DaldeTor && user?.IdProfile != (int)ProfileEnum.Auditor)
             {
                 if (bypassAnunciante == false)
                 {
@@ -157,7 +158,7 @@ namespace Repository.FollowUp
 
                 // Profile 3 is filtered by the company that owns the vehicle, other profiles by
                 // the campaign's own affiliate code, and each sees a different subset of statuses.
-                if (user?.IdProfile == 3)
+                if (user?.IdProfile == (int)ProfileEnum.Veiculo)
                 {
                     strWhere = string.Format("AND E.[CodFiliado] = {0}", user.IdCompany);
                     strStatusCampanha = "4,7,8,11";

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
+using Entities._Enum;
 
 namespace Repository.Ooh
 {
@@ -35,14 +36,14 @@ namespace Repository.Ooh
             string strWhere = string.Empty;
             string strWhereAnunciante = string.Empty;
 
-            if (user.IdCompany != 47 && user.IdProfile != 2)
+            if (user.IdCompany != (int)CompanyEnum.DaldeTor && user.IdProfile != (int)ProfileEnum.Auditor)
             {
                 if (!bypassAnunciante)
                 {
                     strWhereAnunciante = "AND C.[IdAnunciante] IN @anunciantes";
                 }
 
-                strWhere = user.IdProfile == 3 ? "AND E.[CodFiliado] = @IdCompany" : "AND C.[CodigoFiliado] = @IdCompany";
+                strWhere = user.IdProfile == (int)ProfileEnum.Veiculo ? "AND E.[CodFiliado] = @IdCompany" : "AND C.[CodigoFiliado] = @IdCompany";
             }
 
             using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))

@@ -7,6 +7,7 @@ using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
+using Entities._Enum;
 
 namespace Repository.Ooh
 {
@@ -124,7 +125,7 @@ namespace Repository.Ooh
 
                     // Profile 6 gets the point's details back. Other profiles get only Result =
                     // true.
-                    if (inventory.IdProfile.Equals(6))
+                    if (inventory.IdProfile.Equals((int)ProfileEnum.Fornecedor))
                     {
                         // Returns null when the point row is not found. The lines below would then
                         // throw, and the catch returns a report with Result false.

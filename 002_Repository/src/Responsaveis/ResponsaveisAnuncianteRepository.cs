@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Dapper;
 using Entities._Shared;
 using Entities.Responsaveis;
+using Entities._Enum;
 
 namespace Repository.Responsaveis
 {
@@ -92,7 +93,7 @@ namespace Repository.Responsaveis
                 // there is no transaction.
                 try
                 {
-                    int veiculo = (anunciante.IdPerfil != 1) ? 1 : 0;
+                    int veiculo = (anunciante.IdPerfil != (int)Perfil.Administrador) ? 1 : 0;
 
                     foreach (var item in anunciante.Users)
                     {
