@@ -437,8 +437,6 @@ namespace Services
         {
             try
             {
-                var retorno = string.Empty;
-
                 await _importacaoRepository.JornaisIndex();
 
                 return "OK";
@@ -453,8 +451,6 @@ namespace Services
         {
             try
             {
-                var retorno = string.Empty;
-
                 await _importacaoRepository.RevistasIndex();
 
                 return "OK";

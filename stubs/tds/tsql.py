@@ -334,7 +334,7 @@ class NoParams:
 def ddl(text):
     """The statements of a schema file (CREATE TABLE / CREATE [UNIQUE] INDEX, ';'-separated) in MariaDB's words:
     types mapped, IDENTITY -> AUTO_INCREMENT (keyed), DEFAULT GETDATE() -> NOW(3)."""
-    for stmt, _ in split([t for t in tokenize(text)]):
+    for stmt, _ in split(tokenize(text)):
         toks = names(functions(stmt, NoParams()))
         out, i, col, ident, pk = [], 0, None, None, []
         while i < len(toks):

@@ -36,7 +36,7 @@ namespace Tests.TagCloud
             Assert.Equal(new[] { "alfa921 150", "beta921 120", "gama921 90" }, Words("obterfiltrado"));
             Assert.Equal(new[] { "alfa921 150", "beta921 120", "gama921 90" }, Words("obterfiltradoativo"));
             Assert.Equal(new[] { "alfa921 150", "beta921 120" }, Words("obtertop/3"));
-            Assert.Equal("2091-07-02", (string)Get("obtertop/1")[0]["date"].ToObject<System.DateTime>().ToString("yyyy-MM-dd"));
+            Assert.Equal("2091-07-02", Get("obtertop/1")[0]["date"].ToObject<System.DateTime>().ToString("yyyy-MM-dd"));
             Assert.Equal(new[] { "velho921 500" }, Words("obterdata/5/2091-07-01"));
         }
 

@@ -193,11 +193,11 @@ namespace Services.Ooh
                         var totaisInvalidadosItem = await CalculateTotaisInvalidados(item, new int[0]);
                         // Convert.ToInt16 throws an OverflowException outside ±32767. The outer
                         // catch would then turn the whole result into an empty DashboardDados.
-                        porAtrasoChart.Data.Add((int)Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorAtrasoPercentual, 0)));
-                        porDupliciadeChart.Data.Add((int)Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorDuplicidadePercentual, 0)));
-                        porSemanaChart.Data.Add((int)Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorSemanaPercentual, 0)));
-                        porHorarioChart.Data.Add((int)Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorHorarioPercentual, 0)));
-                        porTempoOPChart.Data.Add((int)Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorTempoOpPercentual, 0)));
+                        porAtrasoChart.Data.Add(Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorAtrasoPercentual, 0)));
+                        porDupliciadeChart.Data.Add(Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorDuplicidadePercentual, 0)));
+                        porSemanaChart.Data.Add(Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorSemanaPercentual, 0)));
+                        porHorarioChart.Data.Add(Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorHorarioPercentual, 0)));
+                        porTempoOPChart.Data.Add(Convert.ToInt16(Math.Round(totaisInvalidadosItem.PorTempoOpPercentual, 0)));
                     }
 
                     totaisInvalidadosChart.SerieData.Add(porAtrasoChart);
@@ -361,7 +361,7 @@ namespace Services.Ooh
                         Previsto = s.Sum(su => su.Previsto),
                         TelasRealizado = s.Sum(su => su.TelasRealizado),
                         Realizado = s.Sum(su => su.Realizado),
-                        Percentual = s.Sum(su => su.Previsto) == 0 ? 0 : ArredondarParaCima(Convert.ToDecimal(Convert.ToDecimal(s.Sum(su => su.Realizado)) * 100 / s.Sum(su => su.Previsto))),
+                        Percentual = s.Sum(su => su.Previsto) == 0 ? 0 : ArredondarParaCima(Convert.ToDecimal(s.Sum(su => su.Realizado)) * 100 / s.Sum(su => su.Previsto)),
                         PercentualTelas = s.Sum(su => su.TelasPrevisto) == 0 ? 0 : ArredondarParaCima((Convert.ToDecimal(s.Sum(su => su.TelasRealizado)) * 100 / s.Sum(su => su.TelasPrevisto)))
                     });
 
@@ -392,7 +392,7 @@ namespace Services.Ooh
                     Previsto = s.Sum(su => su.Previsto),
                     TelasRealizado = s.Sum(su => su.TelasRealizado),
                     Realizado = s.Sum(su => su.Realizado),
-                    Percentual = s.Sum(su => su.Previsto) == 0 ? 0 : ArredondarParaCima(Convert.ToDecimal(Convert.ToDecimal(s.Sum(su => su.Realizado)) * 100 / s.Sum(su => su.Previsto))),
+                    Percentual = s.Sum(su => su.Previsto) == 0 ? 0 : ArredondarParaCima(Convert.ToDecimal(s.Sum(su => su.Realizado)) * 100 / s.Sum(su => su.Previsto)),
                     PercentualTelas = s.Sum(su => su.TelasPrevisto) == 0 ? 0 : ArredondarParaCima((Convert.ToDecimal(s.Sum(su => su.TelasRealizado)) * 100 / s.Sum(su => su.TelasPrevisto)))
                 });
                 result.TotalPontosReportados = new CircuitoPonto()
@@ -503,8 +503,8 @@ namespace Services.Ooh
                     Previsto = s.Sum(su => su.Previsto),
                     TelasRealizado = s.Sum(su => su.TelasRealizado),
                     Realizado = s.Sum(su => su.Realizado),
-                    Percentual = s.Sum(su => su.Previsto) == 0 ? 0 : Convert.ToDecimal(Convert.ToDecimal(s.Sum(su => su.Realizado)) * 100 / s.Sum(su => su.Previsto)),
-                    PercentualTelas = s.Sum(su => su.TelasPrevisto) == 0 ? 0 : Convert.ToDecimal(Convert.ToDecimal(s.Sum(su => su.TelasRealizado)) * 100 / s.Sum(su => su.TelasPrevisto))
+                    Percentual = s.Sum(su => su.Previsto) == 0 ? 0 : Convert.ToDecimal(s.Sum(su => su.Realizado)) * 100 / s.Sum(su => su.Previsto),
+                    PercentualTelas = s.Sum(su => su.TelasPrevisto) == 0 ? 0 : Convert.ToDecimal(s.Sum(su => su.TelasRealizado)) * 100 / s.Sum(su => su.TelasPrevisto)
                 });
 
                 result.TotalPontosReportados = new CircuitoPonto()
@@ -512,10 +512,10 @@ namespace Services.Ooh
                     Dia = "Totais",
                     TelasPrevisto = pontosReportados.Sum(su => su.TelasPrevisto),
                     TelasRealizado = pontosReportados.Sum(su => su.TelasRealizado),
-                    PercentualTelas = pontosReportados.Sum(su => su.TelasPrevisto) == 0 ? 0 : Convert.ToDecimal(Convert.ToDecimal(pontosReportados.Sum(su => su.TelasRealizado)) * 100 / pontosReportados.Sum(su => su.TelasPrevisto)),
+                    PercentualTelas = pontosReportados.Sum(su => su.TelasPrevisto) == 0 ? 0 : Convert.ToDecimal(pontosReportados.Sum(su => su.TelasRealizado)) * 100 / pontosReportados.Sum(su => su.TelasPrevisto),
                     Previsto = pontosReportados.Sum(su => su.Previsto),
                     Realizado = pontosReportados.Sum(su => su.Realizado),
-                    Percentual = pontosReportados.Sum(su => su.Previsto) == 0 ? 0 : Convert.ToDecimal(Convert.ToDecimal(pontosReportados.Sum(su => su.Realizado)) * 100 / pontosReportados.Sum(su => su.Previsto))
+                    Percentual = pontosReportados.Sum(su => su.Previsto) == 0 ? 0 : Convert.ToDecimal(pontosReportados.Sum(su => su.Realizado)) * 100 / pontosReportados.Sum(su => su.Previsto)
                 };
 
                 result.PontosReportados = pontosReportados;

@@ -113,9 +113,9 @@ namespace Services.Ooh
                 dados.TotalCampanhas = new CampanhaAnunciante
                 {
                     Realizado = campanhas.Sum(su => su.Realizado),
-                    Percentual = Convert.ToDecimal(campanhas.Sum(su => su.Percentual)),
+                    Percentual = campanhas.Sum(su => su.Percentual),
                     Preco = campanhas.Sum(su => su.Preco),
-                    PrecoPercentual = Convert.ToDecimal(campanhas.Sum(su => su.PrecoPercentual))
+                    PrecoPercentual = campanhas.Sum(su => su.PrecoPercentual)
                 };
 
                 IEnumerable<CircuitoCidade> anunciantesRealizados = anunciantesDados.GroupBy(g => new { g.AdminAreaLevel1ShortName, g.AdminAreaLevel2LongName })
@@ -126,7 +126,7 @@ namespace Services.Ooh
                         Cidade = s.Key.AdminAreaLevel2LongName,
                         Realizado = s.Sum(su => su.Realizado),
                         Preco = s.Sum(su => su.Preco),
-                        Percentual = Convert.ToDecimal((decimal)(s.Sum(su => su.Realizado) * 100) / totalRealizado)
+                        Percentual = (decimal)(s.Sum(su => su.Realizado) * 100) / totalRealizado
                     });
                 dados.CidadesRealizados = anunciantesRealizados;
 
@@ -152,7 +152,7 @@ namespace Services.Ooh
                         DiaOrdenacao = s.Key.Data.ToString("yyyyMMdd"),
                         Dia = $"{s.Key.Data:dd/MM/yyyy} ({s.Key.DiaDaSemana})",
                         Realizado = s.Sum(su => su.Realizado),
-                        PercentualTelas = s.Sum(su => su.Realizado) == 0 ? decimal.Zero : Convert.ToDecimal((decimal)(s.Sum(su => su.Realizado) * 100) / totalRealizado),
+                        PercentualTelas = s.Sum(su => su.Realizado) == 0 ? decimal.Zero : (decimal)(s.Sum(su => su.Realizado) * 100) / totalRealizado,
                         Preco = s.Sum(su => su.Preco),
                         Percentual = s.Sum(su => su.Preco) == 0 ? decimal.Zero : Convert.ToDecimal(s.Sum(su => su.Preco) * 100 / totalPreco)
                     }).OrderBy(o => o.DiaOrdenacao);
@@ -162,9 +162,9 @@ namespace Services.Ooh
                     Id = Utility.GenarateId(),
                     Dia = "Totais",
                     Realizado = anunciantesExibicoesDias.Sum(su => su.Realizado),
-                    PercentualTelas = Convert.ToDecimal(anunciantesExibicoesDias.Sum(su => su.PercentualTelas)),
+                    PercentualTelas = anunciantesExibicoesDias.Sum(su => su.PercentualTelas),
                     Preco = anunciantesExibicoesDias.Sum(su => su.Preco),
-                    Percentual = Convert.ToDecimal(anunciantesExibicoesDias.Sum(su => su.Percentual))
+                    Percentual = anunciantesExibicoesDias.Sum(su => su.Percentual)
                 };
 
                 ChartLine graficoBarras = new ChartLine();
@@ -206,7 +206,7 @@ namespace Services.Ooh
                         CircuitoDayParts daypartReferencia = anunciantesDayParts.FirstOrDefault(f => f.Hora.Equals(item.Hora));
 
                         item.Realizado = daypartReferencia == null ? item.Realizado : daypartReferencia.Realizado;
-                        item.Percentual = item.Realizado == 0 ? decimal.Zero : Convert.ToDecimal((decimal)(item.Realizado * 100) / totRealizado);
+                        item.Percentual = item.Realizado == 0 ? decimal.Zero : (decimal)(item.Realizado * 100) / totRealizado;
 
                         item.Preco = daypartReferencia == null ? item.Realizado : daypartReferencia.Preco;
                         // This zero check tests Realizado, not Preco.
@@ -263,7 +263,7 @@ namespace Services.Ooh
                         Ponto = s.Key.Ponto,
                         Setor = s.Key.Setor,
                         Realizado = s.Sum(su => su.Realizado),
-                        PercentualTelas = s.Sum(su => su.Realizado) == 0 ? decimal.Zero : Convert.ToDecimal((decimal)(s.Sum(su => su.Realizado) * 100) / totalRealizado),
+                        PercentualTelas = s.Sum(su => su.Realizado) == 0 ? decimal.Zero : (decimal)(s.Sum(su => su.Realizado) * 100) / totalRealizado,
                         Preco = s.Sum(su => su.Preco),
                         Percentual = s.Sum(su => su.Preco) == 0 ? decimal.Zero : Convert.ToDecimal(s.Sum(su => su.Preco) * 100 / totalPreco)
                     });

@@ -189,7 +189,7 @@ namespace Repository.Account
 
                 if (userId != null && userId > 0)
                 {
-                    await InsertUserAffiliate(user.IdCompany, connection, (int)userId);
+                    await InsertUserAffiliate(user.IdCompany, connection, userId);
 
                     var sql = "SELECT COUNT(*) FROM users WHERE login = @email";
                     result = await connection.ExecuteScalarAsync<bool>(sql, new { email = user.Email });

@@ -15,7 +15,7 @@ namespace Repository.Menu
     {
         public async Task<List<MenuTopics>> GetByUser(int idUser)
         {
-            int profile = await IsQUAVOMEXUser(idUser) ? (int)Profile.QUAVOMEX : (int)Profile.DDM;
+            int profile = await IsQUAVOMEXUser(idUser) ? Profile.QUAVOMEX : Profile.DDM;
 
             using (IDbConnection connection = BaseRepository.ConnectionSQL("AUTH"))
             {

@@ -247,7 +247,7 @@ namespace Repository.Ooh
                         WHERE               	                    
                             P.[IdPontoOoh] = {0};", idPointOoh);
 
-                    return result = connection.Query<InventoryOohReport>(cmd).FirstOrDefault();
+                    return connection.Query<InventoryOohReport>(cmd).FirstOrDefault();
                 }
             }
             catch

@@ -438,7 +438,7 @@ namespace Repository.Revenue
 
             using (IDbConnection connection = BaseRepository.ConnectionSQL("REVENUE"))
             {
-                var response = await connection.QueryAsync<CompanyBonus>(query.ToString());
+                var response = await connection.QueryAsync<CompanyBonus>(query);
 
                 return response;
             }

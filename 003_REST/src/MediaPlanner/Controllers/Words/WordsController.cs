@@ -53,8 +53,6 @@ namespace REST.MediaPlanner.Controllers.Words
                 obj.Add("system", "words");
                 obj.Add("key", "YOUR_AUTH_KEY");
 
-                var myArr = new string[obj.Count];
-                obj.Values.CopyTo(myArr, 0);
                 StringContent hcBody = new StringContent(JsonConvert.SerializeObject(obj), Encoding.UTF8, "application/json");
 
                 var response = await client.PostAsync("api/auth/build", hcBody);
