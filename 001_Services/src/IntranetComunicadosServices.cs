@@ -30,8 +30,8 @@ namespace Services
             // Without a payload, the record is saved as sent and no file is touched.
             if (comunicados.Base64Pdf != string.Empty && comunicados.Base64Pdf != null)
             {
-                string PathAtas = ConfigurationManager.AppSettings["PathCertificados"];
-                string PathRelativoAtas = ConfigurationManager.AppSettings["PathRelativoCertificados"];
+                string PathCertificados = ConfigurationManager.AppSettings["PathCertificados"];
+                string PathRelativoCertificados = ConfigurationManager.AppSettings["PathRelativoCertificados"];
 
                 // Decodifica a string Base64 para um array de bytes
                 byte[] bytePDF = Convert.FromBase64String(comunicados.Base64Pdf);
@@ -40,9 +40,9 @@ namespace Services
                 comunicados.Base64Pdf = "";
 
                 // Escreve o arquivo no disco
-                File.WriteAllBytes(CaminhoArquivo(PathAtas, comunicados.NomeArquivo), bytePDF);
+                File.WriteAllBytes(CaminhoArquivo(PathCertificados, comunicados.NomeArquivo), bytePDF);
 
-                var linkArquivo = PathRelativoAtas + "/" + comunicados.NomeArquivo;
+                var linkArquivo = PathRelativoCertificados + "/" + comunicados.NomeArquivo;
 
                 comunicados.LinkArquivo = linkArquivo;
             }

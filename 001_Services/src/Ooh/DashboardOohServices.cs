@@ -300,8 +300,8 @@ namespace Services.Ooh
                     foreach (var item in circuitoDayPartsCompleto)
                     {
                         // An hour with no matching row keeps its default Realizado.
-                        var custoCirtuitoDayParts = circuitoDayParts.FirstOrDefault(f => f.Hora.Equals(item.Hora));
-                        item.Realizado = custoCirtuitoDayParts == null ? item.Realizado : custoCirtuitoDayParts.Realizado;
+                        var dayPartCircuito = circuitoDayParts.FirstOrDefault(f => f.Hora.Equals(item.Hora));
+                        item.Realizado = dayPartCircuito == null ? item.Realizado : dayPartCircuito.Realizado;
                         // Plays per hour that the selected screens can fit: 3600 seconds divided
                         // by the average OP time, times the screens. For example, 3600 / 15 = 240
                         // plays per screen, and with 10 screens that gives 2400. This value is
@@ -453,11 +453,11 @@ namespace Services.Ooh
                     totaisInvalidados.PorHorario = porHorario.QtdeIndicador;
                     totaisInvalidados.PorHorarioRealizado = porHorario.Realizado;
                 }   
-                var porDias = totalRealzadoIndicadores.FirstOrDefault(w => w.IdStatusInvalidado == InvalidadoEnum.PorAtraso.GetHashCode());
-                if (porDias != null)
+                var porAtraso = totalRealzadoIndicadores.FirstOrDefault(w => w.IdStatusInvalidado == InvalidadoEnum.PorAtraso.GetHashCode());
+                if (porAtraso != null)
                 {
-                    totaisInvalidados.PorAtraso = porDias.QtdeIndicador;
-                    totaisInvalidados.PorAtrasoRealizado = porDias.Realizado;
+                    totaisInvalidados.PorAtraso = porAtraso.QtdeIndicador;
+                    totaisInvalidados.PorAtrasoRealizado = porAtraso.Realizado;
                 }
 
                 // Each cause becomes a share of Total. For example, 30 duplicates out of 120 gives

@@ -43,13 +43,13 @@ namespace Services.Responsaveis
 
                 // Replace is done as delete then insert; if the insert fails the earlier
                 // recipients are already gone.
-                var depleteAnterior = await this._responsaveisAnuncianteRepository.Delete(anunciante.IdAnunciante, anunciante.IdEmpresa, filtrarUsuario);
+                var deleteAnterior = await this._responsaveisAnuncianteRepository.Delete(anunciante.IdAnunciante, anunciante.IdEmpresa, filtrarUsuario);
 
-                if (depleteAnterior)
+                if (deleteAnterior)
                 {
-                    var insertAnterior = await this._responsaveisAnuncianteRepository.Create(anunciante);
+                    var insertNovos = await this._responsaveisAnuncianteRepository.Create(anunciante);
 
-                    if (insertAnterior)
+                    if (insertNovos)
                     {
                         return "Destinatários atualizados com sucesso!";
                     }

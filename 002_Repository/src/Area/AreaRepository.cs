@@ -214,7 +214,7 @@ namespace Repository.Area
         /// <summary>
         /// Método recursivo que monta a estrutura de Areas e Perfis
         /// </summary>
-        private static void GetChildren(IList<MenuProfileArea> listAll, IList<MenuProfileArea> listAll2, IEnumerable<MenuProfileArea> parents, IList<ProfilesArea> menuTopicList)
+        private static void GetChildren(IList<MenuProfileArea> listAll, IList<MenuProfileArea> listResultProfiles, IEnumerable<MenuProfileArea> parents, IList<ProfilesArea> menuTopicList)
         {
             foreach (MenuProfileArea parent in parents)
             {
@@ -222,11 +222,11 @@ namespace Repository.Area
 
                 if (!menuTopic.IdMenuTopic.Equals(0))
                 {
-                    GetChildrenLevel(menuTopic, listAll, listAll2);
+                    GetChildrenLevel(menuTopic, listAll, listResultProfiles);
                 }
                 // Profiles attach by menu topic id, and a profile joined to several topics is
                 // added under each one.
-                var listProfiles = listAll2.Where(b => b.idMenuTopic.Equals(menuTopic.IdMenuTopic)).ToList();
+                var listProfiles = listResultProfiles.Where(b => b.idMenuTopic.Equals(menuTopic.IdMenuTopic)).ToList();
 
                 if (!listProfiles.Equals(0))
                 {
@@ -246,7 +246,7 @@ namespace Repository.Area
         /// <summary>
         /// Método que recupera os filhos dos filhos
         /// </summary>
-        private static void GetChildrenLevel(ProfilesArea menuTopic, IList<MenuProfileArea> listAll, IList<MenuProfileArea> listAll2)
+        private static void GetChildrenLevel(ProfilesArea menuTopic, IList<MenuProfileArea> listAll, IList<MenuProfileArea> listResultProfiles)
         {
             // Recursion goes through idParent links with no cycle check. A cycle in menu_topics
             // recurses until the stack overflows.
@@ -256,7 +256,7 @@ namespace Repository.Area
             foreach (var item in result)
             {
                 var childrenLevel = new ProfilesArea(item.IdMenuTopic, item.Description);
-                var resultProfiles = listAll2.Where(b => b.idMenuTopic.Equals(childrenLevel.IdMenuTopic)).ToList();
+                var resultProfiles = listResultProfiles.Where(b => b.idMenuTopic.Equals(childrenLevel.IdMenuTopic)).ToList();
 
                 if (!resultProfiles.Equals(0))
                 {
@@ -269,7 +269,7 @@ namespace Repository.Area
 
                 menuTopic.Children.Add(childrenLevel);
 
-                GetChildrenLevel(childrenLevel, listAll, listAll2);
+                GetChildrenLevel(childrenLevel, listAll, listResultProfiles);
             }
         }
         /// <summary>
@@ -279,9 +279,8 @@ namespace Repository.Area
         {
             // Keeps the first row per profile id. The input is sorted by description, so that row
             // is the one whose area description sorts lowest.
-            var result3 = listAll.GroupBy(a => a.idProfile)
+            return listAll.GroupBy(a => a.idProfile)
                             .Select(b => b.First());
-            return result3;
         }
     }
 }

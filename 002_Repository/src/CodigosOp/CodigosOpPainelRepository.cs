@@ -62,11 +62,11 @@ namespace Repository.CodigosOp
 	                    E.[codFiliado] = @IdCompany
                         AND V.Email LIKE '%' + @Email + '%'";
 
-                var codigosOpResult = await connection.QueryAsync<int>(sqlCommand, new { user.IdCompany, user.Email });
+                var idsVeiculo = await connection.QueryAsync<int>(sqlCommand, new { user.IdCompany, user.Email });
 
                 // Any match counts. Because the email is matched with LIKE '%...%', a vehicle
                 // email that only contains the user's email as a substring also matches.
-                return codigosOpResult.Count() > 0;
+                return idsVeiculo.Count() > 0;
             }
         }
 

@@ -169,14 +169,14 @@ namespace Repository.Jornais
                     GROUP BY
                           periodo, idVeiculo, idTipoFormato, idTipoVenda";
                 
-                List<DetalhesVenda> detalhesRegiao = new List<DetalhesVenda>();
+                List<DetalhesVenda> detalhesVenda = new List<DetalhesVenda>();
 
                 // Print rows first, then digital rows. Both queries run on the same open
                 // connection, one after the other.
-                detalhesRegiao.AddRange(conn.Query<DetalhesVenda>(sql));
-                detalhesRegiao.AddRange(conn.Query<DetalhesVenda>(subsql));
+                detalhesVenda.AddRange(conn.Query<DetalhesVenda>(sql));
+                detalhesVenda.AddRange(conn.Query<DetalhesVenda>(subsql));
 
-                return detalhesRegiao;
+                return detalhesVenda;
             }
         }
     }

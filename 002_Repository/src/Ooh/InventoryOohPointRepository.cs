@@ -52,7 +52,7 @@ namespace Repository.Ooh
         public async Task<InventoryOohReport> Put(InventoryOohPoint inventory)
         {
             string path = string.Empty;
-            string imageBlob = string.Empty;
+            string imageFileName = string.Empty;
             // Photo names start with vehicle, point, schedule and date. For example,
             // V3P15S200D20240101 followed by HHmmssfff and .jpg. Two photos saved within the same
             // millisecond would get the same name.
@@ -71,8 +71,8 @@ namespace Repository.Ooh
                     foreach (var item in inventory.ImageBytes)
                     {
                         var time = DateTime.Now;
-                        imageBlob = imageKey + time.ToString("HHmmssfff") + ".jpg";
-                        await SaveImageCommon.SaveImage(path, imageBlob, item);
+                        imageFileName = imageKey + time.ToString("HHmmssfff") + ".jpg";
+                        await SaveImageCommon.SaveImage(path, imageFileName, item);
                     }
                 }
                 else

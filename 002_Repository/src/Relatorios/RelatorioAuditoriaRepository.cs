@@ -84,7 +84,7 @@ namespace Repository.Relatorios
             {
                 // Gives one row per periodo, with a count of reports for each circulation code in
                 // its own column; codes not listed here are not counted.
-                string sqlInsert =
+                string sqlSelect =
                     @"SELECT periodo,
                                           COUNT(CASE WHEN codCirculacao = 4 THEN 1 END) AS 'Jornal',
                                           COUNT(CASE WHEN codCirculacao = 1 THEN 1 END) AS 'Revista',
@@ -94,7 +94,7 @@ namespace Repository.Relatorios
                                      FROM relatorio_auditoria
                                     GROUP BY periodo;";
 
-                return connection.Query<TabelaRelatorioAuditoria>(sqlInsert);
+                return connection.Query<TabelaRelatorioAuditoria>(sqlSelect);
             }
         }
 
@@ -105,11 +105,11 @@ namespace Repository.Relatorios
         {
             using (IDbConnection connection = BaseRepository.ConnectionMySQL())
             {
-                string sqlInsert =
+                string sqlDelete =
                     String.Format(@"DELETE FROM relatorio_auditoria WHERE Year(periodo) = {0};",
                                                 ano);
 
-                connection.Execute(sqlInsert);
+                connection.Execute(sqlDelete);
 
                 return true;
             }

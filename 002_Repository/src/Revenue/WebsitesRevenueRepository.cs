@@ -309,7 +309,7 @@ namespace Repository.Revenue
             #endregion
 
             var revenue = new RevenueWebsites();
-            var companies = Repository.Common.RevenueCommon.GetCompanyWebsites(filter.IdCompany);
+            var company = Repository.Common.RevenueCommon.GetCompanyWebsites(filter.IdCompany);
 
             var listWebsites = Repository.Common.RevenueCommon.GetWebsites(filter.Period, filter.IdCompany);
             #region Calcstring
@@ -319,13 +319,13 @@ namespace Repository.Revenue
             float valuePageView = Repository.Common.RevenueCommon.GetValuePageViews(totalRange.Range, vUpcByFilterPeriod, listRange);
             #endregion
 
-            revenue.Company.Name = companies.Name;
-            revenue.Company.Address = companies.Address;
-            revenue.Company.City = companies.City;
-            revenue.Company.State = companies.State;
-            revenue.Company.PostCode = companies.PostCode;
-            revenue.Company.Phone = companies.Phone;
-            revenue.Company.Email = companies.Email;
+            revenue.Company.Name = company.Name;
+            revenue.Company.Address = company.Address;
+            revenue.Company.City = company.City;
+            revenue.Company.State = company.State;
+            revenue.Company.PostCode = company.PostCode;
+            revenue.Company.Phone = company.Phone;
+            revenue.Company.Email = company.Email;
             revenue.Company.QttWebsites = listWebsites.Count();
 
             revenue.Company.Bonus = Repository.Common.RevenueCommon.GetValueBonus(filter.IdCompany, listBonus, valuePageView);

@@ -378,7 +378,7 @@ namespace Repository.Revistas
                     .Replace("{1}", _filtroEstadoFiliados);
 
 
-                var sql = new List<ListaVeiculos>();
+                var listaVeiculos = new List<ListaVeiculos>();
 
                 // The parameter is added only when titles are selected, because only that branch
                 // of sqlVeiculos references @idsVeiculos.
@@ -390,12 +390,12 @@ namespace Repository.Revistas
 
                 // The four result sets are appended in sequence with no de-duplication, so a
                 // caller summing circulacao receives each source once.
-                sql.AddRange(cn.Query<ListaVeiculos>(sqlImpresso, parametros));
-                sql.AddRange(cn.Query<ListaVeiculos>(sqlDigital, parametros));
-                sql.AddRange(cn.Query<ListaVeiculos>(sqlDigitalNaoLocalizavel, parametros));
-                sql.AddRange(cn.Query<ListaVeiculos>(sqlImpressoNaoLocalizavel, parametros));
+                listaVeiculos.AddRange(cn.Query<ListaVeiculos>(sqlImpresso, parametros));
+                listaVeiculos.AddRange(cn.Query<ListaVeiculos>(sqlDigital, parametros));
+                listaVeiculos.AddRange(cn.Query<ListaVeiculos>(sqlDigitalNaoLocalizavel, parametros));
+                listaVeiculos.AddRange(cn.Query<ListaVeiculos>(sqlImpressoNaoLocalizavel, parametros));
 
-                return sql;
+                return listaVeiculos;
             }
         }
     }

@@ -80,8 +80,8 @@ namespace Repository.Spa
             {
                 if (filter.Circulacoes != null && filter.Circulacoes.Any())
                 {
-                    var tt = filter.Circulacoes.Select(x => x.IdCirculacao);
-                    filters.Add($"p.IdCirculacao IN ({string.Join(",", tt)})");
+                    var idsCirculacao = filter.Circulacoes.Select(x => x.IdCirculacao);
+                    filters.Add($"p.IdCirculacao IN ({string.Join(",", idsCirculacao)})");
                 }
                 if (filter.Periodos != null && filter.Periodos.Any())
                     filters.Add($"p.IdPeriodo IN ({string.Join(",", filter.Periodos.Select(x => x.IdPeriodo))})");

@@ -119,7 +119,7 @@ namespace Repository.Spa
             {
                 // Only users linked to codFiliado 47 whose login ends in the member-org domain are
                 // returned; GetUsuario applies the same two filters.
-                string teste = @"
+                string sql = @"
                     SELECT 
                          u.Id as IdUsuario
                         ,u.nome as Nome
@@ -131,7 +131,7 @@ namespace Repository.Spa
                      and uf.codFiliado = 47
                     ORDER BY Nome";
 
-                return await connection.QueryAsync<Usuario>(teste);
+                return await connection.QueryAsync<Usuario>(sql);
             }
         }
 
@@ -141,9 +141,9 @@ namespace Repository.Spa
             {
                 // The manager is the Gerente row with the latest Inicio; FirstOrDefault makes an
                 // empty table return 0.
-                string teste = @"SELECT TOP 1 IdUsuario FROM Gerente ORDER BY Inicio DESC";
+                string sql = @"SELECT TOP 1 IdUsuario FROM Gerente ORDER BY Inicio DESC";
 
-                return (await connection.QueryAsync<int>(teste)).FirstOrDefault();
+                return (await connection.QueryAsync<int>(sql)).FirstOrDefault();
             }
         }
 
@@ -155,7 +155,7 @@ namespace Repository.Spa
         {
             using (IDbConnection connection = BaseRepository.ConnectionMySQL())
             {
-                string teste = string.Format(@"
+                string sql = string.Format(@"
                     SELECT 
                          u.Id as IdUsuario
                         ,u.nome as Nome
@@ -163,7 +163,7 @@ namespace Repository.Spa
                     FROM users u
                    where u.Id = {0}", idUsuario);
 
-                return (await connection.QueryAsync<Usuario>(teste)).FirstOrDefault();
+                return (await connection.QueryAsync<Usuario>(sql)).FirstOrDefault();
             }
         }
 
@@ -171,7 +171,7 @@ namespace Repository.Spa
         {
             using (IDbConnection connection = BaseRepository.ConnectionMySQL())
             {
-                string teste = string.Format(@"
+                string sql = string.Format(@"
                     SELECT 
                          u.Id as IdUsuario
                         ,u.nome as Nome
@@ -183,7 +183,7 @@ namespace Repository.Spa
                      AND uf.codFiliado = 47
                      AND u.Id = {0}", idUsuario);
 
-                return await connection.QueryAsync<Usuario>(teste);
+                return await connection.QueryAsync<Usuario>(sql);
             }
         }
 
@@ -195,7 +195,7 @@ namespace Repository.Spa
         {
             using (IDbConnection connection = BaseRepository.ConnectionMySQL())
             {
-                string teste = @"
+                string sql = @"
                     SELECT 
                          Id as IdUsuario
                         ,nome as Nome
@@ -204,7 +204,7 @@ namespace Repository.Spa
                     FROM users
                     WHERE Id IN (" + string.Join(",", idUsuarioList) + ")";
 
-                return await connection.QueryAsync<Usuario>(teste);
+                return await connection.QueryAsync<Usuario>(sql);
             }
         }
 

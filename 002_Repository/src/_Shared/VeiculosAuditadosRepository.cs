@@ -12,12 +12,12 @@ namespace Repository._Shared
         {
             // Publication type codes excluded from the print query, spliced as-is into NOT IN, so
             // this must stay a comma-separated list of integers.
-            var x = "3,4,5,6,7,8,11";
+            var tiposPublicacaoExcluidos = "3,4,5,6,7,8,11";
             if(comEdicaoDigital == true)
             {
                 // When digital editions are requested, type 11 is no longer excluded and those
                 // publications appear too.
-                x = "3,4,5,6,7,8";
+                tiposPublicacaoExcluidos = "3,4,5,6,7,8";
             }
 
             var resut = new List<VeiculosAuditados>();
@@ -50,7 +50,7 @@ namespace Repository._Shared
                           tipo_publicacao as TPU ON TPU.codTipoPublicacao = P.codTipoPublicacao
                     WHERE 
                           P.status = 'A'
-                          AND P.codTipoPublicacao NOT IN ({x})                    
+                          AND P.codTipoPublicacao NOT IN ({tiposPublicacaoExcluidos})                    
                     ORDER BY 
                           2;";
 

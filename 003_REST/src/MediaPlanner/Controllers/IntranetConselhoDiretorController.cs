@@ -71,7 +71,7 @@ namespace REST.MediaPlanner.Controllers
 
         [HttpPost]
         [Route("intranet/institucional/conselhoDiretor/veiculos")]
-        public async Task<ConselhoDiretorVeiculos> SaveConselhoDiretorAgenciasAnunciantes(
+        public async Task<ConselhoDiretorVeiculos> SaveConselhoDiretorVeiculos(
             ConselhoDiretorVeiculos conselhoDiretorVeiculos)
         {
             return await _intranetConselhoDiretorServices.SaveConselhoDiretorVeiculos(conselhoDiretorVeiculos);

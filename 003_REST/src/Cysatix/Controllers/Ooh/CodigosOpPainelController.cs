@@ -55,7 +55,7 @@ namespace REST.Cysatix.Controllers.Ooh
         [DeflateCompression]
         [HttpGet]
         [Route("ooh/CodigosOpPainel/CampanhaOp/{idCampanha}")]
-        public async Task<IEnumerable<CampanhaOp>> CodigosOpUpdate([FromUri]int idCampanha)
+        public async Task<IEnumerable<CampanhaOp>> CampanhaOp([FromUri]int idCampanha)
             => await _codigosOpPainelServices.CampanhaOp(idCampanha);
 
         /// <summary>

@@ -84,9 +84,9 @@ namespace REST.MediaPlanner.Controllers.TagCloud
             var sw = stopWord.Select(x => new StopWordVM { Id = x.IdStopWord, Text = x.Word });
 
             var tempStopWord = await _tagCloudService.GetTempStopWords(date);
-            var cc = tempStopWord.Select(y => new TempStopWordVM { Id = y.IdTempStopWord, Text = y.Word, Date = y.Date });
+            var tsw = tempStopWord.Select(y => new TempStopWordVM { Id = y.IdTempStopWord, Text = y.Word, Date = y.Date });
 
-            return new StopWordListVM { StopWord = sw, TempStopWord = cc };
+            return new StopWordListVM { StopWord = sw, TempStopWord = tsw };
         }
 
         [HttpPost]

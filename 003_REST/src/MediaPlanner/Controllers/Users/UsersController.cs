@@ -31,7 +31,7 @@ namespace REST.MediaPlanner.Controllers.Users
 
         [HttpPost]
         [Route("users/UpdateProfile")]
-        public async Task<ApiResult<string>> UpdateArea([FromBody] Entities._Shared.User user)
+        public async Task<ApiResult<string>> UpdateProfile([FromBody] Entities._Shared.User user)
         {
             string result = await _usersService.Update(user);
 
