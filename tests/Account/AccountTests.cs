@@ -14,7 +14,7 @@ namespace Tests.Account
         // Users 91701-91703 of companies 91701 (consumo, active), 91702 (consumo, inactive) and 91703 (impresso).
         private static void Seed()
         {
-            Db.MySql("DELETE FROM users WHERE Id IN (91701, 91702, 91703) OR login LIKE '%@job17.test'");
+            Db.MySql("DELETE FROM users WHERE Id IN (91701, 91702, 91703) OR login LIKE '%@917.test'");
             Db.MySql("DELETE FROM users_filiados WHERE codFiliado IN (91701, 91702, 91703)");
             Db.MySql("DELETE FROM filiado_consumo WHERE codFiliado IN (91701, 91702)");
             Db.MySql("DELETE FROM filiado_impresso WHERE codFiliado = 91703");
@@ -28,9 +28,9 @@ namespace Tests.Account
                        VALUES (91701, 'Agencia Ativa', 91701, 91701, 35, 33, 31, 'A'), (91702, 'Agencia Inativa', 3, 91701, 35, 33, 31, 'I')");
             Db.MySql("INSERT INTO filiado_impresso (codFiliado, nomeFiliado, status) VALUES (91703, 'Jornal Ativo', 'A')");
             Db.MySql(@"INSERT INTO users (Id, login, nome, senha, tipo_perfil, perfilDegustacao, dataCadastro)
-                       VALUES (91701, 'ativo@job17.test', 'Ativo', 's3nha', 1, 'Y', '2020-01-02'),
-                              (91702, 'inativo@job17.test', 'Inativo', 's3nha', 1, 'N', '2020-01-02'),
-                              (91703, 'jornal@job17.test', 'Jornal', 's3nha', 3, 'N', '2020-01-02')");
+                       VALUES (91701, 'ativo@917.test', 'Ativo', 's3nha', 1, 'Y', '2020-01-02'),
+                              (91702, 'inativo@917.test', 'Inativo', 's3nha', 1, 'N', '2020-01-02'),
+                              (91703, 'jornal@917.test', 'Jornal', 's3nha', 3, 'N', '2020-01-02')");
             Db.MySql("INSERT INTO users_filiados (codFiliado, codUser) VALUES (91701, 91701), (91702, 91702), (91703, 91703)");
             Db.Sql("AUTH", "DELETE FROM user_profile WHERE idUser IN (91701, 91702, 91703) OR idProfile = 91701");
             Db.Sql("AUTH", "DELETE FROM profile_area WHERE idProfile = 91701");
@@ -61,7 +61,7 @@ namespace Tests.Account
         {
             Seed();
 
-            var user = Api.Post("account/login", new { email = "ativo@job17.test", password = "s3nha" });
+            var user = Api.Post("account/login", new { email = "ativo@917.test", password = "s3nha" });
             Assert.Equal(91701, (int)user["idUsername"]);
             Assert.Equal(91701, (int)user["idCompany"]);
             Assert.True((bool)user["isTrial"]);
@@ -83,9 +83,9 @@ namespace Tests.Account
         {
             Seed();
 
-            Assert.Equal(JTokenType.Null, Api.Post("account/login", new { email = "ativo@job17.test", password = "outra" }).Type);
-            Assert.Equal(JTokenType.Null, Api.Post("account/login", new { email = "inativo@job17.test", password = "s3nha" }).Type);
-            Assert.Equal(91703, (int)Api.Post("account/login", new { email = "jornal@job17.test", password = "s3nha" })["idUsername"]);
+            Assert.Equal(JTokenType.Null, Api.Post("account/login", new { email = "ativo@917.test", password = "outra" }).Type);
+            Assert.Equal(JTokenType.Null, Api.Post("account/login", new { email = "inativo@917.test", password = "s3nha" }).Type);
+            Assert.Equal(91703, (int)Api.Post("account/login", new { email = "jornal@917.test", password = "s3nha" })["idUsername"]);
         }
 
         [Fact]
@@ -108,25 +108,25 @@ namespace Tests.Account
             Seed();
             Api.AsIfHosted();
 
-            var sent = Api.Post("account/forgot", new { email = "ativo@job17.test" });
+            var sent = Api.Post("account/forgot", new { email = "ativo@917.test" });
             Assert.True((bool)sent["resultado"]);
-            var token = Chave("ativo@job17.test");
+            var token = Chave("ativo@917.test");
             var mail = Mail.Find(token);
             Assert.Equal("Esqueci minha senha", mail.Subject);
-            Assert.Equal("ativo@job17.test", mail.To.Mailboxes.Single().Address);
+            Assert.Equal("ativo@917.test", mail.To.Mailboxes.Single().Address);
             Assert.Contains("https://local.portal.example/#/account/reset/" + token, mail.TextBody);
 
-            Assert.True((bool)Api.Post("account/" + token, new { email = "ativo@job17.test", password = "nova" }));
-            Assert.False((bool)Api.Post("account/" + token, new { email = "ativo@job17.test", password = "outra" }));
-            Assert.Equal(91701, (int)Api.Post("account/login", new { email = "ativo@job17.test", password = "nova" })["idUsername"]);
+            Assert.True((bool)Api.Post("account/" + token, new { email = "ativo@917.test", password = "nova" }));
+            Assert.False((bool)Api.Post("account/" + token, new { email = "ativo@917.test", password = "outra" }));
+            Assert.Equal(91701, (int)Api.Post("account/login", new { email = "ativo@917.test", password = "nova" })["idUsername"]);
 
-            var wrong = Api.Post("account/changepassword", new { email = "ativo@job17.test", password = "s3nha", newPassword = "x" });
+            var wrong = Api.Post("account/changepassword", new { email = "ativo@917.test", password = "s3nha", newPassword = "x" });
             Assert.Equal("false", (string)wrong["resultado"]);
-            var changed = Api.Post("account/changepassword", new { email = "ativo@job17.test", password = "nova", newPassword = "outra" });
+            var changed = Api.Post("account/changepassword", new { email = "ativo@917.test", password = "nova", newPassword = "outra" });
             Assert.Equal("true", (string)changed["resultado"]);
-            Assert.Equal(91701, (int)Api.Post("account/login", new { email = "ativo@job17.test", password = "outra" })["idUsername"]);
+            Assert.Equal(91701, (int)Api.Post("account/login", new { email = "ativo@917.test", password = "outra" })["idUsername"]);
 
-            var unknown = Api.Post("account/forgot", new { email = "ninguem@job17.test" });
+            var unknown = Api.Post("account/forgot", new { email = "ninguem@917.test" });
             Assert.False((bool)unknown["resultado"]);
         }
 
@@ -137,27 +137,27 @@ namespace Tests.Account
             Api.AsIfHosted();
             Db.Sql("CYSATIX", "DELETE FROM [dbo].[AnuncianteResponsavel] WHERE IdEmpresa = 91701");
 
-            var created = Api.Post("account/create", new { email = "novo@job17.test", username = "Novo", idProfile = 1, idCompany = 91701, isTrial = true });
+            var created = Api.Post("account/create", new { email = "novo@917.test", username = "Novo", idProfile = 1, idCompany = 91701, isTrial = true });
             Assert.Equal(200, (int)created["statusCode"]);
-            Assert.Equal("Bem vindo ao Portal Exemplo", Mail.Find(Chave("novo@job17.test")).Subject);
-            Assert.Equal(400, (int)Api.Post("account/create", new { email = "novo@job17.test", username = "Outro", idProfile = 1, idCompany = 91701 })["statusCode"]);
+            Assert.Equal("Bem vindo ao Portal Exemplo", Mail.Find(Chave("novo@917.test")).Subject);
+            Assert.Equal(400, (int)Api.Post("account/create", new { email = "novo@917.test", username = "Outro", idProfile = 1, idCompany = 91701 })["statusCode"]);
 
-            var found = Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@job17.test"));
+            var found = Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@917.test"));
             int id = (int)found["idUsername"];
             Assert.Equal(91701, (int)found["idCompany"]);
             Assert.Equal(new[] { "Ativo", "Novo" }, Api.Json(Api.Send(HttpMethod.Get, "account/users/91701/1")).Select(u => (string)u["username"]));
 
-            Assert.True((bool)Api.Post("account/edit", new { email = "novo@job17.test", password = "editada" }));
-            Assert.True((bool)Api.Post("account/login", new { email = "novo@job17.test", password = "editada" })["isTrial"]);
+            Assert.True((bool)Api.Post("account/edit", new { email = "novo@917.test", password = "editada" }));
+            Assert.True((bool)Api.Post("account/login", new { email = "novo@917.test", password = "editada" })["isTrial"]);
 
             Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/20/true")));
             Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/21/true")));
             Assert.True((bool)Api.Json(Api.Send(HttpMethod.Get, $"account/users/responsavelMenu/{id}/21/false")));
             Assert.Equal(1, MenuProfiles(id));
-            Db.Sql("CYSATIX", "INSERT INTO [dbo].[AnuncianteResponsavel] (IdAnunciante, IdEmpresa, IdUsuario, Nome, Email, Veiculo) VALUES (91701, 91701, @id, 'Novo', 'novo@job17.test', 0)", new { id });
+            Db.Sql("CYSATIX", "INSERT INTO [dbo].[AnuncianteResponsavel] (IdAnunciante, IdEmpresa, IdUsuario, Nome, Email, Veiculo) VALUES (91701, 91701, @id, 'Novo', 'novo@917.test', 0)", new { id });
 
             Assert.True((bool)Api.Post("account/delete/" + id, new { }));
-            Assert.Equal(JTokenType.Null, Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@job17.test")).Type);
+            Assert.Equal(JTokenType.Null, Api.Json(Api.Send(HttpMethod.Get, "account/find/novo@917.test")).Type);
             Assert.Equal(0, MenuProfiles(id));
             using (var cysatix = BaseRepository.ConnectionSQL("CYSATIX"))
                 Assert.Equal(0, cysatix.ExecuteScalar<int>("SELECT COUNT(*) FROM AnuncianteResponsavel WHERE IdUsuario = @id", new { id }));

@@ -7,7 +7,7 @@ namespace Tests.Responsaveis
 {
     public class ResponsaveisAnuncianteTests
     {
-        private static object User(int id) => new { idUsername = id, username = " Usuario " + id, email = id + "@job17.test " };
+        private static object User(int id) => new { idUsername = id, username = " Usuario " + id, email = id + "@917.test " };
 
         private static string[] Users(int id, int perfil) =>
             Api.Post("responsaveis/anunciante/details", new { idAnunciante = id, idEmpresa = 91791, idPerfil = perfil })["result"]["users"]?.Select(u => (string)u["username"]).ToArray();

@@ -1,6 +1,6 @@
 namespace Tests.Spa
 {
-    /// <summary>Rows the SPA tests share: look-ups and the users, members and circulation of issue 920.</summary>
+    /// <summary>Rows the SPA tests share: look-ups and the users, members and circulation of the 920xx id block.</summary>
     public static class SpaData
     {
         /// <summary>Every SPA row of the members 92001-92099 (opinions and what hangs on them).</summary>

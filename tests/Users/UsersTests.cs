@@ -11,7 +11,7 @@ namespace Tests.Users
         public void ListsTheWebUsersWithTheirProfileAndChangesIt()
         {
             Db.MySql("DELETE FROM users WHERE Id IN (91721, 91722)");
-            Db.MySql("INSERT INTO users (Id, login, nome, tipo_perfil) VALUES (91721, 'web@job17.test', ' Web 917 ', 2), (91722, 'consumo@job17.test', 'Consumo 917', 1)");
+            Db.MySql("INSERT INTO users (Id, login, nome, tipo_perfil) VALUES (91721, 'web@917.test', ' Web 917 ', 2), (91722, 'consumo@917.test', 'Consumo 917', 1)");
             Db.Sql("AUTH", "DELETE FROM user_profile WHERE idUser IN (91721, 91722)");
             Db.Sql("AUTH", "DELETE FROM profile WHERE id IN (91721, 91722)");
             Db.Sql("AUTH", "INSERT INTO profile (id, idSystem, description) VALUES (91721, 1, 'Gestor 917'), (91722, 1, 'Leitor 917')");

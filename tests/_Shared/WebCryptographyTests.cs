@@ -11,10 +11,10 @@ namespace Tests._Shared
         [Fact]
         public void EncodesAUserLinkAndDecodesItWithTheSameKey()
         {
-            var hash = Post("WebCryptography/EncHash", new { id = "91799", email = "link@job17.test", key = "chave-917" });
-            Assert.DoesNotContain("link@job17.test", hash);
+            var hash = Post("WebCryptography/EncHash", new { id = "91799", email = "link@917.test", key = "chave-917" });
+            Assert.DoesNotContain("link@917.test", hash);
 
-            Assert.Equal("91799|link@job17.test", Post("WebCryptography/DecHash", new { hash, key = "chave-917" }));
+            Assert.Equal("91799|link@917.test", Post("WebCryptography/DecHash", new { hash, key = "chave-917" }));
         }
     }
 }
