@@ -121,7 +121,7 @@ namespace Repository.FollowUp
                     WHERE 
 	                    E.[codFiliado] = {0}
                         AND V.Email LIKE '%' + @email + '%'", user.IdCompany);
-                return (await connection.QueryAsync<int>(sql, new { email = user.Email ?? "" })).Count() > 0;
+                return (await connection.QueryAsync<int>(sql, new { email = user.Email })).Count() > 0;
             }
         }
 

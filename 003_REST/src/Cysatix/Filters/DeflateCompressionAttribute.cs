@@ -8,14 +8,9 @@ namespace REST.Cysatix.Filters
     {
         public override void OnActionExecuted(HttpActionExecutedContext actContext)
         {
-            if (actContext.Response == null)
-            {
-                base.OnActionExecuted(actContext);
-                return;
-            }
-
-            var content = actContext.Response.Content;
-            // An answer without content keeps none: the host (Mono) fails on an empty body and loses the status.
+            // No response (the action threw) is left to the error handling. An answer without
+            // content keeps none: the host (Mono) fails on an empty body and loses the status.
+            var content = actContext.Response?.Content;
             if (content == null) return;
             var bytes = content.ReadAsByteArrayAsync().Result;
             var zlibBytes = CompressionHelper.DeflateByte(bytes);
