@@ -124,5 +124,18 @@ namespace Tests.Ooh
             Assert.True((bool)Api.Post("ooh/FollowUpPainel/Rejeitar/91611", noNote));
             Assert.Equal(8, (int)History(91611)[0]["idStatusCampanha"]);
         }
+
+        [Fact]
+        public void AVehicleUserWithNoAdvertiserSeesTheCampaignsOnlyWhenAVehicleMailIsTheirs()
+        {
+            Seed();
+            Db.Sql("OOH", @"UPDATE [mooh].[dbo].[Veiculo] SET [Email] = 'joana916@ooh.test; rui916@ooh.test' WHERE [IdVeiculo] = 91611;
+                UPDATE [mooh].[dbo].[Campanha] SET [IdStatusCampanha] = 7 WHERE [IdCampanha] = 91611");
+            JToken Campaigns(string email) => Api.Post("FollowUpPainel/FollowUpPainel", new { idCompany = 91611, idUsername = 91699, idProfile = 3, email });
+
+            Assert.Equal(new[] { 91611 }, Campaigns("Rui916@ooh.test").Select(c => (int)c["idCampanha"]));
+            Assert.Empty(Campaigns("ana916@ooh.test"));
+            Assert.Empty(Campaigns("joana_16@ooh.test"));
+        }
     }
 }

@@ -87,6 +87,21 @@ namespace Tests.Ooh
         }
 
         [Fact]
+        public void ACheckAtThePointItselfOrUnderACommaDecimalCultureIsStored()
+        {
+            OohData.Field();
+
+            Put(3, 0, 91603, "-23.4966", "-43.1822", "-23.4966", "no ponto 91601");
+            Assert.Equal(0, (double)Check("no ponto 91601").Raio);
+
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
+            try { Put(3, 0, 91603, "-22.9711", "-43.1822", "-22.972", "virgula 91601"); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            Assert.Equal(100, (int)Math.Round((double)Check("virgula 91601").Raio));
+        }
+
+        [Fact]
         public void ACheckOfAnUnknownPointAnswersAFailedCheck()
         {
             OohData.Field();

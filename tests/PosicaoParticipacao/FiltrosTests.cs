@@ -84,6 +84,8 @@ namespace Tests.PosicaoParticipacao
             Insert();
             Db.MySql("INSERT INTO circulacao_jornal_regional_avulsa_assinatura VALUES (91301, 91301, 3, 2093, 100, 100, 50, 50), (91301, 91302, 3, 2093, 900, 900, 900, 900)");
             Db.MySql("INSERT INTO circulacao_jornal_regional (codPublicacao, codEstado, mes, ano, metropolitana, segDom) VALUES (91301, 91301, 3, 2093, 'S', 60), (91301, 91301, 3, 2093, 'N', 40)");
+            // a 30-day month with 4 Sundays: the Sunday average counts once per Sunday
+            Db.MySql("UPDATE circulacao_jornal_dias_da_semana SET domingo = 4, segunda = 5, terca = 5, quarta = 4, quinta = 4, sexta = 4, sabado = 4 WHERE codPublicacao = 91301 AND mes = 3 AND ano = 2093");
             Func<object, object, object, int, JToken> post = (venda, localidade, estado, media) => Post(new { relatorio = new[] { 1 }, meses = 1, periodo = new { completo = "2093-03-01" },
                 periodoAnterior = new { }, veiculos = new[] { 91301 }, geoEstado = estado, tipoVenda = venda, tipoLocalidade = localidade, tipoMedia = media });
 

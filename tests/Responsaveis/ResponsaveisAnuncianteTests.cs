@@ -36,6 +36,11 @@ namespace Tests.Responsaveis
             Api.Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 1, users = new[] { User(91792) } });
             Assert.Equal(new[] { "Usuario 91792" }, Users(id, 1));
             Assert.Equal(new[] { "Usuario 91793" }, Users(id, 3));
+
+            // a list that can't be saved whole keeps the recipients it would replace
+            var semNome = Api.Post("responsaveis/anunciante/update", new { idAnunciante = id, idEmpresa = 91791, idPerfil = 1, users = new[] { User(91794), new { idUsername = 91795, username = (string)null, email = (string)null } } });
+            Assert.Equal("Ocorreu um erro ao atualizar os responsáveis!", (string)semNome["result"]);
+            Assert.Equal(new[] { "Usuario 91792" }, Users(id, 1));
         }
     }
 }

@@ -9,6 +9,7 @@ namespace Tests.Revenue
     public class WebsitesRevenueTests
     {
         // Platform 91401, companies 91401 (two sites, 10% off) and 91402 (one site, billed before); page views of 2091-01.
+        // Each rate and the bonus also has a row ending in 2091 that the open-ended row outranks.
         private static void Insert()
         {
             Db.Sql("WEB", "DELETE FROM [webaudit].[dbo].[metrics_audit_web_certified] WHERE [idWebsite] IN (91401, 91402, 91403)");
@@ -21,11 +22,12 @@ namespace Tests.Revenue
             Db.Sql("REVENUE", "DELETE FROM [revenue].[dbo].[ubc]");
             Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[ubc] ([idUbc], [startPeriod], [endPeriod], [value]) VALUES (91401, '2091-01-01', NULL, 100)");
             Db.Sql("REVENUE", "DELETE FROM [revenue].[dbo].[company_range_metric] WHERE [idPlataform] = 91401");
-            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[company_range_metric] ([idCompanyRangeMetric], [idPlataform], [startPeriod], [endPeriod], [range], [metric], [value], [manHour]) VALUES (91401, 91401, '2091-01-01', NULL, 1, 500, 10, 2), (91402, 91401, '2091-01-01', NULL, 2, 2000, 20, 4), (91403, 91401, '2091-01-01', NULL, 3, 10000, 30, 6)");
+            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[company_range_metric] ([idCompanyRangeMetric], [idPlataform], [startPeriod], [endPeriod], [range], [metric], [value], [manHour]) VALUES (91401, 91401, '2091-01-01', NULL, 1, 500, 10, 2), (91402, 91401, '2091-01-01', NULL, 2, 2000, 20, 4), (91403, 91401, '2091-01-01', NULL, 3, 10000, 30, 6), (91404, 91401, '2091-01-01', '2091-12-31', 1, 500, 99, 99)");
             Db.Sql("REVENUE", "DELETE FROM [revenue].[dbo].[company_range_vehicle] WHERE [idPlataform] = 91401");
-            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[company_range_vehicle] ([idCompanyRangeVehicle], [idPlataform], [startPeriod], [endPeriod], [vehicle], [value]) VALUES (91401, 91401, '2091-01-01', NULL, 1, 5)");
+            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[company_range_vehicle] ([idCompanyRangeVehicle], [idPlataform], [startPeriod], [endPeriod], [vehicle], [value]) VALUES (91401, 91401, '2091-01-01', NULL, 1, 5), (91402, 91401, '2091-01-01', '2091-12-31', 1, 50)");
             Db.Sql("REVENUE", "DELETE FROM [revenue].[dbo].[company_bonus] WHERE [idPlataform] = 91401");
             Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[company_bonus] ([idPlataform], [idCompany], [startPeriod], [value], [prefixed], [exchange]) VALUES (91401, 91401, '2091-01-01', 10, 0, 0)");
+            Db.Sql("REVENUE", "INSERT INTO [revenue].[dbo].[company_bonus] ([idPlataform], [idCompany], [startPeriod], [endPeriod], [value], [prefixed], [exchange]) VALUES (91401, 91401, '2091-01-01', '2091-12-31', 5, 0, 0)");
             Db.Sql("REVENUE", "DELETE FROM [revenue].[dbo].[company_revenue_website] WHERE [idCompany] IN (91401, 91402)");
             Db.Sql("REVENUE", @"INSERT INTO [revenue].[dbo].[company_revenue_website] ([idCompany], [periodRevenue], [periodRangeChanged], [qttWebsites], [rangePageViews], [rangePageViewsBilled],
                 [valuePageViews], [valuePageViewsBilled], [valueVehicle], [valueManHour], [valueTotal], [valueTotalBilled], [newWebsite]) VALUES (91402, '2091-02-01', '2090-12-31', 1, 3, 3, 30, 30, 0, 6, 36, 36, 0)");

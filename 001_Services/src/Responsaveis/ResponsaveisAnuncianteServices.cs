@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using Entities.Responsaveis;
 using Entities._Shared;
+using Repository;
 using Repository.Responsaveis;
 
 namespace Services.Responsaveis
@@ -41,16 +43,20 @@ namespace Services.Responsaveis
                 // other users' recipients are kept.
                 var filtrarUsuario = anunciante.IdPerfil != (int)Entities._Enum.Perfil.Administrador;
 
-                // Replace is done as delete then insert; if the insert fails the earlier
-                // recipients are already gone.
-                var deleteAnterior = await this._responsaveisAnuncianteRepository.Delete(anunciante.IdAnunciante, anunciante.IdEmpresa, filtrarUsuario);
+                // Replace is done as delete then insert in one transaction; if the insert fails
+                // the earlier recipients are kept.
+                using IDbConnection connection = BaseRepository.ConnectionSQL("CYSATIX");
+                connection.Open();
+                using IDbTransaction transaction = connection.BeginTransaction();
+                var deleteAnterior = await this._responsaveisAnuncianteRepository.Delete(anunciante.IdAnunciante, anunciante.IdEmpresa, filtrarUsuario, transaction);
 
                 if (deleteAnterior)
                 {
-                    var insertNovos = await this._responsaveisAnuncianteRepository.Create(anunciante);
+                    var insertNovos = await this._responsaveisAnuncianteRepository.Create(anunciante, transaction);
 
                     if (insertNovos)
                     {
+                        transaction.Commit();
                         return "Destinatários atualizados com sucesso!";
                     }
                     else

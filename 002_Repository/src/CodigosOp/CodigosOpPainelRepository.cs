@@ -50,23 +50,22 @@ namespace Repository.CodigosOp
 
         public async Task<bool> CheckUsuarioOOHVeiculoResponsavel(User user)
         {
+            if (string.IsNullOrWhiteSpace(user.Email)) return false;
             using (IDbConnection connection = BaseRepository.ConnectionSQL("OOH"))
             {
                 string sqlCommand = @"SELECT 
-	                    IdVeiculo
+	                    V.Email
                     FROM 
 	                    [mooh].[dbo].[Veiculo] V
                     INNER JOIN
                         [mooh].[dbo].[Company] E ON E.[idCompany] = V.[IdCompany]
                     WHERE 
-	                    E.[codFiliado] = @IdCompany
-                        AND V.Email LIKE '%' + @Email + '%'";
+	                    E.[codFiliado] = @IdCompany";
 
-                var idsVeiculo = await connection.QueryAsync<int>(sqlCommand, new { user.IdCompany, user.Email });
+                var emailsVeiculo = await connection.QueryAsync<string>(sqlCommand, new { user.IdCompany });
 
-                // Any match counts. Because the email is matched with LIKE '%...%', a vehicle
-                // email that only contains the user's email as a substring also matches.
-                return idsVeiculo.Count() > 0;
+                // Any vehicle whose e-mail list (split by "," or ";") holds the user's e-mail counts.
+                return emailsVeiculo.Any(emails => (emails ?? "").Split(',', ';').Any(email => email.Trim().Equals(user.Email.Trim(), StringComparison.OrdinalIgnoreCase)));
             }
         }
 

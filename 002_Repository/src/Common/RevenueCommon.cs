@@ -338,7 +338,7 @@ namespace Repository.Common
         {
             // A bonus counts if its validity covers the last day of the month before the billing
             // period. When several bonus rows cover that day, the ROW_NUMBER keeps the one that
-            // ends latest for each company.
+            // ends latest for each company, an open-ended one first.
             string period = GetLastDayOfMonth(periodRevenue.AddMonths(-1)).ToString("yyyy-MM-dd");
             // The filter is added only when idCompany has a value. The parameter is always passed,
             // so the SQL stays the same shape either way.
@@ -346,7 +346,7 @@ namespace Repository.Common
             string sqlCommand =
                 string.Format(
                     @"SELECT
-                                ROW_NUMBER() OVER(PARTITION BY [idCompany] ORDER BY [endPeriod] DESC) AS [position]
+                                ROW_NUMBER() OVER(PARTITION BY [idCompany] ORDER BY ISNULL([endPeriod], '9999-12-31') DESC) AS [position]
                                 ,[idCompanyBonus]
                                 ,[idPlataform]
                                 ,[idCompany]
@@ -383,7 +383,7 @@ namespace Repository.Common
 
             string sqlCommand =
                     @"SELECT 
-                                 ROW_NUMBER() OVER(PARTITION BY [idPlataform], [startPeriod], [vehicle] ORDER BY [endPeriod] DESC) AS [position]
+                                 ROW_NUMBER() OVER(PARTITION BY [idPlataform], [startPeriod], [vehicle] ORDER BY ISNULL([endPeriod], '9999-12-31') DESC) AS [position]
 	                            ,[idCompanyRangeVehicle]
                                 ,[idPlataform]
                                 ,[startPeriod]
@@ -446,7 +446,7 @@ namespace Repository.Common
             // the latest ending, for each tier.
             string sqlCommand =
                     @"SELECT 
-		                        ROW_NUMBER() OVER(PARTITION BY [idPlataform], [startPeriod], [metric] ORDER BY [endPeriod] DESC) AS [position]
+		                        ROW_NUMBER() OVER(PARTITION BY [idPlataform], [startPeriod], [metric] ORDER BY ISNULL([endPeriod], '9999-12-31') DESC) AS [position]
 		                        ,[idCompanyRangeMetric]
 		                        ,[idPlataform]
 		                        ,[startPeriod]

@@ -103,8 +103,8 @@ namespace Repository.FollowUp
         }
 
         /// <summary>
-        /// True when any vehicle of the user's company has an e-mail column containing the user's
-        /// e-mail as a substring. A user with no e-mail is never a vehicle responsible.
+        /// True when any vehicle of the user's company lists the user's e-mail in its e-mail column
+        /// (addresses split by "," or ";"). A user with no e-mail is never a vehicle responsible.
         /// </summary>
         public async Task<bool> CheckUsuarioOOHVeiculoResponsavel(User user)
         {
@@ -113,15 +113,14 @@ namespace Repository.FollowUp
             {
                 string sql = string.Format(
                     @"SELECT 
-	                    IdVeiculo
+	                    V.Email
                     FROM 
 	                    [mooh].[dbo].[Veiculo] V
                     INNER JOIN
                         [mooh].[dbo].[Company] E ON E.[idCompany] = V.[IdCompany]
                     WHERE 
-	                    E.[codFiliado] = {0}
-                        AND V.Email LIKE '%' + @email + '%'", user.IdCompany);
-                return (await connection.QueryAsync<int>(sql, new { email = user.Email })).Count() > 0;
+	                    E.[codFiliado] = {0}", user.IdCompany);
+                return (await connection.QueryAsync<string>(sql)).Any(emails => (emails ?? "").Split(',', ';').Any(email => email.Trim().Equals(user.Email.Trim(), StringComparison.OrdinalIgnoreCase)));
             }
         }
 

@@ -222,22 +222,22 @@ namespace Repository.Jornais
         }
 
         /// <summary>
-        /// Example: segSab 100 over 26 days and domingo 150 over 30 days gives (2600 + 150) / 30 =
-        /// 91.67. Sunday is added once, not multiplied by a Sunday count. A zero day count gives
-        /// NaN or infinity under float division instead of throwing.
+        /// Example: segSab 100 over 26 days and domingo 150 over 30 days (4 Sundays) gives
+        /// (2600 + 600) / 30 = 106.67. A zero day count gives NaN or infinity under float division
+        /// instead of throwing.
         /// </summary>
         private float calcMediaSegDom(float segSab, float domingo, int qtdeDiasSegSab, int qtdeDiasSegDom)
         {
-            return ((segSab * qtdeDiasSegSab) + domingo) / qtdeDiasSegDom;
+            return ((segSab * qtdeDiasSegSab) + domingo * (qtdeDiasSegDom - qtdeDiasSegSab)) / qtdeDiasSegDom;
         }
 
         /// <summary>
-        /// Inverse of calcMediaSegDom. Example: segDom 90 over 30 days and domingo 150 over 26 days
-        /// gives (2700 - 150) / 26 = 98.08.
+        /// Inverse of calcMediaSegDom. Example: segDom 90 over 30 days and domingo 150 over 4
+        /// Sundays, 26 days left, gives (2700 - 600) / 26 = 80.77.
         /// </summary>
         private float calcMediaSegSab(float segDom, float domingo, int qtdeDiasSegSab, int qtdeDiasSegDom)
         {
-            return ((segDom * qtdeDiasSegDom) - domingo) / qtdeDiasSegSab;
+            return ((segDom * qtdeDiasSegDom) - domingo * (qtdeDiasSegDom - qtdeDiasSegSab)) / qtdeDiasSegSab;
         }
 
         /// <summary>
@@ -252,9 +252,8 @@ namespace Repository.Jornais
         }
 
         /// <summary>
-        /// Expects exactly one row with the same title, format and state but the opposite capital
-        /// flag. The first match is used. If no row matches, FirstOrDefault returns null and
-        /// reading its fields throws.
+        /// Expects at most one row with the same title, format and state but the opposite capital
+        /// flag. The first match is used. If no row matches, the consolidated value stands alone.
         /// </summary>
         private float calcMetricaTotal(IEnumerable<DetalhesRegiao> detalhesRegiao, int idVeiculo, int idTipoFormato, int idEstado, bool capital, string metrica, float metricaConsolidada)
         {
@@ -263,6 +262,8 @@ namespace Repository.Jornais
                 a.idTipoFormato == idTipoFormato &&
                 a.capital == !capital &&
                 a.idEstado == idEstado).FirstOrDefault();
+
+            if (detalhes == null) return metricaConsolidada;
 
             // A tag that is not recognised returns the consolidated value unchanged.
             if (metrica == DOMINGO)

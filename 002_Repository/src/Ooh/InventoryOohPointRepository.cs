@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Entities._Enum;
@@ -112,16 +113,22 @@ namespace Repository.Ooh
                     #region Chama query
 
                     // The schedule row is updated only when there is a schedule. The insert below
-                    // always runs, with no transaction between the two.
+                    // always runs, in the same transaction, so a failed insert leaves the schedule
+                    // unchecked.
+                    connection.Open();
+                    IDbTransaction transaction = connection.BeginTransaction();
+
                     if (inventory.IdSchedule > 0)
-                        connection.Execute(updateSchedule);
+                        connection.Execute(updateSchedule, transaction: transaction);
 
                     connection.Execute(insertInventory, new
                     {
                         Obs = inventory.Obs,
                         UserLat = inventory.UserLat ?? string.Empty,
                         UserLong = inventory.UserLong ?? string.Empty
-                    });
+                    }, transaction);
+
+                    transaction.Commit();
 
                     // Profile 6 gets the point's details back. Other profiles get only Result =
                     // true.
@@ -161,9 +168,8 @@ namespace Repository.Ooh
             try
             {
                 // Keeps at most the first 10 characters, with a comma treated as a decimal point.
-                // For example, "-23,5505199" becomes "-23.550519". Parsing uses the current
-                // culture's decimal separator.
-                return Convert.ToDouble(latOrLong.Replace(",", ".").Substring(0, Math.Min(10, latOrLong.Length)));
+                // For example, "-23,5505199" becomes "-23.550519", read in any culture.
+                return Convert.ToDouble(latOrLong.Replace(",", ".").Substring(0, Math.Min(10, latOrLong.Length)), CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -188,7 +194,7 @@ namespace Repository.Ooh
         private static string CommandInsertSchedule(InventoryOohPoint inventory, double radius, string imageKey)
         {
             // Only Obs and the user coordinates are parameters. Every other value is placed into
-            // the SQL text.
+            // the SQL text, the radius with a decimal point in any culture.
             string _imageKey = imageKey != null ? "'" + imageKey + "'" : "NULL";
             int validate = inventory.ValidateInventory ? 1 : 0;
 
@@ -219,7 +225,7 @@ namespace Repository.Ooh
                              ,{6}
                              ,{7}
                              ,1);", inventory.IdPointOoh, inventory.IdUser, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss tt"),
-            inventory.Qtt, validate, radius, _imageKey, inventory.IdSchedule);
+            inventory.Qtt, validate, radius.ToString(CultureInfo.InvariantCulture), _imageKey, inventory.IdSchedule);
         }
 
         private InventoryOohReport GetMoreInformations(int idPointOoh)
@@ -339,9 +345,9 @@ namespace Repository.Ooh
             double theta = lon1 - lon2;
             double dist = Math.Sin(deg2rad(lat1)) * Math.Sin(deg2rad(lat2)) + Math.Cos(deg2rad(lat1)) * Math.Cos(deg2rad(lat2)) * Math.Cos(deg2rad(theta));
 
-            // When the points are identical, rounding can push the cosine slightly above 1, and
-            // Acos then returns NaN.
-            dist = Math.Acos(dist);
+            // When the points are identical, rounding can push the cosine slightly above 1, so it
+            // is capped at 1 before Acos, which would return NaN.
+            dist = Math.Acos(Math.Min(dist, 1));
 
             dist = rad2deg(dist);
 

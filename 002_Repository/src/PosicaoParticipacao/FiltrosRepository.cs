@@ -961,10 +961,10 @@ namespace Repository.PosicaoParticipacao
         private int CalculateCirculacao(string tipoVenda, bool? localidade, double segDomCapital, double segDomInterior, double domingoAvulsa, double segSabAvulsa, double domingoAssinatura, double segSabAssinatura, double qtdeDiasSegSab, double qtdeDiasSegDom)
         {
             // This is the daily average over Monday to Sunday. For example, segSab 100 over 26
-            // days plus Sunday 400, spread over 30 days, gives (2600 + 400) / 30 = 100. Single
-            // copies are rounded up; subscriptions are not.
-            var avulsoDom = Math.Ceiling(((segSabAvulsa * qtdeDiasSegSab) + domingoAvulsa) / qtdeDiasSegDom);
-            var assinaturaDom = ((segSabAssinatura * qtdeDiasSegSab) + domingoAssinatura) / qtdeDiasSegDom;
+            // days plus Sunday 100 over the other 4 days, spread over 30 days, gives (2600 + 400) /
+            // 30 = 100. Single copies are rounded up; subscriptions are not.
+            var avulsoDom = Math.Ceiling(((segSabAvulsa * qtdeDiasSegSab) + domingoAvulsa * (qtdeDiasSegDom - qtdeDiasSegSab)) / qtdeDiasSegDom);
+            var assinaturaDom = ((segSabAssinatura * qtdeDiasSegSab) + domingoAssinatura * (qtdeDiasSegDom - qtdeDiasSegSab)) / qtdeDiasSegDom;
 
             // This is the capital share of the single copies. With capital 60 and interior 40 and
             // avulsoDom 100, the result is 60.

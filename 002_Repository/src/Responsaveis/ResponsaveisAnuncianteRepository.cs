@@ -83,14 +83,15 @@ namespace Repository.Responsaveis
         }
 
         /// <summary>
-        /// Inserts one row per user. The vehicle flag is 1 for any profile other than 1.
+        /// Inserts one row per user. The vehicle flag is 1 for any profile other than 1. Inside the
+        /// given transaction when there is one.
         /// </summary>
-        public async Task<bool> Create(ResponsaveisAnunciante anunciante)
+        public async Task<bool> Create(ResponsaveisAnunciante anunciante, IDbTransaction transaction = null)
         {
             using (IDbConnection connection = BaseRepository.ConnectionSQL("CYSATIX"))
             {
-                // A failure returns false, but rows inserted earlier in the loop are kept because
-                // there is no transaction.
+                // A failure returns false, but without a transaction the rows inserted earlier in
+                // the loop are kept.
                 try
                 {
                     int veiculo = (anunciante.IdPerfil != (int)Perfil.Administrador) ? 1 : 0;
@@ -113,7 +114,7 @@ namespace Repository.Responsaveis
                                         ,@Email
                                         ,@veiculo);";
 
-                        await connection.ExecuteAsync(query, new
+                        await (transaction?.Connection ?? connection).ExecuteAsync(query, new
                         {
                             anunciante.IdAnunciante,
                             anunciante.IdEmpresa,
@@ -121,7 +122,7 @@ namespace Repository.Responsaveis
                             Username = item.Username.Trim(),
                             Email = item.Email.Trim(),
                             veiculo
-                        });
+                        }, transaction);
                     }
 
                     return true;
@@ -158,9 +159,10 @@ namespace Repository.Responsaveis
         }
 
         /// <summary>
-        /// Removes only the rows matching the company and vehicle flag.
+        /// Removes only the rows matching the company and vehicle flag, inside the given transaction
+        /// when there is one.
         /// </summary>
-        public async Task<bool> Delete(int idAnunciante, int idEmpresa, bool veiculo)
+        public async Task<bool> Delete(int idAnunciante, int idEmpresa, bool veiculo, IDbTransaction transaction = null)
         {
             int isVeiculo = veiculo ? 1 : 0;
 
@@ -173,7 +175,7 @@ namespace Repository.Responsaveis
                                                                AND IdEmpresa = {idEmpresa} 
                                                                AND Veiculo = {isVeiculo}";
 
-                    await connection.ExecuteAsync(query);
+                    await (transaction?.Connection ?? connection).ExecuteAsync(query, transaction: transaction);
 
                     return true;
                 }

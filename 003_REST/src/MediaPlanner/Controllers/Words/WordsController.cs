@@ -51,7 +51,7 @@ namespace REST.MediaPlanner.Controllers.Words
                 obj.Add("idUser", user.IdUsername.ToString());
                 obj.Add("company", user.IdCompany.ToString());
                 obj.Add("system", "words");
-                obj.Add("key", "YOUR_AUTH_KEY");
+                obj.Add("key", System.Configuration.ConfigurationManager.AppSettings["QuavomexAuthKey"]);
 
                 StringContent hcBody = new StringContent(JsonConvert.SerializeObject(obj), Encoding.UTF8, "application/json");
 
